@@ -7,7 +7,7 @@ using System.Web.Security;
 using System.Collections.Specialized;
 using WebsiteProject.Models;
 using Newtonsoft.Json.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using WebsiteProject.Helper;
 using System.Web.UI.WebControls;
 using Newtonsoft.Json;

@@ -4,12 +4,11 @@ using System.Web;
 using System.Web.Mvc;
 using WebsiteProject.Helper;
 using WebsiteProject.Models;
-using WebsiteProject.Models.ViewModel;
 using System.Data.Entity;
 
 
 using System.Net;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Data;
 using Dapper;
 

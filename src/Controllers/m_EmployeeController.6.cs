@@ -1,5 +1,5 @@
 using System;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Data.Entity;
 using System.Web;
 using System.Web.Mvc;

@@ -1,5 +1,4 @@
 using FormsAuthenticationExtensions;
-using Microsoft.Owin.Security;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using OfficeOpenXml;
@@ -13,11 +12,7 @@ using System.Security.Principal;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.UI.WebControls;
-using WebsiteProject.Common;
-using WebsiteProject.DAL.Reports;
 using WebsiteProject.Models;
-using WebsiteProject.Service;
-using WebsiteProject.ViewModels;
 
 
 namespace WebsiteProject.Controllers

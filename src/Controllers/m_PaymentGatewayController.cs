@@ -11,7 +11,6 @@ using RestSharp;
 using System.Security.Cryptography;
 using System.Transactions;
 using WebsiteProject.Models.Editors;
-using EntityFramework.Extensions;
 using Newtonsoft.Json;
 using System.Data.Entity;
 using System.Net;

@@ -2,32 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Web;
 using System.Web.Mvc;
-using WebsiteProject.Globals;
-using WebsiteProject.App_Code;
 using WebsiteProject.Models;
 using WebsiteProject.Helper;
 using Dapper;
 using Newtonsoft.Json;
 using System.Data;
-using WebsiteProject.BO;
-using WebsiteProject.Common;
-using WebsiteProject.ClientAPI;
 using System.Data.Entity;
-using WebsiteProject.ClientAPI.Models;
-using WebsiteProject.ClientAPI.Request;
 using Newtonsoft.Json.Linq;
-using WebsiteProject.Infrastructure;
-using WebsiteProject.ViewModel;
 
 namespace WebsiteProject.Controllers
 {
-    [AuthorizeController]
-    public class m_SiteController : BaseController
+    public partial class m_SiteController : BaseController
     {
         public ActionResult m_SiteList()
         {

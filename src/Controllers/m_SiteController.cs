@@ -13,7 +13,7 @@ using System.Web.UI.WebControls;
 namespace WebsiteProject.Controllers
 {
     [AuthorizeController]
-    public class m_SiteController : BaseController
+    public partial class m_SiteController : BaseController
     {
         ezTicketEntities db = new ezTicketEntities();
         //

@@ -9,7 +9,6 @@ using WebsiteProject.Models;
 using OfficeOpenXml;
 using WebsiteProject.Helper;
 using System.IO;
-using WebsiteProject.Utilities;
 using WebsiteProject.Models.Editors;
 using Newtonsoft.Json;
 using System.Data.SqlClient;

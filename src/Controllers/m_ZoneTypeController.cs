@@ -9,7 +9,7 @@ using System.Data.Entity;
 using Newtonsoft.Json;
 using OfficeOpenXml;
 using WebsiteProject.Models;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using WebsiteProject.Helper;
 using System.IO;
 

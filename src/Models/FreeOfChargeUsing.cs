@@ -1,0 +1,9 @@
+namespace WebsiteProject.Models
+{
+    using System;
+    using System.Collections.Generic;
+    
+    public partial class FreeOfChargeUsing
+    {
+    }
+}
