@@ -8,6 +8,7 @@ using System.Web;
 using System.Web.Mvc;
 using WebsiteProject.Helper;
 using WebsiteProject.Models;
+using FormsAuthenticationExtensions;
 
 namespace WebsiteProject.Controllers
 {

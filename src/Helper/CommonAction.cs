@@ -34,6 +34,46 @@ namespace WebsiteProject.Helper
             { "m_PermissionGroupRole","GROUPID;ROLEID" },
         };
 
+        /// <summary>
+        /// The side menu of a user: the menu entries his groups' roles allow, as a tree.
+        /// </summary>
+        public static List<MenuRole> GetMenu(string userName)
+        {
+            using (var db = new ezTicketEntities())
+            {
+                // The roles of the user's active groups; an entry with no role is a heading.
+                var roles = from lg in db.m_PermissionLoginGroup
+                            join g in db.m_PermissionGroup on lg.GroupID equals g.ID
+                            join gr in db.m_PermissionGroupRole on g.ID equals gr.GroupID
+                            join r in db.m_PermissionRole on gr.RoleID equals r.ID
+                            where lg.UserName == userName && g.Inactive != true && g.IsDelete != true && r.Inactive != true && r.IsDelete != true
+                            select r.ID;
+                var menus = db.m_PermissionMenu.Where(x => x.Inactive != true && x.IsDelete != true && (x.RoleID == null || roles.Contains(x.RoleID.Value)))
+                    .OrderBy(x => x.Sort).ToList()
+                    .Select(x => new MenuRole { ID = x.ID, ParentID = x.ParentID, Name = x.Name, Url = x.Url, Controller = x.Controller }).ToList();
+                foreach (var item in menus)
+                {
+                    item.Children = menus.Where(x => x.ParentID == item.ID).ToList();
+                }
+                return menus.Where(x => x.ParentID == null && (x.Url != null || x.Children.Count > 0)).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The SQL statement that stores one synced row (column name to value) in a table.
+        /// </summary>
+        public static string BuildSqlStatement(IDictionary<string, object> args, string table, IDbConnection db)
+        {
+            // The row is updated where its key matches, else inserted; the values stay parameters
+            // named after their columns.
+            var keys = ExceptTableDic.ContainsKey(table) ? ExceptTableDic[table].Split(';') : new[] { "ID" };
+            var cols = args.Keys.ToList();
+            string where = string.Join(" AND ", keys.Select(k => string.Format("[{0}] = @{0}", k)));
+            string set = string.Join(", ", cols.Where(c => !keys.Contains(c, StringComparer.OrdinalIgnoreCase)).Select(c => string.Format("[{0}] = @{0}", c)));
+            return string.Format("IF EXISTS (SELECT 1 FROM [{0}] WHERE {1}) UPDATE [{0}] SET {2} WHERE {1} ELSE INSERT INTO [{0}] ({3}) VALUES ({4})",
+                table, where, set, string.Join(", ", cols.Select(c => "[" + c + "]")), string.Join(", ", cols.Select(c => "@" + c)));
+        }
+
         #region ProcImage
         public static Image FixedSize(Image imgPhoto, int Height, int Width, bool needToFill)
         {
@@ -280,7 +320,7 @@ namespace WebsiteProject.Helper
                             var client = new RestClient();
                             // Throws if the row has no site (null SiteID) or its site is inactive
                             // or missing, because only active sites are in the dictionary.
-                            client.BaseUrl = syncHostDic[aGetSite.Value];
+                            client.BaseUrl = new Uri(syncHostDic[aGetSite.Value]);
                             var request = new RestRequest(Method.POST);
                             request.RequestFormat = DataFormat.Json;
                             var body = new { TableName = tableItem.TableName, DataItem = dataItem };
@@ -331,7 +371,7 @@ namespace WebsiteProject.Helper
                             foreach (var dataItem in syncTableData)
                             {
                                 var client = new RestClient();
-                                client.BaseUrl = syncHostDic[siteItem.ID];
+                                client.BaseUrl = new Uri(syncHostDic[siteItem.ID]);
 
                                 var request = new RestRequest(Method.POST);
                                 request.RequestFormat = DataFormat.Json;
@@ -435,7 +475,7 @@ namespace WebsiteProject.Helper
                     foreach (var dataItem in syncTableData)
                     {
                         var client = new RestClient();
-                        client.BaseUrl = syncHost;
+                        client.BaseUrl = new Uri(syncHost);
 
                         var request = new RestRequest(Method.POST);
                         request.RequestFormat = DataFormat.Json;
@@ -535,12 +575,12 @@ namespace WebsiteProject.Helper
                 SendFrom = db.m_SystemConfig.First(x => x.ConfigKey == "EmailFrom").ConfigValue;
                 Subject = db.m_SystemConfig.First(x => x.ConfigKey == "EmailSubject").ConfigValue;
                 MimeMessage mailMessage = new MimeMessage();
-                mailMessage.From.Add(new MailboxAddress(SendFrom));
+                mailMessage.From.Add(MailboxAddress.Parse(SendFrom));
                 // Recipients may be separated by commas or semicolons, and empty entries are
                 // dropped.
                 foreach (var item in SendTo.Split(new string[] { ",", ";" }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    mailMessage.To.Add(new MailboxAddress(item.Trim()));
+                    mailMessage.To.Add(MailboxAddress.Parse(item.Trim()));
                 }
                 mailMessage.Subject = Subject;
                 mailMessage.Body = new TextPart("plain")

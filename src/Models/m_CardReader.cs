@@ -5,5 +5,15 @@ namespace WebsiteProject.Models
     
     public partial class m_CardReader
     {
+        public System.Guid ID { get; set; }
+        public string CardReader { get; set; }
+        public Nullable<int> Type { get; set; }
+        public Nullable<int> Length { get; set; }
+        public Nullable<bool> Inactive { get; set; }
+        public Nullable<bool> IsDelete { get; set; }
+        public string CreatedBy { get; set; }
+        public Nullable<System.DateTime> CreatedDate { get; set; }
+        public string UpdatedBy { get; set; }
+        public Nullable<System.DateTime> UpdatedDate { get; set; }
     }
 }

@@ -5,5 +5,9 @@ namespace WebsiteProject.Models
     
     public partial class m_MealShift
     {
+        public System.Guid ID { get; set; }
+        public string Name { get; set; }
+        public Nullable<bool> Inactive { get; set; }
+        public Nullable<bool> IsDelete { get; set; }
     }
 }

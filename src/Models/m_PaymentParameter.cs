@@ -5,5 +5,10 @@ namespace WebsiteProject.Models
     
     public partial class m_PaymentParameter
     {
+        public System.Guid ID { get; set; }
+        public Nullable<System.Guid> PaymentGatewayID { get; set; }
+        public string KeyName { get; set; }
+        public string Description { get; set; }
+        public Nullable<bool> IsDelete { get; set; }
     }
 }

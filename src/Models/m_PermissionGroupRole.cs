@@ -5,5 +5,7 @@ namespace WebsiteProject.Models
     
     public partial class m_PermissionGroupRole
     {
+        public System.Guid GroupID { get; set; }
+        public System.Guid RoleID { get; set; }
     }
 }

@@ -5,5 +5,7 @@ namespace WebsiteProject.Models
     
     public partial class m_PermissionLoginGroup
     {
+        public string UserName { get; set; }
+        public System.Guid GroupID { get; set; }
     }
 }

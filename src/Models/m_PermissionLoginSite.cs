@@ -5,5 +5,10 @@ namespace WebsiteProject.Models
     
     public partial class m_PermissionLoginSite
     {
+        public string Username { get; set; }
+        public System.Guid SiteID { get; set; }
+        public Nullable<bool> Inactive { get; set; }
+
+        public virtual m_Site m_Site { get; set; }
     }
 }

@@ -5,5 +5,9 @@ namespace WebsiteProject.Models
     
     public partial class m_Region_i18n
     {
+        public System.Guid ID { get; set; }
+        public Nullable<System.Guid> RegionID { get; set; }
+        public string LangCode { get; set; }
+        public string Name { get; set; }
     }
 }
