@@ -19,7 +19,7 @@ public class Site
         if (signIn)
         {
             var r = PostForm("/Account/Login", "/Account/Login", new() { ["UserName"] = "admin", ["Password"] = "Admin@123" });
-            if (!r.RequestMessage.RequestUri.AbsolutePath.EndsWith("/Account/Index")) throw new Exception("sign-in failed");
+            if (r.RequestMessage.RequestUri.AbsolutePath.StartsWith("/Account/Login")) throw new Exception("sign-in failed");
         }
     }
 

@@ -81,12 +81,12 @@ namespace WebsiteProject.Controllers
                         && (columnSearch[4] == null || x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[4].ToLower()))
                         && (columnSearch[5] == null || x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[5]))
                         && (columnSearch[6] == null || (x.UpdatedBy != null && x.UpdatedBy.ToLower().Contains(columnSearch[6].ToLower())))
-                        && (columnSearch[7] == null || x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[7]))).SortBy(param.SortOrder).Skip(param.Start).Take(param.Length).ToList()
+                        && (columnSearch[7] == null || x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[7]))).SortBy(param.SortOrder).ToList()
                         ;
 
                 }
                 else {
-                    obj = db.m_CardReader.Where(x => true && (x.IsDelete == null || x.IsDelete == false)).Select(x => new ezCardReader
+                    obj = db.m_CardReader.AsEnumerable().Where(x => true && (x.IsDelete == null || x.IsDelete == false)).Select(x => new ezCardReader
                     {
                         ID = x.ID,
                         CardReader = x.CardReader,
@@ -103,14 +103,14 @@ namespace WebsiteProject.Controllers
                         && (columnSearch[5] == null || x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[5]))
                         && (columnSearch[6] == null || (x.UpdatedBy != null && x.UpdatedBy.ToLower().Contains(columnSearch[6].ToLower())))
                         && (columnSearch[7] == null || x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[7]))
-                        ).SortBy(param.SortOrder).Skip(param.Start).Take(param.Length).ToList()
+                        ).SortBy(param.SortOrder).ToList()
                         ;
                 }
                 
                 DTResult<ezCardReader> result = new DTResult<ezCardReader>
                 {
                     draw = param.Draw,
-                    data = obj,
+                    data = obj.Skip(param.Start).Take(param.Length).ToList(),
                     recordsFiltered = obj.Count,
                     recordsTotal = obj.Count
                 };

@@ -90,7 +90,7 @@ namespace WebsiteProject.Controllers
                     {
                         ID = x.ID,
                         Code = x.Code,
-                        RegionCode = x.m_Region.Code,
+                        RegionCode = x.m_Region == null ? "" : x.m_Region.Code,
                         CreatedBy = x.CreatedBy,
                         CreatedDate = x.CreatedDate,
                         UpdatedBy = x.UpdatedBy,
@@ -148,7 +148,7 @@ namespace WebsiteProject.Controllers
         ).AsQueryable().SortBy(param.SortOrder).Select(x => new
         {
             Code = x.Code,
-            RegionCode = x.m_Region.Code,
+            RegionCode = x.m_Region == null ? "" : x.m_Region.Code,
             CreatedBy = x.CreatedBy,
             CreatedDate = x.CreatedDate,
             UpdatedBy = x.UpdatedBy,
@@ -182,7 +182,7 @@ namespace WebsiteProject.Controllers
         ).AsQueryable().SortBy(param.SortOrder).Select(x => new
         {
             Code = x.Code,
-            RegionCode = x.m_Region.Code,
+            RegionCode = x.m_Region == null ? "" : x.m_Region.Code,
             CreatedBy = x.CreatedBy,
             CreatedDate = x.CreatedDate,
             UpdatedBy = x.UpdatedBy,

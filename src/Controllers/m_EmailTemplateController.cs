@@ -282,7 +282,7 @@ namespace WebsiteProject.Controllers
 
            
 
-            return View(objs);
+            return View(ezEmailTemplate);
         }
 
         public ActionResult Edit(Guid? id)

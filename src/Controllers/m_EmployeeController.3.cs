@@ -52,5 +52,56 @@ namespace WebsiteProject.Controllers
             ViewBag.EMeal = new MultiSelectList(db.m_MealShift.Where(x => x.Inactive == false && x.IsDelete == false).OrderBy(x => x.Name), "ID", "Name");
             return View();
         }
+
+        // POST: Create, the same fields as the Edit POST
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        public ActionResult Create(m_Employee m_Employee, string WorkingDateStr, string DateOfBirthStr, string IdentityDateStr, Guid[] EmployeeZones, Guid[] EmployeeMeals, HttpPostedFileBase ImageProperties)
+        {
+            try
+            {
+                if (!string.IsNullOrWhiteSpace(WorkingDateStr)) m_Employee.WorkingDate = DateTime.ParseExact(WorkingDateStr, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                if (!string.IsNullOrWhiteSpace(DateOfBirthStr)) m_Employee.DateOfBirth = DateTime.ParseExact(DateOfBirthStr, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                if (!string.IsNullOrWhiteSpace(IdentityDateStr)) m_Employee.IdentityDate = DateTime.ParseExact(IdentityDateStr, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+            }
+            catch
+            {
+                ModelState.AddModelError("", "WorkingDate/DateOfBirth phải theo format dd/MM/yyyy");
+            }
+            if (ModelState.IsValid)
+            {
+                if (ImageProperties != null)
+                {
+                    using (System.IO.MemoryStream memory = new System.IO.MemoryStream())
+                    {
+                        System.Drawing.Image image = System.Drawing.Image.FromStream(ImageProperties.InputStream, true, true);
+                        WebsiteProject.Helper.CommonAction.FixedSize(image, 250, 250, false).Save(memory, image.RawFormat);
+                        m_Employee.Avatar = memory.ToArray();
+                        m_Employee.ImageType = string.Format("data:{0};base64", ImageProperties.ContentType);
+                    }
+                }
+                m_Employee.ID = Guid.NewGuid();
+                m_Employee.Inactive = false;
+                m_Employee.IsDelete = false;
+                m_Employee.CreatedDate = DateTime.Now;
+                m_Employee.CreatedBy = HttpContext.User.Identity.Name;
+                db.m_Employee.Add(m_Employee);
+                foreach (Guid lo in EmployeeZones ?? new Guid[0])
+                {
+                    db.m_EmployeeZone.Add(new m_EmployeeZone { ID = Guid.NewGuid(), EmployeeID = m_Employee.ID, ZoneID = lo, Inactive = false, IsDelete = false, CreatedDate = DateTime.Now, CreatedBy = m_Employee.CreatedBy });
+                }
+                foreach (Guid lo in EmployeeMeals ?? new Guid[0])
+                {
+                    db.m_EmployeeMealShift.Add(new m_EmployeeMealShift { ID = Guid.NewGuid(), EmployeeID = m_Employee.ID, MealShiftID = lo, Inactive = false, IsDelete = false, CreatedDate = DateTime.Now, CreatedBy = m_Employee.CreatedBy });
+                }
+                db.SaveChanges();
+                return RedirectToAction("Index");
+            }
+
+            // Invalid input: the pick lists of the GET form again; the posted choices and date texts
+            // come back from ModelState.
+            Create();
+            return View(m_Employee);
+        }
     }
 }

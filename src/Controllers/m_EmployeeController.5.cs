@@ -103,7 +103,7 @@ namespace WebsiteProject.Controllers
                     var list = db.m_EmployeeZone.Where(x => aCurrentEZoneList.Contains(x.ID));
                     foreach (var lo in list)
                     {
-                        if (!EmployeeZones.Contains(lo.ID))
+                        if (!EmployeeZones.Contains(lo.ZoneID.Value))
                         {
                             var record = db.m_EmployeeZone.Find(lo.ID);
                             record.Inactive = true;
@@ -117,7 +117,7 @@ namespace WebsiteProject.Controllers
                     // saved one at a time.
                     foreach (Guid lo in EmployeeZones)
                     {
-                        if (list.Count(x => x.ID == lo) == 0)
+                        if (list.Count(x => x.ZoneID == lo) == 0)
                         {
                             m_EmployeeZone record = new m_EmployeeZone();
                             record.ID = Guid.NewGuid();
@@ -146,7 +146,7 @@ namespace WebsiteProject.Controllers
                     var list = db.m_EmployeeMealShift.Where(x => aCurrentEMealList.Contains(x.ID));
                     foreach (var lo in list)
                     {
-                        if (!EmployeeMeals.Contains(lo.ID))
+                        if (!EmployeeMeals.Contains(lo.MealShiftID.Value))
                         {
                             var record = db.m_EmployeeMealShift.Find(lo.ID);
                             record.Inactive = true;
@@ -158,7 +158,7 @@ namespace WebsiteProject.Controllers
 
                     foreach (Guid lo in EmployeeMeals)
                     {
-                        if (list.Count(x => x.ID == lo) == 0)
+                        if (list.Count(x => x.MealShiftID == lo) == 0)
                         {
                             m_EmployeeMealShift record = new m_EmployeeMealShift();
                             record.ID = Guid.NewGuid();
@@ -194,7 +194,7 @@ namespace WebsiteProject.Controllers
             // Echoes the raw strings back so the user sees what they typed, even when it failed to
             // parse.
             ViewBag.WorkingDateStr = WorkingDateStr;
-            ViewBag.DateOfBirth = DateOfBirthStr;
+            ViewBag.DateOfBirthStr = DateOfBirthStr;
             ViewBag.IdentityDateStr = IdentityDateStr;
             ViewBag.EZone = new MultiSelectList(db.m_Zone.Where(x => x.Inactive == false && x.IsDelete == false).OrderBy(x => x.ZoneCode), "ID", "ZoneCode", EmployeeZones);
             ViewBag.EMeal = new MultiSelectList(db.m_MealShift.Where(x => x.Inactive == false && x.IsDelete == false).OrderBy(x => x.Name), "ID", "Name", EmployeeMeals);

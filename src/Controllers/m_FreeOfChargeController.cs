@@ -412,7 +412,7 @@ namespace WebsiteProject.Controllers
                 db.SaveChanges();
 
                 // Check delete details
-                var currentDetailIds = model.m_FreeOfChargeService.Select(x => x.ID);
+                var currentDetailIds = model.m_FreeOfChargeService.Select(x => x.ID).ToList();
                 var newDetailIds = m_FreeOfCharge.Details.Where(x => x.ID != null).Select(x => x.ID.Value);
                 foreach (Guid deleteId in currentDetailIds.Except(newDetailIds))
                 {

@@ -224,8 +224,6 @@ namespace WebsiteProject.Controllers
         public ActionResult Create(ezPaymentGateway ezPaymentGateway)
         {
             var m_PaymentGateway = ezPaymentGateway.ForceType<m_PaymentGateway>();
-            // The conversion runs before validation, so invalid input redisplays the converted
-            // entity rather than the posted view model.
             if (ModelState.IsValid)
             {
                 m_PaymentGateway.ID = Guid.NewGuid();
@@ -265,7 +263,7 @@ namespace WebsiteProject.Controllers
                 return RedirectToAction("Index");
             }
 
-            return View(m_PaymentGateway);
+            return View(ezPaymentGateway);
         }
         public ActionResult Edit(Guid? id)
         {

@@ -192,13 +192,13 @@ namespace WebsiteProject.Controllers
             {
                 ID = x.ID,
                 Name = x.ServiceCode + " - " + string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))
-            }), "ID", "ServiceCode", m_ProfilePaymentMethod.ServiceID);
+            }), "ID", "Name", m_ProfilePaymentMethod.ServiceID);
 
             ViewBag.ProfileID = new SelectList(db.m_Profile.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new
             {
                 ID = x.ID,
                 Name = x.ProfileCode + " # " + x.Name + " # " + x.IdentityCard
-            }), "ID", "ProfileCode", m_ProfilePaymentMethod.ProfileID);
+            }), "ID", "Name", m_ProfilePaymentMethod.ProfileID);
 
             return View(m_ProfilePaymentMethod);
         }
@@ -214,13 +214,13 @@ namespace WebsiteProject.Controllers
             {
                 ID = x.ID,
                 Name = x.ServiceCode + " - " + string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))
-            }), "ID", "ServiceCode");
+            }), "ID", "Name");
 
             ViewBag.ProfileID = new SelectList(db.m_Profile.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new
             {
                 ID = x.ID,
                 Name = x.ProfileCode + " # " + x.Name + " # " + x.IdentityCard
-            }), "ID", "ProfileCode");
+            }), "ID", "Name");
             return View();
         }
 
@@ -253,13 +253,13 @@ namespace WebsiteProject.Controllers
             {
                 ID = x.ID,
                 Name = x.ServiceCode + " - " + string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))
-            }), "ID", "ServiceCode");
+            }), "ID", "Name");
 
             ViewBag.ProfileID = new SelectList(db.m_Profile.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new
             {
                 ID = x.ID,
                 Name = x.ProfileCode + " # " + x.Name + " # " + x.IdentityCard
-            }), "ID", "ProfileCode");
+            }), "ID", "Name");
 
             return View(m_ProfilePaymentMethod);
         }
@@ -286,13 +286,13 @@ namespace WebsiteProject.Controllers
             {
                 ID = x.ID,
                 Name = x.ServiceCode + " - " + string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))
-            }), "ID", "ServiceCode", m_ProfilePaymentMethod.ServiceID);
+            }), "ID", "Name", m_ProfilePaymentMethod.ServiceID);
 
             ViewBag.ProfileID = new SelectList(db.m_Profile.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new
             {
                 ID = x.ID,
                 Name = x.ProfileCode + " # " + x.Name + " # " + x.IdentityCard
-            }), "ID", "ProfileCode", m_ProfilePaymentMethod.ProfileID);
+            }), "ID", "Name", m_ProfilePaymentMethod.ProfileID);
 
             return View(m_ProfilePaymentMethod);
         }
@@ -330,13 +330,13 @@ namespace WebsiteProject.Controllers
             {
                 ID = x.ID,
                 Name = x.ServiceCode + " - " + string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))
-            }), "ID", "ServiceCode", m_ProfilePaymentMethod.ServiceID);
+            }), "ID", "Name", m_ProfilePaymentMethod.ServiceID);
 
             ViewBag.ProfileID = new SelectList(db.m_Profile.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new
             {
                 ID = x.ID,
                 Name = x.ProfileCode + " # " + x.Name + " # " + x.IdentityCard
-            }), "ID", "ProfileCode", m_ProfilePaymentMethod.ProfileID);
+            }), "ID", "Name", m_ProfilePaymentMethod.ProfileID);
 
             return View(m_ProfilePaymentMethod);
         }

@@ -170,5 +170,73 @@ namespace WebsiteProject.Controllers
                 "K", "V", ezSite.WardID);
             return View(ezSite);
         }
+
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        public ActionResult Edit(ezSite ezSite, Guid id)
+        {
+            m_Site item = db.m_Site.Find(id);
+            if (item == null)
+            {
+                return HttpNotFound();
+            }
+            if (db.m_Site.Count(x => x.SiteCode == ezSite.SiteCode && x.ID != id) > 0)
+            {
+                ModelState.AddModelError("", "Site code đã tồn tại. Hãy nhập site code khác.");
+            }
+            if (ModelState.IsValid)
+            {
+                item.SiteCode = ezSite.SiteCode;
+                item.Email = ezSite.Email;
+                item.FeaturedBoosts = ezSite.FeaturedBoosts;
+                item.Hotline = ezSite.Hotline;
+                item.Lat = ezSite.Lat;
+                item.Lng = ezSite.Lng;
+                item.LogoUrl = ezSite.LogoUrl;
+                item.PhoneNum = ezSite.PhoneNum;
+                item.StarRanking = ezSite.StarRanking;
+                item.SiteSettingID = ezSite.SiteSettingID;
+                item.PriceFrom = ezSite.PriceFrom;
+                item.CurrencyCode = ezSite.CurrencyCode;
+                item.OtherRefLink1 = ezSite.OtherRefLink1;
+                item.OtherRefLink2 = ezSite.OtherRefLink2;
+                item.SaleContacts = ezSite.SaleContacts;
+                item.SalePhoneNums = ezSite.SalePhoneNums;
+                item.WardID = ezSite.WardID;
+                item.DistrictID = ezSite.DistrictID;
+                item.CityID = ezSite.CityID;
+                item.ServerName = ezSite.ServerName;
+                item.DatabaseName = ezSite.DatabaseName;
+                item.Username = ezSite.Username;
+                item.Password = ezSite.Password;
+                item.UpdatedDate = DateTime.Now;
+                item.UpdatedBy = System.Web.HttpContext.Current.User.Identity.Name;
+                db.SaveChanges();
+
+                // Texts are matched to the stored rows by LangCode; a language with no row gets one.
+                foreach (ezSite_i18n _class in ezSite.SiteLang)
+                {
+                    m_Site_i18n site_i18n = item.m_Site_i18n.FirstOrDefault(x => x.LangCode == _class.LangCode);
+                    if (site_i18n == null)
+                    {
+                        site_i18n = new m_Site_i18n() { ID = Guid.NewGuid(), SiteID = item.ID, LangCode = _class.LangCode, IsDelete = false };
+                        db.m_Site_i18n.Add(site_i18n);
+                    }
+                    site_i18n.Title = _class.Title;
+                    site_i18n.Description = _class.Description;
+                    site_i18n.Address = _class.Address;
+                    site_i18n.City = _class.City;
+                    site_i18n.Country = _class.Country;
+                    site_i18n.Location = _class.Location;
+                    db.SaveChanges();
+                }
+                return RedirectToAction("Index");
+            }
+            ViewBag.SiteSettingID = new SelectList(db.m_SiteSetting, "ID", "OpenTime", ezSite.SiteSettingID);
+            ViewBag.CityID = new SelectList(db.m_City.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new { K = x.ID, V = string.Join("/", x.m_City_i18n.OrderByDescending(y => y.LangCode).Select(y => y.Name)) }).OrderBy(z => z.V), "K", "V", ezSite.CityID);
+            ViewBag.DistrictID = new SelectList(db.m_District.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.CityID == ezSite.CityID).Select(x => new { K = x.ID, V = string.Join("/", x.m_District_i18n.OrderByDescending(y => y.LangCode).Select(y => y.Name)) }).OrderBy(z => z.V), "K", "V", ezSite.DistrictID);
+            ViewBag.WardID = new SelectList(db.m_Ward.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.DistrictID == ezSite.DistrictID).Select(x => new { K = x.ID, V = string.Join("/", x.m_Ward_i18n.OrderByDescending(y => y.LangCode).Select(y => y.Name)) }).OrderBy(z => z.V), "K", "V", ezSite.WardID);
+            return View(ezSite);
+        }
     }
 }

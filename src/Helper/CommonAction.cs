@@ -738,7 +738,7 @@ namespace WebsiteProject.Helper
             { "m_Region","m_City"},
             { "m_SaleInCharge",""},
             { "m_Seat",""},
-            { "m_Service","m_ServiceRate;m_ServiceGenerate;m_ServiceAllocated;m_ServicePackage"},
+            { "m_Service","m_ServiceGenerate;m_ServiceAllocated;m_ServicePackage"},
             { "m_ServiceAllocated",""},
             { "m_ServiceGenerate",""},
             { "m_ServiceGroup","m_ServiceSubGroup;m_Service"},

@@ -5,5 +5,8 @@ namespace WebsiteProject.Models
     
     public partial class BookingPayment
     {
+        public System.Guid ID { get; set; }
+        public Nullable<System.Guid> BookingID { get; set; }
+        public Nullable<decimal> Amount { get; set; }
     }
 }

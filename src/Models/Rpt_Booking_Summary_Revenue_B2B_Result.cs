@@ -9,7 +9,6 @@ namespace WebsiteProject.Models
         public string ProfileName { get; set; }
         public string TaxNo { get; set; }
         public Nullable<int> BookingCount { get; set; }
-        public Nullable<int> Quantity { get; set; }
         public Nullable<decimal> TotalAmount { get; set; }
         public Nullable<decimal> PaidAmount { get; set; }
         public Nullable<decimal> RemainAmount { get; set; }

@@ -9,6 +9,7 @@ namespace WebsiteProject.Models
         public string ProfileCode { get; set; }
         public string Name { get; set; }
         public string IdentityCard { get; set; }
+        public string TaxNo { get; set; }
         public Nullable<bool> Inactive { get; set; }
         public Nullable<bool> IsDelete { get; set; }
     }

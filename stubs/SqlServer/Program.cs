@@ -38,7 +38,7 @@ static class Program
                 default: Console.Error.WriteLine("usage: SqlServer [--pg <npgsql connection string>] [--port <n>] [--script <file.sql>]"); return 2;
             }
         }
-        var csb = new NpgsqlConnectionStringBuilder(pg) { SearchPath = "dbo,public,pg_catalog" };
+        var csb = new NpgsqlConnectionStringBuilder(pg) { SearchPath = "dbo,ez,public,pg_catalog" };
         Engine.Cs = csb.ConnectionString;
         Setup(csb, script);
         var l = new TcpListener(IPAddress.Loopback, port);
@@ -57,7 +57,9 @@ static class Program
         var admin = new NpgsqlConnectionStringBuilder(csb.ConnectionString) { Database = "postgres", Pooling = false };
         using (var c = new NpgsqlConnection(admin.ConnectionString))
         {
-            c.Open();
+            for (int i = 0; ; i++) // PostgreSQL may still be starting
+                try { c.Open(); break; }
+                catch (Exception e) when (i < 60 && e is NpgsqlException or SocketException) { Thread.Sleep(1000); }
             using var q = new NpgsqlCommand("SELECT 1 FROM pg_database WHERE datname = $1", c) { Parameters = { new() { Value = csb.Database } } };
             if (q.ExecuteScalar() == null)
             {
@@ -88,7 +90,7 @@ static class Program
 sealed class Engine : IDisposable
 {
     public static string Cs;
-    static readonly ConcurrentDictionary<(uint, short), string> Names = new(); // (table oid, attnum) -> column name as CREATE TABLE spelled it
+    static readonly ConcurrentDictionary<(uint, short), (string name, bool tiny)> Names = new(); // (table oid, attnum) -> column as CREATE TABLE spelled it
     static long txSeq;
     readonly NpgsqlConnection pg;
     long tx, rowcount;
@@ -103,39 +105,44 @@ sealed class Engine : IDisposable
     [
         "CREATE EXTENSION IF NOT EXISTS citext SCHEMA public",
         "CREATE SCHEMA IF NOT EXISTS dbo",
-        "CREATE TABLE IF NOT EXISTS public.ez_procs(name citext PRIMARY KEY, params text NOT NULL, body text NOT NULL)",
-        "CREATE TABLE IF NOT EXISTS public.ez_names(rel oid, attnum smallint, name text NOT NULL, PRIMARY KEY (rel, attnum))",
+        "CREATE SCHEMA IF NOT EXISTS ez",
+        "CREATE TABLE IF NOT EXISTS ez.procs(name citext PRIMARY KEY, params text NOT NULL, body text NOT NULL)",
+        "CREATE TABLE IF NOT EXISTS ez.names(rel oid, attnum smallint, name text NOT NULL, tiny boolean NOT NULL, PRIMARY KEY (rel, attnum))",
         // 1/0 go into bit (boolean) columns as in SQL Server
         "UPDATE pg_cast SET castcontext = 'a' WHERE castsource = 'integer'::regtype AND casttarget = 'boolean'::regtype",
-        "CREATE OR REPLACE FUNCTION public.isnull(anycompatible, anycompatible) RETURNS anycompatible LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, $2)'",
-        "CREATE OR REPLACE FUNCTION public.isnull(boolean, integer) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, $2 <> 0)'",
-        "CREATE OR REPLACE FUNCTION public.getdate() RETURNS timestamp LANGUAGE sql STABLE AS 'SELECT localtimestamp'",
-        "CREATE OR REPLACE FUNCTION public.newid() RETURNS uuid LANGUAGE sql VOLATILE AS 'SELECT gen_random_uuid()'",
-        "CREATE OR REPLACE FUNCTION public.len(text) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT length(rtrim($1))'",
-        "CREATE OR REPLACE FUNCTION public.ez_eq(boolean, integer) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT $1 = ($2 <> 0)'",
-        "CREATE OR REPLACE FUNCTION public.ez_eq(integer, boolean) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT ($1 <> 0) = $2'",
-        "CREATE OR REPLACE FUNCTION public.ez_ne(boolean, integer) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT $1 <> ($2 <> 0)'",
-        "CREATE OR REPLACE FUNCTION public.ez_ne(integer, boolean) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT ($1 <> 0) <> $2'",
-        "CREATE OR REPLACE FUNCTION public.ez_cat(citext, citext) RETURNS citext LANGUAGE sql IMMUTABLE AS 'SELECT ($1::text || $2::text)::citext'",
-        "CREATE OR REPLACE FUNCTION public.ez_cat(text, text) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT $1 || $2'",
-        .. "ltrim(citext) rtrim(citext) upper(citext) lower(citext) left(citext,integer) right(citext,integer) substring(citext,integer,integer) replace(citext,citext,citext)"
-            .Split(' ').Select(f => $"CREATE OR REPLACE FUNCTION public.{f} RETURNS citext LANGUAGE sql IMMUTABLE AS " +
-                $"'SELECT pg_catalog.{f[..f.IndexOf('(')]}($1::text{(f.Contains(",integer,") ? ", $2, $3" : f.Contains("integer") ? ", $2" : f.Contains("citext,") ? ", $2::text, $3::text" : "")})::citext'"),
-        "CREATE OR REPLACE FUNCTION public.serverproperty(text) RETURNS text LANGUAGE sql IMMUTABLE AS $$SELECT CASE lower($1) " +
+        "CREATE OR REPLACE FUNCTION ez.isnull(anycompatible, anycompatible) RETURNS anycompatible LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, $2)'",
+        "CREATE OR REPLACE FUNCTION ez.isnull(boolean, integer) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, $2 <> 0)'",
+        "CREATE OR REPLACE FUNCTION ez.getdate() RETURNS timestamp LANGUAGE sql STABLE AS 'SELECT localtimestamp'",
+        "CREATE OR REPLACE FUNCTION ez.sysdatetime() RETURNS timestamp LANGUAGE sql STABLE AS 'SELECT localtimestamp'",
+        "CREATE OR REPLACE FUNCTION ez.sysutcdatetime() RETURNS timestamp LANGUAGE sql STABLE AS 'SELECT timezone(''utc'', now())'",
+        "CREATE OR REPLACE FUNCTION ez.charindex(citext, citext) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT strpos($2, $1)'",
+        "CREATE OR REPLACE FUNCTION ez.newid() RETURNS uuid LANGUAGE sql VOLATILE AS 'SELECT gen_random_uuid()'",
+        "CREATE OR REPLACE FUNCTION ez.len(text) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT length(rtrim($1))'",
+        "CREATE OR REPLACE FUNCTION ez.eq(boolean, integer) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT $1 = ($2 <> 0)'",
+        "CREATE OR REPLACE FUNCTION ez.eq(integer, boolean) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT ($1 <> 0) = $2'",
+        "CREATE OR REPLACE FUNCTION ez.ne(boolean, integer) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT $1 <> ($2 <> 0)'",
+        "CREATE OR REPLACE FUNCTION ez.ne(integer, boolean) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT ($1 <> 0) <> $2'",
+        "CREATE OR REPLACE FUNCTION ez.cat(citext, citext) RETURNS citext LANGUAGE sql IMMUTABLE AS 'SELECT ($1::text || $2::text)::citext'",
+        "CREATE OR REPLACE FUNCTION ez.cat(text, text) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT $1 || $2'",
+        .. new[] { "ltrim(citext)|pg_catalog.ltrim($1::text)", "rtrim(citext)|pg_catalog.rtrim($1::text)", "upper(citext)|pg_catalog.upper($1::text)",
+            "lower(citext)|pg_catalog.lower($1::text)", "left(citext, integer)|pg_catalog.left($1::text, $2)", "right(citext, integer)|pg_catalog.right($1::text, $2)",
+            "substring(citext, integer, integer)|pg_catalog.substring($1::text, $2, $3)", "replace(citext, citext, citext)|public.replace($1, $2, $3)" }
+            .Select(f => $"CREATE OR REPLACE FUNCTION ez.{f.Split('|')[0]} RETURNS citext LANGUAGE sql IMMUTABLE AS 'SELECT {f.Split('|')[1]}::citext'"),
+        "CREATE OR REPLACE FUNCTION ez.serverproperty(text) RETURNS text LANGUAGE sql IMMUTABLE AS $$SELECT CASE lower($1) " +
             "WHEN 'engineedition' THEN '3' WHEN 'productversion' THEN '11.0.2100.60' WHEN 'edition' THEN 'Developer Edition' END$$",
         // DATEPART/DATEADD/DATEDIFF(part, ...): the rewrite passes the part as a string
-        "CREATE OR REPLACE FUNCTION public.ez_part(text) RETURNS text LANGUAGE sql IMMUTABLE AS $$SELECT CASE lower($1) WHEN 'yy' THEN 'year' " +
+        "CREATE OR REPLACE FUNCTION ez.part(text) RETURNS text LANGUAGE sql IMMUTABLE AS $$SELECT CASE lower($1) WHEN 'yy' THEN 'year' " +
             "WHEN 'yyyy' THEN 'year' WHEN 'qq' THEN 'quarter' WHEN 'q' THEN 'quarter' WHEN 'mm' THEN 'month' WHEN 'm' THEN 'month' WHEN 'dayofyear' THEN 'doy' " +
             "WHEN 'dy' THEN 'doy' WHEN 'y' THEN 'doy' WHEN 'dd' THEN 'day' WHEN 'd' THEN 'day' WHEN 'wk' THEN 'week' WHEN 'ww' THEN 'week' WHEN 'weekday' THEN 'dow' " +
             "WHEN 'dw' THEN 'dow' WHEN 'hh' THEN 'hour' WHEN 'mi' THEN 'minute' WHEN 'n' THEN 'minute' WHEN 'ss' THEN 'second' WHEN 's' THEN 'second' " +
             "WHEN 'ms' THEN 'millisecond' ELSE lower($1) END$$",
-        "CREATE OR REPLACE FUNCTION public.datepart(text, timestamp) RETURNS integer LANGUAGE sql IMMUTABLE AS $$SELECT CASE public.ez_part($1) " +
+        "CREATE OR REPLACE FUNCTION ez.datepart(text, timestamp) RETURNS integer LANGUAGE sql IMMUTABLE AS $$SELECT CASE ez.part($1) " +
             "WHEN 'dow' THEN date_part('dow', $2)::int + 1 WHEN 'millisecond' THEN date_part('milliseconds', $2)::int % 1000 " +
-            "ELSE floor(date_part(public.ez_part($1), $2))::int END$$",
-        "CREATE OR REPLACE FUNCTION public.dateadd(text, double precision, timestamp) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $$SELECT $3 + trunc($2) * " +
-            "CASE public.ez_part($1) WHEN 'quarter' THEN interval '3 months' WHEN 'week' THEN interval '7 days' WHEN 'doy' THEN interval '1 day' " +
-            "WHEN 'dow' THEN interval '1 day' ELSE ('1 ' || public.ez_part($1))::interval END$$",
-        "CREATE OR REPLACE FUNCTION public.datediff(text, timestamp, timestamp) RETURNS integer LANGUAGE sql IMMUTABLE AS $$SELECT CASE public.ez_part($1) " +
+            "ELSE floor(date_part(ez.part($1), $2))::int END$$",
+        "CREATE OR REPLACE FUNCTION ez.dateadd(text, double precision, timestamp) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $$SELECT $3 + trunc($2) * " +
+            "CASE ez.part($1) WHEN 'quarter' THEN interval '3 months' WHEN 'week' THEN interval '7 days' WHEN 'doy' THEN interval '1 day' " +
+            "WHEN 'dow' THEN interval '1 day' ELSE ('1 ' || ez.part($1))::interval END$$",
+        "CREATE OR REPLACE FUNCTION ez.datediff(text, timestamp, timestamp) RETURNS integer LANGUAGE sql IMMUTABLE AS $$SELECT CASE ez.part($1) " +
             "WHEN 'year' THEN date_part('year', $3) - date_part('year', $2) " +
             "WHEN 'quarter' THEN (date_part('year', $3) - date_part('year', $2)) * 4 + date_part('quarter', $3) - date_part('quarter', $2) " +
             "WHEN 'month' THEN (date_part('year', $3) - date_part('year', $2)) * 12 + date_part('month', $3) - date_part('month', $2) " +
@@ -144,19 +151,19 @@ sealed class Engine : IDisposable
             "WHEN 'minute' THEN date_part('epoch', date_trunc('minute', $3) - date_trunc('minute', $2)) / 60 " +
             "WHEN 'second' THEN date_part('epoch', date_trunc('second', $3) - date_trunc('second', $2)) " +
             "WHEN 'millisecond' THEN floor(date_part('epoch', $3 - $2) * 1000) ELSE $3::date - $2::date END::int$$",
-        "CREATE OR REPLACE FUNCTION public.ez_cnt(integer, anyelement) RETURNS integer LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 + 1'",
+        "CREATE OR REPLACE FUNCTION ez.cnt(integer, anyelement) RETURNS integer LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 + 1'",
         // operators and aggregates (skipped when they exist): bit = int, string + string, and COUNT/SUM typed as in SQL Server
-        "CREATE OPERATOR public.= (LEFTARG = boolean, RIGHTARG = integer, FUNCTION = public.ez_eq)",
-        "CREATE OPERATOR public.= (LEFTARG = integer, RIGHTARG = boolean, FUNCTION = public.ez_eq)",
-        "CREATE OPERATOR public.<> (LEFTARG = boolean, RIGHTARG = integer, FUNCTION = public.ez_ne)",
-        "CREATE OPERATOR public.<> (LEFTARG = integer, RIGHTARG = boolean, FUNCTION = public.ez_ne)",
-        "CREATE OPERATOR public.+ (LEFTARG = citext, RIGHTARG = citext, FUNCTION = public.ez_cat)",
-        "CREATE OPERATOR public.+ (LEFTARG = text, RIGHTARG = text, FUNCTION = public.ez_cat)",
-        "CREATE AGGREGATE public.count(*) (SFUNC = int4inc, STYPE = integer, INITCOND = '0')",
+        "CREATE OPERATOR ez.= (LEFTARG = boolean, RIGHTARG = integer, FUNCTION = ez.eq)",
+        "CREATE OPERATOR ez.= (LEFTARG = integer, RIGHTARG = boolean, FUNCTION = ez.eq)",
+        "CREATE OPERATOR ez.<> (LEFTARG = boolean, RIGHTARG = integer, FUNCTION = ez.ne)",
+        "CREATE OPERATOR ez.<> (LEFTARG = integer, RIGHTARG = boolean, FUNCTION = ez.ne)",
+        "CREATE OPERATOR ez.+ (LEFTARG = citext, RIGHTARG = citext, FUNCTION = ez.cat)",
+        "CREATE OPERATOR ez.+ (LEFTARG = text, RIGHTARG = text, FUNCTION = ez.cat)",
+        "CREATE AGGREGATE ez.count(*) (SFUNC = int4inc, STYPE = integer, INITCOND = '0')",
         .. "smallint integer bigint numeric real float8 boolean uuid text citext varchar timestamp timestamptz date time bytea".Split(' ')
-            .Select(t => $"CREATE AGGREGATE public.count({t}) (SFUNC = public.ez_cnt, STYPE = integer, INITCOND = '0')"),
-        "CREATE AGGREGATE public.sum(integer) (SFUNC = int4pl, STYPE = integer)",
-        "CREATE AGGREGATE public.sum(bigint) (SFUNC = int8pl, STYPE = bigint)",
+            .Select(t => $"CREATE AGGREGATE ez.count({t}) (SFUNC = ez.cnt, STYPE = integer, INITCOND = '0')"),
+        "CREATE AGGREGATE ez.sum(integer) (SFUNC = int4pl, STYPE = integer)",
+        "CREATE AGGREGATE ez.sum(bigint) (SFUNC = int8pl, STYPE = bigint)",
     ];
 
     // Creates the helpers; returns true when schema dbo has no tables yet.
@@ -164,11 +171,11 @@ sealed class Engine : IDisposable
     {
         foreach (var h in Helpers)
             try { Exec(h); }
-            catch (PostgresException e) when (e.SqlState is "42723" or "42710") { }
+            catch (PostgresException e) { if (e.SqlState is not ("42723" or "42710")) Console.Error.WriteLine($"setup: {e.MessageText}\n  {h}"); }
         pg.ReloadTypes();
-        using (var c = Cmd("SELECT rel, attnum, name FROM public.ez_names"))
+        using (var c = Cmd("SELECT rel, attnum, name, tiny FROM ez.names"))
         using (var r = c.ExecuteReader())
-            while (r.Read()) Names[(r.GetFieldValue<uint>(0), r.GetInt16(1))] = r.GetString(2);
+            while (r.Read()) Names[(r.GetFieldValue<uint>(0), r.GetInt16(1))] = (r.GetString(2), r.GetBoolean(3));
         return Convert.ToInt64(Cmd("SELECT count(*) FROM pg_tables WHERE schemaname = 'dbo'").ExecuteScalar()) == 0;
     }
 
@@ -242,7 +249,7 @@ sealed class Engine : IDisposable
         var toks = TSql.Lex(sql);
         if (TSql.IsProc(toks, sql, out var name, out var prms, out var body))
         {
-            Exec("INSERT INTO public.ez_procs(name, params, body) VALUES ($1, $2, $3) ON CONFLICT (name) DO UPDATE SET params = EXCLUDED.params, body = EXCLUDED.body",
+            Exec("INSERT INTO ez.procs(name, params, body) VALUES ($1, $2, $3) ON CONFLICT (name) DO UPDATE SET params = EXCLUDED.params, body = EXCLUDED.body",
                 name, prms, body);
             w.Done(done, 1, 0, 0);
             return;
@@ -272,18 +279,18 @@ sealed class Engine : IDisposable
                 throw;
             }
             any = true;
-            foreach (var (tbl, col, orig) in rw.Cols)
+            foreach (var (tbl, col, orig, tiny) in rw.Cols)
             {
-                using var c = Cmd("INSERT INTO public.ez_names SELECT attrelid, attnum, $3 FROM pg_attribute WHERE attrelid = $1::regclass AND attname = $2 " +
-                    "ON CONFLICT (rel, attnum) DO UPDATE SET name = EXCLUDED.name RETURNING rel, attnum", tbl, col, orig);
+                using var c = Cmd("INSERT INTO ez.names SELECT attrelid, attnum, $3, $4 FROM pg_attribute WHERE attrelid = $1::regclass AND attname = $2 " +
+                    "ON CONFLICT (rel, attnum) DO UPDATE SET name = EXCLUDED.name, tiny = EXCLUDED.tiny RETURNING rel, attnum", tbl, col, orig, tiny);
                 using var r = c.ExecuteReader();
-                if (r.Read()) Names[(r.GetFieldValue<uint>(0), r.GetInt16(1))] = orig;
+                if (r.Read()) Names[(r.GetFieldValue<uint>(0), r.GetInt16(1))] = (orig, tiny);
             }
         }
         if (!any) w.Done(done, 1, 0, 0);
     }
 
-    enum CT { I2, I4, I8, Bit, F4, F8, Guid, Dec, DT2, Date, Time, Str, Bin }
+    enum CT { I1, I2, I4, I8, Bit, F4, F8, Guid, Dec, DT2, Date, Time, Str, Bin }
 
     void Run(string q, List<NpgsqlParameter> args, TSql.Rw rw, W w, int done)
     {
@@ -317,11 +324,14 @@ sealed class Engine : IDisposable
         finally { running = null; }
     }
 
+    static (string name, bool tiny) Source(NpgsqlDbColumn c) =>
+        c.TableOID != 0 && c.ColumnAttributeNumber is short at && Names.TryGetValue((c.TableOID, at), out var o) ? o : (null, false);
+
     static string Name(NpgsqlDbColumn c, TSql.Rw rw)
     {
         string n = c.ColumnName;
         if (rw.Alias.TryGetValue(n, out var a)) return a;
-        if (c.TableOID != 0 && c.ColumnAttributeNumber is short at && Names.TryGetValue((c.TableOID, at), out var o)) return o;
+        if (Source(c).name is string o) return o;
         if (rw.Ids.TryGetValue(n, out var s)) return s;
         return n == "?column?" ? "" : n;
     }
@@ -336,7 +346,7 @@ sealed class Engine : IDisposable
         for (int i = 0; i < n; i++)
         {
             var t = r.GetFieldType(i); string dn = schema[i].DataTypeName ?? "";
-            ct[i] = t == typeof(short) ? CT.I2 : t == typeof(int) ? CT.I4 : t == typeof(long) ? CT.I8 : t == typeof(bool) ? CT.Bit
+            ct[i] = t == typeof(short) ? (Source(schema[i]).tiny ? CT.I1 : CT.I2) : t == typeof(int) ? CT.I4 : t == typeof(long) ? CT.I8 : t == typeof(bool) ? CT.Bit
                 : t == typeof(float) ? CT.F4 : t == typeof(double) ? CT.F8 : t == typeof(Guid) ? CT.Guid : t == typeof(decimal) ? CT.Dec
                 : t == typeof(DateTime) ? (dn == "date" ? CT.Date : CT.DT2) : t == typeof(TimeSpan) && dn.StartsWith("time") ? CT.Time
                 : t == typeof(byte[]) ? CT.Bin : CT.Str;
@@ -356,6 +366,7 @@ sealed class Engine : IDisposable
             w.U32(0); w.U16(0x0001); // user type, flags: nullable
             switch (ct[i])
             {
+                case CT.I1: w.B(0x26); w.B(1); break;
                 case CT.I2: w.B(0x26); w.B(2); break;
                 case CT.I4: w.B(0x26); w.B(4); break;
                 case CT.I8: w.B(0x26); w.B(8); break;
@@ -386,6 +397,7 @@ sealed class Engine : IDisposable
                 }
                 switch (ct[i])
                 {
+                    case CT.I1: w.B(1); w.B(Convert.ToInt16(v)); break;
                     case CT.I2: w.B(2); w.U16(Convert.ToInt16(v)); break;
                     case CT.I4: w.B(4); w.U32(Convert.ToInt32(v)); break;
                     case CT.I8: w.B(8); w.U64(Convert.ToInt64(v)); break;
@@ -430,7 +442,7 @@ sealed class Engine : IDisposable
     public void Proc(string name, Dictionary<string, P> given, W w)
     {
         string n = name.Split('.')[^1].Trim('[', ']', '"'), prms, body;
-        using (var c = Cmd("SELECT params, body FROM public.ez_procs WHERE name = $1", n))
+        using (var c = Cmd("SELECT params, body FROM ez.procs WHERE name = $1", n))
         using (var r = c.ExecuteReader())
         {
             if (!r.Read()) throw new SqlError(2812, $"Could not find stored procedure '{n}'.");

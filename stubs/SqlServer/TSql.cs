@@ -232,7 +232,7 @@ static class TSql
     public sealed class Rw(Func<string, string> param, long rowcount)
     {
         public readonly Dictionary<string, string> Alias = new(), Ids = new();
-        public readonly List<(string tbl, string col, string orig)> Cols = new();
+        public readonly List<(string tbl, string col, string orig, bool tiny)> Cols = new();
 
         public string Stmt(List<Tok> t)
         {
@@ -265,7 +265,7 @@ static class TSql
                 int j = a + 1; string ty;
                 if (j + 1 < b && t[j + 1].K == K.L) { int e = Match(t, j + 1); ty = PgType(t[j].T, Join(t, j + 2, e)); j = e + 1; }
                 else ty = PgType(t[j++].T, null);
-                Cols.Add((name, t[a].T.ToLowerInvariant(), t[a].T));
+                Cols.Add((name, t[a].T.ToLowerInvariant(), t[a].T, t[a + 1].U == "TINYINT"));
                 parts.Add($"{Q(t[a].T)} {ty} {Emit(t, j, b, false, true)}");
             }
             return $"CREATE TABLE {name} ({string.Join(", ", parts)})";

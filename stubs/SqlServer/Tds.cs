@@ -100,7 +100,7 @@ sealed class Conn(TcpClient tc)
             Dead = true;
             raw?.Close();
             foreach (var s in sessions.Values) s.Close();
-            try { Eng?.Dispose(); } catch { }
+            if (Eng != null) lock (Eng) try { Eng.Dispose(); } catch { }
             tc.Close();
         }
     }
@@ -182,7 +182,7 @@ sealed class Sess
         return h;
     }
 
-    public void Control(int flags) { lock (this) c.Write(Smp(flags, 0, sendSeq)); }
+    public void Control(int flags) => c.Write(Smp(flags, 0, sendSeq));
 
     // Sends one message as TDS packets (each wrapped in SMP DATA under MARS, within the client's window).
     public void Send(byte[] data, int type = 0x04)
@@ -351,6 +351,14 @@ sealed class Sess
                     if (!chr) return (name, new P(v, NpgsqlDbType.Bytea));
                     string s = v == null ? null : t is 0xE7 or 0xEF ? Encoding.Unicode.GetString(v) : Encoding.Latin1.GetString(v);
                     return (name, new P(s, NpgsqlDbType.Citext));
+                }
+            case 0x22 or 0x23 or 0x63: // image, text, ntext: 4-byte lengths (SqlClient sends a long @stmt as ntext)
+                {
+                    o += 4; if (t != 0x22) o += 5;
+                    int n = BitConverter.ToInt32(d, o); o += 4;
+                    byte[] v = n < 0 ? null : d[o..(o + n)]; if (n > 0) o += n;
+                    if (t == 0x22) return (name, new P(v, NpgsqlDbType.Bytea));
+                    return (name, new P(v == null ? null : t == 0x63 ? Encoding.Unicode.GetString(v) : Encoding.Latin1.GetString(v), NpgsqlDbType.Citext));
                 }
             default: throw new SqlError(8016, $"Parameter @{name}: TDS type 0x{t:X2} is not supported.");
         }
