@@ -84,7 +84,7 @@ public class Site
 
     public byte[] Export(string url, object gridRequest)
     {
-        var r = Http.GetAsync(url + "?data=" + Uri.EscapeDataString(JsonSerializer.Serialize(gridRequest))).Result;
+        var r = Http.GetAsync(url + "?data=" + Uri.EscapeDataString(JsonSerializer.Serialize(gridRequest, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))).Result;
         if (!r.IsSuccessStatusCode) throw new Exception($"export {url}: {(int)r.StatusCode} {Body(r)[..Math.Min(Body(r).Length, 3000)]}");
         return r.Content.ReadAsByteArrayAsync().Result;
     }

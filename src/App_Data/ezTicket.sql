@@ -1327,8 +1327,8 @@ INSERT INTO [dbo].[m_ServiceSubGroup] ([ID], [SubGroupCode], [SiteID], [Inactive
     ('5E0B0000-0000-4000-8000-000000000001', N'RPT-VE', '6F1B2C3D-0000-4000-8000-000000000001', 0, 0)
 INSERT INTO [dbo].[m_ServiceSubGroup_i18n] ([ID], [Title], [LangCode], [ServiceSubGroupID], [IsDelete]) VALUES
     ('5E0B0000-0000-4000-8000-000000000002', N'Vé vào cổng', N'vi', '5E0B0000-0000-4000-8000-000000000001', 0)
-INSERT INTO [dbo].[m_Service] ([ID], [ServiceCode], [SiteID], [ServiceSubGroupID], [Inactive], [IsDelete]) VALUES
-    ('5E0B0000-0000-4000-8000-000000000011', N'RPT-SV01', '6F1B2C3D-0000-4000-8000-000000000001', '5E0B0000-0000-4000-8000-000000000001', 0, 0)
+INSERT INTO [dbo].[m_Service] ([ID], [ServiceCode], [SiteID], [ServiceSubGroupID], [ServiceGroupID], [Inactive], [IsDelete]) VALUES
+    ('5E0B0000-0000-4000-8000-000000000011', N'RPT-SV01', '6F1B2C3D-0000-4000-8000-000000000001', '5E0B0000-0000-4000-8000-000000000001', '5E8C0000-0000-4000-8000-000000000001', 0, 0)
 INSERT INTO [dbo].[m_Service_i18n] ([ID], [Title], [LangCode], [ServiceID], [IsDelete]) VALUES
     ('5E0B0000-0000-4000-8000-000000000012', N'Vé người lớn', N'vi', '5E0B0000-0000-4000-8000-000000000011', 0)
 INSERT INTO [dbo].[m_ServiceRate] ([ID], [PriceFrom], [CurrencyCode], [PublicNetPrice], [StartDate], [EndDate], [SiteID], [Inactive], [IsDelete]) VALUES

@@ -221,6 +221,7 @@ namespace WebsiteProject.Controllers
         }
         [HttpPost]
         [ValidateAntiForgeryToken]
+        [ValidateInput(false)]
         public ActionResult Create(ezPaymentGateway ezPaymentGateway)
         {
             var m_PaymentGateway = ezPaymentGateway.ForceType<m_PaymentGateway>();
@@ -313,6 +314,7 @@ namespace WebsiteProject.Controllers
 
         [HttpPost]
         [ValidateAntiForgeryToken]
+        [ValidateInput(false)]
         public ActionResult Edit(ezPaymentGateway m_PaymentGateway, Guid id)
         {
 

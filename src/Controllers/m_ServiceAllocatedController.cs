@@ -41,7 +41,7 @@ namespace WebsiteProject.Controllers
                 List<ezServiceAllocated> _list = new List<ezServiceAllocated>();
                 if (param.Para0 == null)
                 {
-                    _list = db.m_ServiceAllocated.AsEnumerable().Where(x => x.Inactive == false && (columnSearch[1] == null || x.ServiceID.HasValue && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()))
+                    _list = db.m_ServiceAllocated.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete != true && (columnSearch[1] == null || x.ServiceID.HasValue && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()))
                 && (columnSearch[2] == null || x.ZoneID.HasValue && (x.m_Zone.ZoneCode + " - " + string.Join("", x.m_Zone.m_Zone_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[2].ToLower()))
                 && (columnSearch[3] == null || x.Rate.HasValue && x.Rate.Value.ToString() == columnSearch[3])
                 && (columnSearch[4] == null || x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[4].ToLower()))
@@ -64,7 +64,7 @@ namespace WebsiteProject.Controllers
                 }
                 else
                 {
-                    _list = db.m_ServiceAllocated.AsEnumerable().Where(x => x.Inactive == false && (columnSearch[1] == null || x.ServiceID.HasValue && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()))
+                    _list = db.m_ServiceAllocated.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete != true && (columnSearch[1] == null || x.ServiceID.HasValue && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()))
                 && (columnSearch[2] == null || x.ZoneID.HasValue && (x.m_Zone.ZoneCode + " - " + string.Join("", x.m_Zone.m_Zone_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[2].ToLower()))
                 && (columnSearch[3] == null || x.Rate.HasValue && x.Rate.Value.ToString() == columnSearch[3])
                 && (columnSearch[4] == null || x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[4].ToLower()))
@@ -315,7 +315,7 @@ namespace WebsiteProject.Controllers
             {
                 foreach (var item in m_ServiceAllocated.Detail)
                 {
-                    var exist = db.m_ServiceAllocated.FirstOrDefault(x => x.ZoneID == item.ID && x.ServiceID == aCurrentServiceAllocated.ServiceID);
+                    var exist = db.m_ServiceAllocated.FirstOrDefault(x => x.ZoneID == item.ID && x.ServiceID == aCurrentServiceAllocated.ServiceID && x.IsDelete != true);
                     if (exist == null)
                     {
                         var model = new WebsiteProject.Models.m_ServiceAllocated();

@@ -858,7 +858,7 @@ namespace WebsiteProject.Controllers
 
                 #region Update Service Package
 
-                var listOld = aCurrentServiceRate.m_ServicePackage.Select(x => x.ID);
+                var listOld = aCurrentServiceRate.m_ServicePackage.Select(x => x.ID).ToList();
                 var listNew = m_ServiceRate.Details.Where(x => x.ID != null).Select(x => x.ID.Value);
 
                 foreach (var item in listOld.Except(listNew))

@@ -51,7 +51,7 @@ namespace WebsiteProject.Controllers
                     // "12" does not match 125. Rows with a null field never match an active filter
                     // on that column.
                     vmSiteSetting = db.m_SiteSetting.AsEnumerable()
-                                .Where(x =>
+                                .Where(x => (x.IsDelete == null || x.IsDelete == false) &&
                                    ((columnSearch[1] != null && x.OpenTime != null && x.OpenTime.ToLower().Contains(columnSearch[1].ToLower())) || columnSearch[1] == null) &&
                                    ((columnSearch[2] != null && x.InfoEmail != null && x.InfoEmail.ToLower().Contains(columnSearch[2].ToLower())) || columnSearch[2] == null) &&
                                    ((columnSearch[3] != null && x.NotifyBCCEmail != null && x.NotifyBCCEmail.ToLower().Contains(columnSearch[3].ToLower())) || columnSearch[3] == null) &&
@@ -69,7 +69,7 @@ namespace WebsiteProject.Controllers
                 {
 
                     vmSiteSetting = db.m_SiteSetting.AsEnumerable()
-                                .Where(x =>
+                                .Where(x => (x.IsDelete == null || x.IsDelete == false) &&
                                    ((columnSearch[1] != null && x.OpenTime != null && x.OpenTime.ToLower().Contains(columnSearch[1].ToLower())) || columnSearch[1] == null) &&
                                    ((columnSearch[2] != null && x.InfoEmail != null && x.InfoEmail.ToLower().Contains(columnSearch[2].ToLower())) || columnSearch[2] == null) &&
                                    ((columnSearch[3] != null && x.NotifyBCCEmail != null && x.NotifyBCCEmail.ToLower().Contains(columnSearch[3].ToLower())) || columnSearch[3] == null) &&
@@ -138,7 +138,7 @@ namespace WebsiteProject.Controllers
             // Here an empty string means no filter, whereas DataHandler treats null as no filter.
             // The property order in the projection below sets the column order of the sheet.
             var list = db.m_SiteSetting.AsEnumerable()
-                                .Where(x =>
+                                .Where(x => (x.IsDelete == null || x.IsDelete == false) &&
                                    ((columnSearch[1] != "" && x.OpenTime != null && x.OpenTime.ToLower().Contains(columnSearch[1].ToLower())) || columnSearch[1] == "") &&
                                    ((columnSearch[2] != "" && x.InfoEmail != null && x.InfoEmail.ToLower().Contains(columnSearch[2].ToLower())) || columnSearch[2] == "") &&
                                    ((columnSearch[3] != "" && x.NotifyBCCEmail != null && x.NotifyBCCEmail.ToLower().Contains(columnSearch[3].ToLower())) || columnSearch[3] == "") &&
@@ -232,6 +232,7 @@ namespace WebsiteProject.Controllers
         //// POST: /m_SiteSetting/Create
         [HttpPost]
         [ValidateAntiForgeryToken]
+        [ValidateInput(false)]
         public ActionResult Create(ezSiteSetting ezSiteSetting, string[] ezWeekend)
         {
             if (ModelState.IsValid)
@@ -320,6 +321,7 @@ namespace WebsiteProject.Controllers
         //// POST: /m_SiteSetting/Edit/5
         [HttpPost]
         [ValidateAntiForgeryToken]
+        [ValidateInput(false)]
         public ActionResult Edit(ezSiteSetting m_SiteSetting,Guid id,string[] ezWeekend)
         {
 
