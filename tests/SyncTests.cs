@@ -71,7 +71,14 @@ public class SyncTests
     }
 
     static string PlainGet(string url) => Plain.GetStringAsync(url).Result;
-    static string SiteServerRows(string table) => PlainGet(SiteServer + table);
+    /// <summary>The rows the site server holds; a status is written after each master row, so this
+    /// waits a little for the row that holds the given text.</summary>
+    static string SiteServerRows(string table, string text = "")
+    {
+        var rows = PlainGet(SiteServer + table);
+        for (var i = 0; i < 30 && !rows.Contains(text); i++) { Thread.Sleep(1000); rows = PlainGet(SiteServer + table); }
+        return rows;
+    }
     static List<JsonElement> Mails() => Json(PlainGet(MailDev)).EnumerateArray().ToList();
 
     [Fact]
@@ -141,8 +148,8 @@ public class SyncTests
         var result = Result(run);
         Assert.Equal(2, result.Count);
         Assert.All(result, l => Assert.Matches(@"^m_Zone(?:_i18n)? HCM01 (\d+)/\1$", l));
-        Assert.Contains(code, SiteServerRows("m_Zone"));
-        Assert.Contains(zone, SiteServerRows("m_Zone_i18n"));
+        Assert.Contains(code, SiteServerRows("m_Zone", code));
+        Assert.Contains(zone, SiteServerRows("m_Zone_i18n", zone));
 
         var history = site.PostJson("/m_Sync/DataHandler", Site.Grid(4, sortBy: "ActivityDate", extra: new()
         {
@@ -162,7 +169,7 @@ public class SyncTests
         Assert.Equal(JsonValueKind.Array, site.PostJson("/m_Sync/SyncDetail", new { TableSyncID = ZoneDef, SyncData = new[] { zone }, NewID = run }).ValueKind);
         // A chosen-row item carries neither table nor site name.
         Assert.Equal(new[] { "  DONE" }, Result(run));
-        Assert.Contains(code, SiteServerRows("m_Zone"));
+        Assert.Contains(code, SiteServerRows("m_Zone", code));
     }
 
     [Fact]
@@ -212,5 +219,9 @@ public class SyncTests
         var sql = new Site(false).PostJson("/api/Test", new { table = "m_Zone", data = new { ID = Hcm, ZoneCode = "Z1" } }).GetString();
         Assert.Equal("IF EXISTS (SELECT 1 FROM [m_Zone] WHERE [ID] = @ID) UPDATE [m_Zone] SET [ZoneCode] = @ZoneCode WHERE [ID] = @ID "
             + "ELSE INSERT INTO [m_Zone] ([ID], [ZoneCode]) VALUES (@ID, @ZoneCode)", sql);
+        // A login table is keyed by its ExceptTableDic columns; a row that is all key is only inserted.
+        sql = new Site(false).PostJson("/api/Test", new { table = "m_PermissionLoginGroup", data = new { UserName = "u", GroupID = Hcm } }).GetString();
+        Assert.Equal("IF NOT EXISTS (SELECT 1 FROM [m_PermissionLoginGroup] WHERE [USERNAME] = @USERNAME AND [GROUPID] = @GROUPID) "
+            + "INSERT INTO [m_PermissionLoginGroup] ([UserName], [GroupID]) VALUES (@UserName, @GroupID)", sql);
     }
 }

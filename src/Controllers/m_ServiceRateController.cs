@@ -297,7 +297,7 @@ namespace WebsiteProject.Controllers
             Guid SiteID = Guid.Parse(structure["Site"]);
 
             ViewBag.ServiceEZ = db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == SiteID
-                && x.ServiceFilter == null && x.ServiceType != "VAT" && x.m_ServiceGroup != null && (x.m_ServiceGroup.Type == "REVENUES" || x.m_ServiceGroup.Type == "NON REVENUES"))
+                && x.ServiceFilter == null && x.ServiceType != "VAT" && (x.m_ServiceGroup.Type == "REVENUES" || x.m_ServiceGroup.Type == "NON REVENUES"))
                 .Select(x => new ezService()
                 {
                     ID = x.ID,
@@ -476,7 +476,7 @@ namespace WebsiteProject.Controllers
             ViewBag.CurrencyCode = new SelectList(db.m_Currency.Where(x => x.Inactive == false && x.IsDelete == false), "CurrencyCode", "CurrencyCode");
             ViewBag.DayOfWeekList = new MultiSelectList(CommonData.DAY_OF_WEEK, "Item1", "Item2");
             ViewBag.ServiceEZ = db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == SiteID
-                && x.ServiceFilter == null && x.ServiceType != "VAT" && x.m_ServiceGroup != null && (x.m_ServiceGroup.Type == "REVENUES" || x.m_ServiceGroup.Type == "NON REVENUES"))
+                && x.ServiceFilter == null && x.ServiceType != "VAT" && (x.m_ServiceGroup.Type == "REVENUES" || x.m_ServiceGroup.Type == "NON REVENUES"))
                 .Select(x => new ezService()
                 {
                     ID = x.ID,
@@ -687,7 +687,7 @@ namespace WebsiteProject.Controllers
             ViewBag.DayOfWeekList = new MultiSelectList(CommonData.DAY_OF_WEEK, "Item1", "Item2", DaysOfWeek);
             ViewBag.CurrencyCode = new SelectList(db.m_Currency.Where(x => x.Inactive == false && x.IsDelete == false), "CurrencyCode", "CurrencyCode", ezServiceRate.CurrencyCode);
             ViewBag.ServiceEZ = db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == siteID
-                && x.ServiceFilter == null && x.ServiceType != "VAT" && x.m_ServiceGroup != null && (x.m_ServiceGroup.Type == "REVENUES" || x.m_ServiceGroup.Type == "NON REVENUES"))
+                && x.ServiceFilter == null && x.ServiceType != "VAT" && (x.m_ServiceGroup.Type == "REVENUES" || x.m_ServiceGroup.Type == "NON REVENUES"))
                 .Select(x => new ezService()
                 {
                     ID = x.ID,
@@ -739,7 +739,7 @@ namespace WebsiteProject.Controllers
             ViewBag.CurrencyCode = new SelectList(db.m_Currency.Where(x => x.Inactive == false && x.IsDelete == false), "CurrencyCode", "CurrencyCode", m_ServiceRate.CurrencyCode);
             ViewBag.DayOfWeekList = new MultiSelectList(CommonData.DAY_OF_WEEK, "Item1", "Item2", m_ServiceRate.DayOfWeek.Split(new string[] { ", " }, StringSplitOptions.RemoveEmptyEntries));
             ViewBag.ServiceEZ = db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == SiteID
-                && x.ServiceFilter == null && x.ServiceType != "VAT" && x.m_ServiceGroup != null && (x.m_ServiceGroup.Type == "REVENUES" || x.m_ServiceGroup.Type == "NON REVENUES"))
+                && x.ServiceFilter == null && x.ServiceType != "VAT" && (x.m_ServiceGroup.Type == "REVENUES" || x.m_ServiceGroup.Type == "NON REVENUES"))
                 .Select(x => new ezService()
                 {
                     ID = x.ID,
@@ -1010,7 +1010,7 @@ namespace WebsiteProject.Controllers
             ViewBag.StartDateStr = StartDateStr;
             ViewBag.EndDateStr = EndDateStr;
             ViewBag.ServiceEZ = db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == SiteID
-                && x.ServiceFilter == null && x.ServiceType != "VAT" && x.m_ServiceGroup != null && (x.m_ServiceGroup.Type == "REVENUES" || x.m_ServiceGroup.Type == "NON REVENUES"))
+                && x.ServiceFilter == null && x.ServiceType != "VAT" && (x.m_ServiceGroup.Type == "REVENUES" || x.m_ServiceGroup.Type == "NON REVENUES"))
                 .Select(x => new ezService()
                 {
                     ID = x.ID,

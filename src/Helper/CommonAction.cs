@@ -70,7 +70,8 @@ namespace WebsiteProject.Helper
             var cols = args.Keys.ToList();
             string where = string.Join(" AND ", keys.Select(k => string.Format("[{0}] = @{0}", k)));
             string set = string.Join(", ", cols.Where(c => !keys.Contains(c, StringComparer.OrdinalIgnoreCase)).Select(c => string.Format("[{0}] = @{0}", c)));
-            return string.Format("IF EXISTS (SELECT 1 FROM [{0}] WHERE {1}) UPDATE [{0}] SET {2} WHERE {1} ELSE INSERT INTO [{0}] ({3}) VALUES ({4})",
+            // A row that is all key (a link row) has nothing to update: it is only inserted when missing.
+            return string.Format(set == "" ? "IF NOT EXISTS (SELECT 1 FROM [{0}] WHERE {1}) INSERT INTO [{0}] ({3}) VALUES ({4})" : "IF EXISTS (SELECT 1 FROM [{0}] WHERE {1}) UPDATE [{0}] SET {2} WHERE {1} ELSE INSERT INTO [{0}] ({3}) VALUES ({4})",
                 table, where, set, string.Join(", ", cols.Select(c => "[" + c + "]")), string.Join(", ", cols.Select(c => "@" + c)));
         }
 
