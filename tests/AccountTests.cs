@@ -39,6 +39,14 @@ public class AccountTests
     }
 
     [Fact]
+    public void SignInGoesBackToThePageItWasSentFrom()
+    {
+        var site = new Site(false);
+        var r = site.PostForm("/m_Zone/Index", "/Account/Login?returnUrl=%2Fm_Zone%2FIndex", new() { ["UserName"] = "admin", ["Password"] = "Admin@123" });
+        Assert.Equal("/m_Zone/Index", r.RequestMessage.RequestUri.AbsolutePath);
+    }
+
+    [Fact]
     public void SignOutEndsTheSession()
     {
         var site = new Site();
