@@ -90,13 +90,14 @@ public class CityZoneDeviceTests
         Assert.Contains("Hải Phòng", WebUtility.HtmlDecode(site.Get($"/m_City/Details/{CityWithDistrict}")));
     }
 
+    // The export of the grid searched for the key, as the page sends it.
+    string ExportText(string c, string key) => Site.XlsxText(site.Export($"/{c}/Export", Site.Grid(Forms[c].Columns, Forms[c].KeyColumn == 0 ? 2 : Forms[c].KeyColumn, key)));
+
     [Theory, MemberData(nameof(All))]
     public void ExportHoldsTheRow(string c)
     {
         var (key, id) = Create(c);
-        var f = Forms[c];
-        var text = Site.XlsxText(site.Export($"/{c}/Export", Site.Grid(f.Columns, f.KeyColumn == 0 ? 2 : f.KeyColumn, key)));
-        Assert.Contains(f.KeyColumn == 0 ? id : key, text);
+        Assert.Contains(Forms[c].KeyColumn == 0 ? id : key, ExportText(c, key));
     }
 
     [Theory]
@@ -154,6 +155,7 @@ public class CityZoneDeviceTests
         Assert.Contains(key, WebUtility.HtmlDecode(site.Get($"/{c}/Delete/{id}")));
         Assert.Equal("/" + c, Delete(c, id).RequestMessage.RequestUri.AbsolutePath);
         Assert.Null(Row(c, id));
+        Assert.DoesNotContain(Forms[c].KeyColumn == 0 ? id : key, ExportText(c, key));
     }
 
     [Fact]

@@ -132,8 +132,9 @@ public class SalesTests
         var (key, id) = Create(c);
         Assert.Contains(Shown(c, key), WebUtility.HtmlDecode(site.Get($"/{c}/Delete/{id}")));
         Assert.Equal("/" + c, Path(Delete(c, id)));
-        // Exchange rates and payment methods are only flagged: their grids still list flagged rows.
-        Assert.Equal(c is "m_ExchangeRate" or "m_ProfilePaymentMethod", Ids(c).Contains(id));
+        Assert.DoesNotContain(id, Ids(c));
+        if (c != "m_PromotionLink")   // no export there; the sheet has the grid's rows and a header
+            Assert.Equal(Ids(c, Lists[c].Key, Shown(c, key)).Length + 1, Regex.Matches(Site.XlsxText(site.Export($"/{c}/Export", Site.Grid(Lists[c].Columns, Lists[c].Key, Shown(c, key)))), "<row ").Count);
     }
 
     [Theory, MemberData(nameof(All))]
@@ -183,6 +184,7 @@ public class SalesTests
         Assert.Contains("merchant a2", details);
         Assert.Contains("token c", details);
         Assert.DoesNotContain("secret b", details);
+        Assert.DoesNotContain("secret b", site.Get($"/m_PaymentGateway/Edit/{id}"));
     }
 
     [Fact]

@@ -122,13 +122,15 @@ public class ServiceTests
         var keep = Regex.Match(site.Get($"/m_ServiceRate/Edit/{id}"), "name=\"Details\\[\\w+\\]\\.ID\" value=\"([^\"]+)\"").Groups[1].Value;
         var title = Site.Unique("Giá sửa ");
         var r = PostMultipart($"/m_ServiceRate/Edit/{id}", $"/m_ServiceRate/Edit/{id}",
-            RateFields(title, 200000, "01/07/2024", "07/07/2024", (VeCong, 200000m, keep)));
+            RateFields(title, 200000, "01/07/2024", "07/07/2024", (VeCong, 200000m, keep)).Where(f => f.Value != "SUN").ToList());
         Assert.Equal("/m_ServiceRate", Path(r));
         Assert.Equal(200000m, RateGrid(title)[0].GetProperty("PublicNetPrice").GetDecimal());
         var details = WebUtility.HtmlDecode(site.Get($"/m_ServiceRate/Details/{id}"));
         Assert.Contains("VE-CONG", details);
         Assert.DoesNotContain("TRO-CHOI", details);
+        Assert.Equal(2, DailyGrid(id).GetArrayLength());   // Sunday dropped
         Assert.All(DailyGrid(id).EnumerateArray(), d => Assert.Equal(200000m, d.GetProperty("NetPrice").GetDecimal()));
+        Assert.Equal(3, Regex.Matches(Site.XlsxText(site.Export("/m_ServiceRate/ExportDaily", Site.Grid(14, extra: new() { ["Para0"] = id }))), "<row ").Count);
     }
 
     [Fact]
@@ -289,6 +291,10 @@ public class ServiceTests
         Assert.Equal(1, AllocGrid(rate).GetArrayLength());
         Assert.Equal("/m_ServiceAllocated", Path(DeleteAllocation(id)));
         Assert.Equal(0, AllocGrid(rate).GetArrayLength());
+        // The next allocation of the service shows only its own two zones.
+        var again = CreateAllocation(UniqueRate());
+        Assert.Equal(2, Regex.Matches(site.Get($"/m_ServiceAllocated/Edit/{again}"), "name=\"Detail\\[\\d\\].Rate\"").Count);
+        DeleteAllocation(again);
     }
 
     [Fact]

@@ -189,6 +189,7 @@ public class SiteTests
         url = "/m_SiteSetting/Delete/" + free;
         site.PostForm(url, url, new());
         Assert.Empty(Rows("/m_SiteSetting/DataHandler", 11, 1, ot).EnumerateArray());
+        Assert.DoesNotContain(free, site.Get("/m_Site/Create"), StringComparison.OrdinalIgnoreCase);   // the site form's setting picker
     }
 
     [Fact]

@@ -99,6 +99,7 @@ public class StaffTests
         Assert.Contains(key, site.Get($"/{c}/Delete/{id}"));
         Assert.Equal("/" + c, Delete(c, id).RequestMessage.RequestUri.AbsolutePath);
         Assert.Equal(0, Grid(c, Forms[c].Columns, 1, key).GetArrayLength());
+        Assert.DoesNotContain(key, Site.XlsxText(site.Export($"/{c}/Export", Site.Grid(Forms[c].Columns, 1, key))));
     }
 
     [Theory]
@@ -204,6 +205,7 @@ public class StaffTests
         Assert.Contains(code, site.Get($"/m_Employee/Delete/{id}"));
         Assert.Equal("/m_Employee", Delete("m_Employee", id).RequestMessage.RequestUri.AbsolutePath);
         Assert.Equal(0, EmployeeRows(code).GetArrayLength());
+        Assert.DoesNotContain(code, Site.XlsxText(site.Export("/m_Employee/Export", Site.Grid(27, 1, code))));
     }
 
     [Fact]

@@ -175,7 +175,7 @@ namespace WebsiteProject.Controllers
                 // Export picks rows by Inactive == false and uses an empty string to mean no
                 // filter. Unlike the grid, it never pages, so the whole filtered set goes into the
                 // file.
-                var result  = db.m_CardReader.AsEnumerable().Where(x=>x.Inactive == false)
+                var result  = db.m_CardReader.AsEnumerable().Where(x=>x.Inactive == false && (x.IsDelete == null || x.IsDelete == false))
                     .Where(x => (columnSearch[1] == "" || (x.CardReader != null && x.CardReader.ToLower().Contains(columnSearch[1].ToLower())))
                       && (columnSearch[3] == "" || x.Length != null && x.Length.Value.ToString() == columnSearch[3])
                       && (columnSearch[4] == "" || x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[4].ToLower()))
@@ -216,7 +216,7 @@ namespace WebsiteProject.Controllers
 
             }
 
-            var result2 = db.m_CardReader.AsEnumerable().Where(x => x.Inactive == false)
+            var result2 = db.m_CardReader.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false))
                                                         .Where(x => (param.Para1 == null || (x.CardReader != null && x.CardReader.ToLower().Contains(param.Para1.ToLower())))
             && (columnSearch[1] == "" || (x.CardReader != null && x.CardReader.ToLower().Contains(columnSearch[1].ToLower())))
                       && (columnSearch[3] == "" || x.Length != null && x.Length.Value.ToString() == columnSearch[3])

@@ -137,7 +137,7 @@ namespace WebsiteProject.Controllers
             {
                 // The export keeps only rows whose Inactive is false; rows with Inactive null are
                 // left out. All matching rows are exported, not just one page.
-                var pagedResult2 = db.m_City.AsEnumerable().Where(x => x.Inactive == false).Where(x =>
+                var pagedResult2 = db.m_City.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false)).Where(x =>
             (columnSearch[1] == "" || (x.Code != null && x.Code.ToLower().Contains(columnSearch[1].ToLower()))) &&
             (columnSearch[2] == "" || (x.RegionID != null && x.m_Region.Code.ToLower().Contains(columnSearch[2].ToLower()))) &&
             (columnSearch[3] == "" || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[3].ToLower()))) &&
@@ -170,7 +170,7 @@ namespace WebsiteProject.Controllers
                 return File(fileBytes, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
             }
 
-            var pagedResult = db.m_City.AsEnumerable().Where(x => x.Inactive == false).Where(x =>
+            var pagedResult = db.m_City.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false)).Where(x =>
             (param.Para1 == null || (x.Code != null && x.Code.ToLower().Contains(param.Para1.ToLower()))) &&
             (columnSearch[1] == "" || (x.Code != null && x.Code.ToLower().Contains(columnSearch[1].ToLower()))) &&
             (columnSearch[2] == "" || (x.RegionID != null && x.m_Region.Code.ToLower().Contains(columnSearch[2].ToLower()))) &&

@@ -132,7 +132,7 @@ namespace WebsiteProject.Controllers
             if (string.IsNullOrEmpty(param.Para0))
             {
                 var a = db.m_ComputerType.AsEnumerable().
-                        Where(x => (x.Inactive == false) &&
+                        Where(x => (x.Inactive == false) && (x.IsDelete != true) &&
                         ((columnSearch[1] == "" || (x.Name != null && x.Name.ToLower().Contains(columnSearch[1].ToLower()))) &&
                         (columnSearch[2] == "" || (x.Description != null && x.Description.ToLower().Contains(columnSearch[2].ToLower()))) &&
                         (columnSearch[3] == "" || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[3].ToLower()))) &&
@@ -158,7 +158,7 @@ namespace WebsiteProject.Controllers
             else
             {
                 var a = db.m_ComputerType.AsEnumerable().
-                        Where(x => (x.Inactive == false) &&
+                        Where(x => (x.Inactive == false) && (x.IsDelete != true) &&
                         ((param.Para1 == null || (x.Name != null && x.Name.ToLower().Contains(param.Para1.ToLower()))) &&
                         (columnSearch[1] == "" || (x.Name != null && x.Name.ToLower().Contains(columnSearch[1].ToLower()))) &&
                         (columnSearch[2] == "" || (x.Description != null && x.Description.ToLower().Contains(columnSearch[2].ToLower()))) &&

@@ -106,11 +106,10 @@ namespace WebsiteProject.Controllers
                 columnSearch.Add(col.Search.Value);
             }
 
-            // This filters on Inactive where DataHandler filters on IsDelete, so the two queries
-            // can return different rows.
+            // This filters on Inactive as well as the IsDelete that DataHandler filters on.
             var query = db.m_Department.AsEnumerable()
                     .Where(x =>
-                    (x.Inactive == null || x.Inactive == false) &&
+                    (x.Inactive == null || x.Inactive == false) && (x.IsDelete == null || x.IsDelete == false) &&
                     (columnSearch[1] == "" || x.Name != null && x.Name.ToLower().Contains(columnSearch[1].ToLower())) &&
 
                     (columnSearch[2] == "" || (x.Description != null && x.Description.ToLower().Contains(columnSearch[2].ToLower()))) &&

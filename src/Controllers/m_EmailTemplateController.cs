@@ -140,7 +140,7 @@ namespace WebsiteProject.Controllers
                     .AsEnumerable()
                     .Where
                     (x =>
-                        x.Inactive == false &&
+                        x.Inactive == false && (x.IsDelete == null || x.IsDelete == false) &&
                         (columnSearch[1] == "" || x.KeyName != null && x.KeyName.ToLower().Contains(columnSearch[1].ToLower())) &&
                         (columnSearch[2] == "" || x.Type != null && x.Type.ToString() == columnSearch[2]) &&
                         (columnSearch[3] == "" || x.SiteID != null && x.m_Site.SiteCode.ToLower().Contains(columnSearch[3].ToLower())) &&
@@ -180,7 +180,7 @@ namespace WebsiteProject.Controllers
                     .AsEnumerable()
                     .Where
                     (x =>
-                        x.Inactive == false &&
+                        x.Inactive == false && (x.IsDelete == null || x.IsDelete == false) &&
                         (param.Para1 == null || x.KeyName != null && x.KeyName.ToLower().Contains(param.Para1.ToLower())) &&
                         (columnSearch[1] == "" || x.KeyName != null && x.KeyName.ToLower().Contains(columnSearch[1].ToLower())) &&
                         (columnSearch[2] == "" || x.Type != null && x.Type.ToString() == columnSearch[2]) &&

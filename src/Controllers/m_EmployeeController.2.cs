@@ -45,7 +45,7 @@ namespace WebsiteProject.Controllers
                 // search box is the empty string. Text columns match a case-insensitive substring,
                 // id and enum columns need an exact string match, and date columns match a
                 // substring of the day/month/year text.
-                IQueryable<m_Employee> data_source_no_para = db.m_Employee.AsEnumerable().Where(x => (x.Inactive == false &&
+                IQueryable<m_Employee> data_source_no_para = db.m_Employee.AsEnumerable().Where(x => (x.Inactive == false && (x.IsDelete == null || x.IsDelete == false) &&
                                                                                 (columnSearch[1] == "" || (x.MasterCode != null && x.MasterCode.ToLower().Contains(columnSearch[1].ToLower()))) &&
                                                                                 (columnSearch[2] == "" || (x.EmployeeCode != null && x.EmployeeCode.ToLower().Contains(columnSearch[2].ToLower()))) &&
                                                                                 (columnSearch[3] == "" || (x.EmployeeName != null && x.EmployeeName.ToLower().Contains(columnSearch[3].ToLower()))) &&
@@ -126,7 +126,7 @@ namespace WebsiteProject.Controllers
             // only tested for null, so an empty Para1 matches every row that has a MasterCode and
             // drops rows whose MasterCode is null. Any change to the column filters must be made
             // in both branches.
-            IQueryable<m_Employee> data_source = db.m_Employee.AsEnumerable().Where(x => (x.Inactive == false && (param.Para1 == null || (x.MasterCode != null && x.MasterCode.ToLower().Contains(param.Para1.ToLower()))) &&
+            IQueryable<m_Employee> data_source = db.m_Employee.AsEnumerable().Where(x => (x.Inactive == false && (x.IsDelete == null || x.IsDelete == false) && (param.Para1 == null || (x.MasterCode != null && x.MasterCode.ToLower().Contains(param.Para1.ToLower()))) &&
                                                                                     (columnSearch[1] == "" || (x.MasterCode != null && x.MasterCode.ToLower().Contains(columnSearch[1].ToLower()))) &&
                                                                                     (columnSearch[2] == "" || (x.EmployeeCode != null && x.EmployeeCode.ToLower().Contains(columnSearch[2].ToLower()))) &&
                                                                                     (columnSearch[3] == "" || (x.EmployeeName != null && x.EmployeeName.ToLower().Contains(columnSearch[3].ToLower()))) &&

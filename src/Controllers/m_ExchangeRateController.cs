@@ -57,7 +57,7 @@ namespace WebsiteProject.Controllers
                     // AsEnumerable loads every exchange rate row, so all filtering, lowercasing
                     // and Contains matching below runs in memory, not in SQL. The FromCode and
                     // ToCode null checks guard the m_Currency and m_Currency1 navigations.
-                    items = db.m_ExchangeRate.AsEnumerable().Where(x => 
+                    items = db.m_ExchangeRate.AsEnumerable().Where(x => x.IsDelete != true && 
                                                         (columnSearch[1] == null || (x.FromCode!=null && x.m_Currency.CurrencyCode.ToLower().Contains(columnSearch[1].ToLower()))) &&
                                                         (columnSearch[2] == null || (x.ToCode != null && x.m_Currency1.CurrencyCode.ToLower().Contains(columnSearch[2].ToLower()))) &&
                                                         (columnSearch[3] == null || (x.Rate != null && x.Rate.Value.ToString() == columnSearch[3]))
@@ -73,7 +73,7 @@ namespace WebsiteProject.Controllers
                 {
                     // Only when Para0 is present does Para1 add a from-currency filter, on top of
                     // the column filters.
-                    items = db.m_ExchangeRate.AsEnumerable().Where(x =>
+                    items = db.m_ExchangeRate.AsEnumerable().Where(x => x.IsDelete != true &&
                                                          (param.Para1 == null || (x.FromCode != null && x.m_Currency.CurrencyCode.ToLower().Contains(param.Para1.ToLower()))) &&
                       (columnSearch[1] == null || (x.FromCode != null && x.m_Currency.CurrencyCode.ToLower().Contains(columnSearch[1].ToLower()))) &&
                                                         (columnSearch[2] == null || (x.ToCode != null && x.m_Currency1.CurrencyCode.ToLower().Contains(columnSearch[2].ToLower()))) &&
@@ -133,7 +133,7 @@ namespace WebsiteProject.Controllers
             // Here an empty string, not null, means "no filter" for Para1 and each column search.
             if (string.IsNullOrEmpty(param.Para0))
             {
-                 var items = db.m_ExchangeRate.AsEnumerable().Where(x =>
+                 var items = db.m_ExchangeRate.AsEnumerable().Where(x => x.IsDelete != true &&
                                                         (columnSearch[1] == "" || (x.FromCode != null && x.m_Currency.CurrencyCode.ToLower().Contains(columnSearch[1].ToLower()))) &&
                                                         (columnSearch[2] == "" || (x.ToCode != null && x.m_Currency1.CurrencyCode.ToLower().Contains(columnSearch[2].ToLower()))) &&
                                                         (columnSearch[3] == "" || (x.Rate != null && x.Rate.Value.ToString() == columnSearch[3]))
@@ -164,7 +164,7 @@ namespace WebsiteProject.Controllers
             }
             else
             {
-                 var items = db.m_ExchangeRate.AsEnumerable().Where(x =>
+                 var items = db.m_ExchangeRate.AsEnumerable().Where(x => x.IsDelete != true &&
                                                         (param.Para1 == "" || (x.FromCode != null && x.m_Currency.CurrencyCode.ToLower().Contains(param.Para1.ToLower()))) &&
                                                         (columnSearch[1] == "" || (x.FromCode != null && x.m_Currency.CurrencyCode.ToLower().Contains(columnSearch[1].ToLower()))) &&
                                                         (columnSearch[2] == "" || (x.ToCode != null && x.m_Currency1.CurrencyCode.ToLower().Contains(columnSearch[2].ToLower()))) &&

@@ -151,7 +151,7 @@ namespace WebsiteProject.Controllers
                 var _data = db.m_FreeOfCharge
                     .AsEnumerable()
                     .Where(x =>
-                        (x.Inactive == false) &&
+                        (x.Inactive == false) && (x.IsDelete == null || x.IsDelete == false) &&
                         (columnSearch[1] == "" || (x.Type != null && x.Type.Value.ToString() == columnSearch[1])) &&
                         (columnSearch[2] == "" || (x.Quantity != null && x.Quantity.Value.ToString() == columnSearch[2])) &&
                         (columnSearch[3] == "" || (x.FromDate != null && x.FromDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[3]))) &&
@@ -187,7 +187,7 @@ namespace WebsiteProject.Controllers
                 var _data = db.m_FreeOfCharge
                     .AsEnumerable()
                     .Where(x =>
-                        (x.Inactive == false) &&
+                        (x.Inactive == false) && (x.IsDelete == null || x.IsDelete == false) &&
                         (columnSearch[1] == "" || (x.Type != null && x.Type.Value.ToString() == columnSearch[1])) &&
                         (columnSearch[2] == "" || (x.Quantity != null && x.Quantity.Value.ToString() == columnSearch[2])) &&
                         (columnSearch[3] == "" || (x.FromDate != null && x.FromDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[3]))) &&

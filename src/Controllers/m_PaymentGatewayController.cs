@@ -301,8 +301,8 @@ namespace WebsiteProject.Controllers
             // creation order.
             ezPaymentGateway.PaymentGatewayLang = ezPaymentGateway.PaymentGatewayLang.OrderByDescending(x => x.LangCode).ToList();
 
-            // This lists every parameter row, including rows flagged IsDelete.
-            ezPaymentGateway.Details = m_PaymentGateway.m_PaymentParameter.Select(x => new ParameterViewModel
+            // This lists every parameter row, except rows flagged IsDelete.
+            ezPaymentGateway.Details = m_PaymentGateway.m_PaymentParameter.Where(x => x.IsDelete != true).Select(x => new ParameterViewModel
             {
                 Description = x.Description,
                 ID = x.ID,

@@ -52,7 +52,7 @@ namespace WebsiteProject.Controllers
 
                 if (param.Para0 != null)
                 {
-                    dtsource = db.m_ProfilePaymentMethod.AsEnumerable().Where(x =>
+                    dtsource = db.m_ProfilePaymentMethod.AsEnumerable().Where(x => x.IsDelete != true &&
                     x.m_Service.SiteID == aSiteID
                     && x.m_Service.m_ServiceGroup.Type == "PAYMENT" &&
                     (columnSearch[1] != null ? x.ServiceID != null && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()) : true) &&
@@ -66,7 +66,7 @@ namespace WebsiteProject.Controllers
                 }
                 else
                 {
-                    dtsource = db.m_ProfilePaymentMethod.AsEnumerable().Where(x =>
+                    dtsource = db.m_ProfilePaymentMethod.AsEnumerable().Where(x => x.IsDelete != true &&
                     x.m_Service.SiteID == aSiteID
                     && x.m_Service.m_ServiceGroup.Type == "PAYMENT" &&
                     (columnSearch[1] != null ? x.ServiceID != null && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()) : true) &&
@@ -118,7 +118,7 @@ namespace WebsiteProject.Controllers
 
             if (string.IsNullOrEmpty(param.Para0))
             {
-                var dtsource = db.m_ProfilePaymentMethod.AsEnumerable().Where(x =>
+                var dtsource = db.m_ProfilePaymentMethod.AsEnumerable().Where(x => x.IsDelete != true &&
                     x.m_Service.SiteID == aSiteID
                     && x.m_Service.m_ServiceGroup.Type == "PAYMENT" &&
                     (!(columnSearch[1] == "") ? x.ServiceID != null && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()) : true) &&
@@ -144,7 +144,7 @@ namespace WebsiteProject.Controllers
             }
             else
             {
-                var dtsource = db.m_ProfilePaymentMethod.AsEnumerable().Where(x =>
+                var dtsource = db.m_ProfilePaymentMethod.AsEnumerable().Where(x => x.IsDelete != true &&
                     x.m_Service.SiteID == aSiteID
                     && x.m_Service.m_ServiceGroup.Type == "PAYMENT" &&
                     (!(columnSearch[1] == "") ? x.ServiceID != null && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()) : true) &&

@@ -113,7 +113,7 @@ namespace WebsiteProject.Controllers
             }
             if(string.IsNullOrEmpty(param.Para0))
             {
-                var list = db.m_ServiceAllocated.AsEnumerable().Where(x => x.Inactive == false && (columnSearch[1] == "" || x.ServiceID.HasValue && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()))
+                var list = db.m_ServiceAllocated.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete != true && (columnSearch[1] == "" || x.ServiceID.HasValue && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()))
                 && (columnSearch[2] == "" || x.ZoneID.HasValue && (x.m_Zone.ZoneCode + " - " + string.Join("", x.m_Zone.m_Zone_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[2].ToLower()))
                 && (columnSearch[3] == "" || x.Rate.HasValue && x.Rate.Value.ToString() == columnSearch[3])
                 && (columnSearch[4] == "" || x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[4].ToLower()))
@@ -144,7 +144,7 @@ namespace WebsiteProject.Controllers
             }
             else
             {
-                var list = db.m_ServiceAllocated.AsEnumerable().Where(x => x.Inactive == false && (columnSearch[1] == "" || x.ServiceID.HasValue && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()))
+                var list = db.m_ServiceAllocated.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete != true && (columnSearch[1] == "" || x.ServiceID.HasValue && (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[1].ToLower()))
                 && (columnSearch[2] == "" || x.ZoneID.HasValue && (x.m_Zone.ZoneCode + " - " + string.Join("", x.m_Zone.m_Zone_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[2].ToLower()))
                 && (columnSearch[3] == "" || x.Rate.HasValue && x.Rate.Value.ToString() == columnSearch[3])
                 && (columnSearch[4] == "" || x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[4].ToLower()))
@@ -187,7 +187,7 @@ namespace WebsiteProject.Controllers
                 return HttpNotFound();
             }
             var ezmodel = m_ServiceAllocated.ForceType<ezServiceAllocated>();
-            ezmodel.Detail = db.m_ServiceAllocated.AsEnumerable().Where(x => x.ServiceID == m_ServiceAllocated.ServiceID).Select(x => new ezServiceAllocatedDetail
+            ezmodel.Detail = db.m_ServiceAllocated.AsEnumerable().Where(x => x.ServiceID == m_ServiceAllocated.ServiceID && x.IsDelete != true).Select(x => new ezServiceAllocatedDetail
             {
                 ID = x.ZoneID.Value,
                 Rate = x.Rate,
@@ -279,7 +279,7 @@ namespace WebsiteProject.Controllers
                 return HttpNotFound();
             }
             var ezmodel = m_ServiceAllocated.ForceType<ezServiceAllocated>();
-            ezmodel.Detail = db.m_ServiceAllocated.AsEnumerable().Where(x => x.ServiceID == m_ServiceAllocated.ServiceID).Select(x => new ezServiceAllocatedDetail
+            ezmodel.Detail = db.m_ServiceAllocated.AsEnumerable().Where(x => x.ServiceID == m_ServiceAllocated.ServiceID && x.IsDelete != true).Select(x => new ezServiceAllocatedDetail
             {
                 ID = x.ZoneID.Value,
                 Rate = x.Rate,

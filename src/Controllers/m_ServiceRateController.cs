@@ -1045,7 +1045,7 @@ namespace WebsiteProject.Controllers
                 var _listData = new List<ezServiceRateDaily>();
                 if (param.Para0 == null)
                 {
-                    _listData = db.m_ServiceRateDaily.AsEnumerable().Where(x => (x.IsDelete == null || x.IsDelete == false)
+                    _listData = db.m_ServiceRateDaily.AsEnumerable().Where(x => (x.IsDelete == null || x.IsDelete == false) && x.Inactive != true
                         && (columnSearch[1] == null || (x.ServiceRateID != null && string.Join("", x.m_ServiceRate.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)).ToLower().Contains(columnSearch[1].ToLower())))
                         && (columnSearch[2] == null || (x.ApplyDate != null && x.ApplyDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[2])))
                         && (columnSearch[3] == null || (x.IncludeTaxes.ToString() == columnSearch[3]))
@@ -1079,7 +1079,7 @@ namespace WebsiteProject.Controllers
                 }
                 else
                 {
-                    _listData = db.m_ServiceRateDaily.AsEnumerable().Where(x => x.ServiceRateID == Guid.Parse(param.Para0)
+                    _listData = db.m_ServiceRateDaily.AsEnumerable().Where(x => x.Inactive != true && x.ServiceRateID == Guid.Parse(param.Para0)
                            && (columnSearch[1] == null || (x.ServiceRateID != null && string.Join("", x.m_ServiceRate.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)).ToLower().Contains(columnSearch[1].ToLower())))
                            && (columnSearch[2] == null || (x.ApplyDate != null && x.ApplyDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[2])))
                            && (columnSearch[3] == null || (x.IncludeTaxes.ToString() == columnSearch[3]))
@@ -1148,7 +1148,7 @@ namespace WebsiteProject.Controllers
             }
             if (string.IsNullOrEmpty(param.Para0))
             {
-                var query = db.m_ServiceRateDaily.AsEnumerable().Where(x => (x.IsDelete == null || x.IsDelete == false)
+                var query = db.m_ServiceRateDaily.AsEnumerable().Where(x => (x.IsDelete == null || x.IsDelete == false) && x.Inactive != true
                      && (columnSearch[1] == "" || (x.ServiceRateID != null && string.Join("", x.m_ServiceRate.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)).ToLower().Contains(columnSearch[1].ToLower())))
                      && (columnSearch[2] == "" || (x.ApplyDate != null && x.ApplyDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[2])))
                      && (columnSearch[3] == "" || (x.IncludeTaxes.ToString() == columnSearch[3]))
@@ -1193,7 +1193,7 @@ namespace WebsiteProject.Controllers
             else
             {
 
-                var query = db.m_ServiceRateDaily.AsEnumerable().Where(x => (x.IsDelete == null || x.IsDelete == false) && x.ServiceRateID == Guid.Parse(param.Para0)
+                var query = db.m_ServiceRateDaily.AsEnumerable().Where(x => (x.IsDelete == null || x.IsDelete == false) && x.Inactive != true && x.ServiceRateID == Guid.Parse(param.Para0)
                   && (columnSearch[1] == "" || (x.ServiceRateID != null && string.Join("", x.m_ServiceRate.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)).ToLower().Contains(columnSearch[1].ToLower())))
                   && (columnSearch[2] == "" || (x.ApplyDate != null && x.ApplyDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[2])))
                   && (columnSearch[3] == "" || (x.IncludeTaxes.ToString() == columnSearch[3]))

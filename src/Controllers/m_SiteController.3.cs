@@ -59,7 +59,7 @@ namespace WebsiteProject.Controllers
             // kept.
             ezSite.SiteLang = SiteLang.OrderByDescending(x => x.LangCode).ToList();
 
-            ViewBag.SiteSettingID = new SelectList(db.m_SiteSetting, "ID", "OpenTime", m_site.SiteSettingID);
+            ViewBag.SiteSettingID = new SelectList(db.m_SiteSetting.Where(x => x.IsDelete == null || x.IsDelete == false), "ID", "OpenTime", m_site.SiteSettingID);
             // AsEnumerable pulls all rows into memory before filtering, because string.Join cannot
             // be translated to SQL. Each label joins every translation, e.g. "vi" and "en" names
             // give "Hà Nội/Hanoi".
@@ -90,7 +90,7 @@ namespace WebsiteProject.Controllers
         // GET: /m_Site/Create
         public ActionResult Create()
         {
-            ViewBag.SiteSettingID = new SelectList(db.m_SiteSetting, "ID", "OpenTime");
+            ViewBag.SiteSettingID = new SelectList(db.m_SiteSetting.Where(x => x.IsDelete == null || x.IsDelete == false), "ID", "OpenTime");
             ViewBag.CityID = new SelectList(db.m_City.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new { K = x.ID, V = string.Join("/", x.m_City_i18n.OrderByDescending(y => y.LangCode).Select(y => y.Name)) }).OrderBy(z => z.V), "K", "V");
             // A filter that is always false gives an empty list until a city is picked.
             ViewBag.DistrictID = new SelectList(db.m_District.Where(x => false), "ID", "Code");

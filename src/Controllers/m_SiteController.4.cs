@@ -62,7 +62,7 @@ namespace WebsiteProject.Controllers
             }
             // The pickers are refilled only when validation fails, and they keep the posted
             // selections.
-            ViewBag.SiteSettingID = new SelectList(db.m_SiteSetting,
+            ViewBag.SiteSettingID = new SelectList(db.m_SiteSetting.Where(x => x.IsDelete == null || x.IsDelete == false),
                                                       "ID",
                                                       "OpenTime");
             // The option text joins every translated name, newest LangCode first. For example,
@@ -141,7 +141,7 @@ namespace WebsiteProject.Controllers
             // the city, district and ward pickers use when they join names with "/". The ordering
             // is by code text, not by language creation date.
             ezSite.SiteLang = ezSite.SiteLang.OrderByDescending(x => x.LangCode).ToList();
-            ViewBag.SiteSettingID = new SelectList(db.m_SiteSetting,
+            ViewBag.SiteSettingID = new SelectList(db.m_SiteSetting.Where(x => x.IsDelete == null || x.IsDelete == false),
                                       "ID",
                                       "OpenTime",
                                       m_Site.SiteSettingID);
@@ -232,7 +232,7 @@ namespace WebsiteProject.Controllers
                 }
                 return RedirectToAction("Index");
             }
-            ViewBag.SiteSettingID = new SelectList(db.m_SiteSetting, "ID", "OpenTime", ezSite.SiteSettingID);
+            ViewBag.SiteSettingID = new SelectList(db.m_SiteSetting.Where(x => x.IsDelete == null || x.IsDelete == false), "ID", "OpenTime", ezSite.SiteSettingID);
             ViewBag.CityID = new SelectList(db.m_City.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new { K = x.ID, V = string.Join("/", x.m_City_i18n.OrderByDescending(y => y.LangCode).Select(y => y.Name)) }).OrderBy(z => z.V), "K", "V", ezSite.CityID);
             ViewBag.DistrictID = new SelectList(db.m_District.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.CityID == ezSite.CityID).Select(x => new { K = x.ID, V = string.Join("/", x.m_District_i18n.OrderByDescending(y => y.LangCode).Select(y => y.Name)) }).OrderBy(z => z.V), "K", "V", ezSite.DistrictID);
             ViewBag.WardID = new SelectList(db.m_Ward.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.DistrictID == ezSite.DistrictID).Select(x => new { K = x.ID, V = string.Join("/", x.m_Ward_i18n.OrderByDescending(y => y.LangCode).Select(y => y.Name)) }).OrderBy(z => z.V), "K", "V", ezSite.WardID);

@@ -165,7 +165,7 @@ namespace WebsiteProject.Controllers
                 // throws at ToLower. Rows are kept when Inactive is false. Nullable numeric
                 // equality means a null Quantity, rate or amount never matches a search value.
                 var onlyData1 = db.m_Voucher.AsEnumerable().Where(x =>
-                (x.Inactive == false)
+                (x.Inactive == false) && (x.IsDelete == null || x.IsDelete == false)
                  && (columnSearch[1] == "" || ((((x.Name != null ? x.Name.ToLower() : "")).Contains(columnSearch[1].ToLower())))) &&
                 (columnSearch[2] == "" || ((((x.IssuedDate != null ? x.IssuedDate.Value.ToString("dd/MM/yyyy") : "")).ToLower().Contains(columnSearch[2].ToLower())))) &&
                 (columnSearch[3] == "" || ((((x.ExpirationDate != null ? x.ExpirationDate.Value.ToString("dd/MM/yyyy") : "")).ToLower().Contains(columnSearch[3].ToLower())))) &&
@@ -223,7 +223,7 @@ namespace WebsiteProject.Controllers
                 // When Para1 is empty the name filter is off. Otherwise Name must contain Para2.
                 // The remaining column filters match the branch above.
                 var onlyData = db.m_Voucher.AsEnumerable().Where(x =>
-                          (x.Inactive == false)
+                          (x.Inactive == false) && (x.IsDelete == null || x.IsDelete == false)
                           && (param.Para1 == "" || ((((x.Name != null ? x.Name.ToLower() : "")).Contains(param.Para2.ToLower()))))
                           && (columnSearch[1] == "" || ((((x.Name != null ? x.Name.ToLower() : "")).Contains(columnSearch[1].ToLower())))) &&
                        (columnSearch[2] == "" || ((((x.IssuedDate != null ? x.IssuedDate.Value.ToString("dd/MM/yyyy") : "")).ToLower().Contains(columnSearch[2].ToLower())))) &&

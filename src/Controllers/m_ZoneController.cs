@@ -124,10 +124,9 @@ namespace WebsiteProject.Controllers
 
             if (string.IsNullOrEmpty(param.Para0))
             {
-                // The export keeps rows by Inactive, not IsDelete, and an empty string turns off a
-                // column filter. Its row set can therefore differ from the grid's for the same
-                // filters.
-                var resultQ = db.m_Zone.AsEnumerable().Where(x => x.Inactive == false && x.SiteID == aSiteID
+                // The export keeps rows by Inactive as well as IsDelete, and an empty string turns
+                // off a column filter.
+                var resultQ = db.m_Zone.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == false || x.IsDelete == null) && x.SiteID == aSiteID
                 && (columnSearch[1] == "" || (x.ZoneCode != null && x.ZoneCode.ToLower().Contains(columnSearch[1].ToLower())))
                 && (columnSearch[2] == "" || (x.ZoneService != null && x.ZoneService.ToLower().Contains(columnSearch[2].ToLower())))
                 && (columnSearch[3] == "" || (x.ZoneTypeID != null && (x.m_ZoneType.Name).ToLower().Contains(columnSearch[3].ToLower())))
@@ -159,7 +158,7 @@ namespace WebsiteProject.Controllers
             {
                 // A non-empty Para0 switches to this branch, which adds a ZoneCode filter from
                 // Para1 on top of the column filters.
-                var resultQ = db.m_Zone.AsEnumerable().Where(x => x.Inactive == false && x.SiteID == aSiteID 
+                var resultQ = db.m_Zone.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == false || x.IsDelete == null) && x.SiteID == aSiteID 
                 && (param.Para1 == null || (x.ZoneCode != null && x.ZoneCode.ToLower().Contains(param.Para1.ToLower())))
                 && (columnSearch[1] == "" || (x.ZoneCode != null && x.ZoneCode.ToLower().Contains(columnSearch[1].ToLower())))
                 && (columnSearch[2] == "" || (x.ZoneService != null && x.ZoneService.ToLower().Contains(columnSearch[2].ToLower())))

@@ -125,13 +125,13 @@ namespace WebsiteProject.Controllers
             }
 
             #region Filter
-            // Unlike the grid, rows are kept by Inactive rather than IsDelete, and an empty string
-            // rather than null means no filter.
+            // Unlike the grid, rows are also kept by Inactive, and an empty string rather than null
+            // means no filter.
             var ListData = db.m_ZoneType
                                 .AsEnumerable().
                                 Where(
                                         x =>
-                                        x.Inactive == false &&
+                                        x.Inactive == false && (x.IsDelete == null || (x.IsDelete == false)) &&
                                         (columnSearch[1] == "" || (x.Name != null && x.Name.ToLower().Contains(columnSearch[1].ToLower()))) &&
                                         (columnSearch[2] == "" || (x.Description != null && x.Description.ToLower().Contains(columnSearch[2].ToLower()))) &&
                                         (columnSearch[3] == "" || ((x.Type.ToString()) == columnSearch[3].ToLower())) &&
