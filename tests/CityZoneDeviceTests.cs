@@ -80,8 +80,12 @@ public class CityZoneDeviceTests
     {
         var city = Row("m_City", Create("m_City").Id).Value;
         Assert.Equal("CZ-MB", city.GetProperty("RegionCode").GetString());
-        var seat = Create("m_Seat").Id;
+        var (seatCode, seat) = Create("m_Seat");
         Assert.StartsWith("CZ", Row("m_Seat", seat).Value.GetProperty("ZoneCode").GetString());
+        Assert.Equal("HCM01", Row("m_Seat", seat).Value.GetProperty("SiteCode").GetString());   // the zone's site
+        Assert.Contains(Rows("m_Seat", 6, "hcm01"), x => x.GetProperty("ID").GetString() == seat);
+        // The export reads the grid's positions: 7 is CreatedBy.
+        Assert.Contains(seatCode, Site.XlsxText(site.Export("/m_Seat/Export", Site.Grid(11, 7, "admin"))));
         var image = Row("m_ComputerShowImage", Create("m_ComputerShowImage").Id).Value;
         Assert.Equal("CZ-ACM-01", image.GetProperty("OriginComputer").GetString());
         Assert.Equal("CZ-POS-01", image.GetProperty("Computer").GetString());
@@ -97,7 +101,7 @@ public class CityZoneDeviceTests
     public void ExportHoldsTheRow(string c)
     {
         var (key, id) = Create(c);
-        Assert.Contains(Forms[c].KeyColumn == 0 ? id : key, ExportText(c, key));
+        Assert.Contains(Forms[c].KeyColumn == 0 || c == "m_ComputerShowImage" ? id : key, ExportText(c, key));
     }
 
     [Theory]
@@ -131,7 +135,7 @@ public class CityZoneDeviceTests
         var (key, _) = Create(c);
         var quick = new Dictionary<string, object> { ["Para0"] = "quick", ["Para1"] = key.ToLower() };
         Assert.Contains(Rows(c, extra: quick), x => x.ToString().Contains(key));
-        if (c != "m_CardReader") Assert.Single(Rows(c, extra: quick));
+        Assert.Single(Rows(c, extra: quick));
         Assert.Contains(key, Site.XlsxText(site.Export($"/{c}/Export", Site.Grid(Forms[c].Columns, extra: quick))));
         Assert.DoesNotContain(key, Site.XlsxText(site.Export($"/{c}/Export", Site.Grid(Forms[c].Columns, extra: new() { ["Para0"] = "quick", ["Para1"] = Site.Unique("none") }))));
     }
@@ -152,7 +156,9 @@ public class CityZoneDeviceTests
     public void DeleteHidesTheRow(string c)
     {
         var (key, id) = Create(c);
-        Assert.Contains(key, WebUtility.HtmlDecode(site.Get($"/{c}/Delete/{id}")));
+        var page = WebUtility.HtmlDecode(site.Get($"/{c}/Delete/{id}"));
+        Assert.Contains(key, page);
+        if (c == "m_CardReader") Assert.Contains("CR501AU_V3", page);   // the type's name
         Assert.Equal("/" + c, Delete(c, id).RequestMessage.RequestUri.AbsolutePath);
         Assert.Null(Row(c, id));
         Assert.DoesNotContain(Forms[c].KeyColumn == 0 ? id : key, ExportText(c, key));

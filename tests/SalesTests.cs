@@ -102,6 +102,8 @@ public class SalesTests
         if (c == "m_PromotionLink") return;   // no export there
         var (key, _) = Create(c);
         Assert.Contains(Shown(c, key), Site.XlsxText(site.Export($"/{c}/Export", Site.Grid(Lists[c].Columns, Lists[c].Key, Shown(c, key)))));
+        if (c == "m_FreeOfCharge")   // searched by the type's name, as in the grid
+            Assert.Contains(key, Site.XlsxText(site.Export($"/{c}/Export", Site.Grid(Lists[c].Columns, 1, "khách mời"))));
     }
 
     [Theory, MemberData(nameof(All))]

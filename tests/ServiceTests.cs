@@ -134,6 +134,15 @@ public class ServiceTests
     }
 
     [Fact]
+    public void SeededRateEditFormShowsWhatEditDoesNotStoreAsReadOnly()
+    {
+        var edit = site.Get("/m_ServiceRate/Edit/5E0B0000-0000-4000-8000-000000000021");
+        foreach (var field in new[] { "PriceFrom", "NotifyQueryDR", "PoolUnit", "DisplayObject" })
+            Assert.Matches($"name=\"{field}\" readonly=\"readonly\"", edit);
+        Assert.DoesNotContain("readonly", site.Get("/m_ServiceRate/Create"));
+    }
+
+    [Fact]
     public void RateDeleteHidesItAndIsRefusedWhilePromotionLinkUsesIt()
     {
         var (title, id) = CreateRate();
@@ -272,6 +281,7 @@ public class ServiceTests
     {
         var zones = JsonDocument.Parse(site.Get($"/m_ServiceAllocated/ZoneBind?ServiceID={VeCong}")).RootElement;
         Assert.Equal(new[] { KhuA.ToLower(), KhuB.ToLower() }, zones.EnumerateArray().Select(z => z.GetProperty("II").GetString()).OrderBy(x => x));
+        Assert.Contains(zones.EnumerateArray(), z => z.GetProperty("IT").GetString() == "KHU-A-Khu A");
         var rate = UniqueRate();
         var id = CreateAllocation(rate);
         Assert.StartsWith("VE-CONG", AllocGrid(rate)[0].GetProperty("Service").GetString());

@@ -173,6 +173,18 @@ public class SyncTests
     }
 
     [Fact]
+    public void ChosenRowSyncToAnUnreachableSiteShowsApiError()
+    {
+        // A table without SiteID goes to every active site, here also to one whose server refuses connections.
+        var code = Site.Unique("S");
+        site.PostForm("/m_Site/Create", "/m_Site/Create", new() { ["SiteCode"] = code, ["ServerName"] = "http://127.0.0.1:9", ["SiteLang[0].LangCode"] = "vi", ["SiteLang[0].Title"] = code });
+        var (_, definition) = CreateDefinition("m_City");
+        var run = Guid();
+        site.PostJson("/m_Sync/SyncDetail", new { TableSyncID = definition, SyncData = new[] { "5E7E0000-0000-4000-8000-000000000001" }, NewID = run });
+        Assert.Equal(new[] { "  API ERROR" }, Result(run));
+    }
+
+    [Fact]
     public void ReportMailReachesMaildev()
     {
         var before = Mails().Count;

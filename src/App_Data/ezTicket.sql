@@ -1331,8 +1331,8 @@ INSERT INTO [dbo].[m_Service] ([ID], [ServiceCode], [SiteID], [ServiceSubGroupID
     ('5E0B0000-0000-4000-8000-000000000011', N'RPT-SV01', '6F1B2C3D-0000-4000-8000-000000000001', '5E0B0000-0000-4000-8000-000000000001', '5E8C0000-0000-4000-8000-000000000001', 0, 0)
 INSERT INTO [dbo].[m_Service_i18n] ([ID], [Title], [LangCode], [ServiceID], [IsDelete]) VALUES
     ('5E0B0000-0000-4000-8000-000000000012', N'Vé người lớn', N'vi', '5E0B0000-0000-4000-8000-000000000011', 0)
-INSERT INTO [dbo].[m_ServiceRate] ([ID], [PriceFrom], [CurrencyCode], [PublicNetPrice], [StartDate], [EndDate], [SiteID], [Inactive], [IsDelete]) VALUES
-    ('5E0B0000-0000-4000-8000-000000000021', 100000, N'VND', 100000, '2024-01-01', '2024-12-31', '6F1B2C3D-0000-4000-8000-000000000001', 0, 0)
+INSERT INTO [dbo].[m_ServiceRate] ([ID], [PriceFrom], [CurrencyCode], [PublicNetPrice], [IncludedTaxes], [DayOfWeek], [StartDate], [EndDate], [SiteID], [Inactive], [IsDelete], [CreatedBy], [CreatedDate]) VALUES
+    ('5E0B0000-0000-4000-8000-000000000021', 100000, N'VND', 100000, 1, N'MON, TUE, WED, THU, FRI, SAT, SUN', '2024-01-01', '2024-12-31', '6F1B2C3D-0000-4000-8000-000000000001', 0, 0, N'admin', '2024-01-01')
 INSERT INTO [dbo].[m_ServiceRate_i18n] ([ID], [LangCode], [Title], [ServiceRateID], [IsDelete]) VALUES
     ('5E0B0000-0000-4000-8000-000000000022', N'vi', N'Giá ngày thường', '5E0B0000-0000-4000-8000-000000000021', 0)
 INSERT INTO [dbo].[m_Profile] ([ID], [ProfileCode], [Name], [TaxNo], [Inactive], [IsDelete]) VALUES

@@ -86,7 +86,7 @@ namespace WebsiteProject.Controllers
 
                 }
                 else {
-                    obj = db.m_CardReader.AsEnumerable().Where(x => true && (x.IsDelete == null || x.IsDelete == false)).Select(x => new ezCardReader
+                    obj = db.m_CardReader.AsEnumerable().Where(x => (param.Para1 == null || (x.CardReader != null && x.CardReader.ToLower().Contains(param.Para1.ToLower()))) && (x.IsDelete == null || x.IsDelete == false)).Select(x => new ezCardReader
                     {
                         ID = x.ID,
                         CardReader = x.CardReader,
@@ -369,6 +369,7 @@ namespace WebsiteProject.Controllers
             {
                 return HttpNotFound();
             }
+            ViewBag.Type = m_CardReader.Type == null ? "" : _type[m_CardReader.Type.Value].Item2;
             return View(m_CardReader);
         }
 
@@ -399,6 +400,7 @@ namespace WebsiteProject.Controllers
                 return RedirectToAction("Index");
             }
 
+            ViewBag.Type = m_CardReader.Type == null ? "" : _type[m_CardReader.Type.Value].Item2;
             return View(m_CardReader);
         }
 

@@ -150,8 +150,6 @@ namespace WebsiteProject.Controllers
             // Unlike the grid, an empty string means no filter in the checks below.
             if (string.IsNullOrEmpty(param.Para0))
             {
-                // ID is not set in this projection, so the sheet's ID column holds its default
-                // value.
                 var lst = db.m_ComputerShowImage.AsEnumerable().Where(x => (x.IsDelete == null || x.IsDelete == false)
                                                    && (columnSearch[1] == "" || ((x.OriginComputerID != null && x.m_Computer.Name.ToLower().Contains(columnSearch[1].ToLower()))))
                                                    && (columnSearch[2] == "" || ((x.ComputerID != null && x.m_Computer1.Name.ToLower().Contains(columnSearch[2].ToLower()))))
@@ -163,6 +161,7 @@ namespace WebsiteProject.Controllers
                                                    && (columnSearch[8] == "" || ((x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[8]))))
                         ).Select(x => new ezComputerShowImage
                         {
+                            ID = x.ID,
                             OriginComputer = x.OriginComputerID != null ? x.m_Computer.Name : "",
                             Computer = x.ComputerID != null ? x.m_Computer1.Name : "",
                             ComputerName = x.ComputerName,

@@ -152,7 +152,7 @@ namespace WebsiteProject.Controllers
                     .AsEnumerable()
                     .Where(x =>
                         (x.Inactive == false) && (x.IsDelete == null || x.IsDelete == false) &&
-                        (columnSearch[1] == "" || (x.Type != null && x.Type.Value.ToString() == columnSearch[1])) &&
+                        (columnSearch[1] == "" || (x.Type != null && CommonData.FREEOFCHARGE_TYPE[x.Type.Value].Item2.ToLower().Contains(columnSearch[1].ToLower()))) &&
                         (columnSearch[2] == "" || (x.Quantity != null && x.Quantity.Value.ToString() == columnSearch[2])) &&
                         (columnSearch[3] == "" || (x.FromDate != null && x.FromDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[3]))) &&
                         (columnSearch[4] == "" || (x.ToDate != null && x.ToDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[4]))) &&
@@ -188,7 +188,7 @@ namespace WebsiteProject.Controllers
                     .AsEnumerable()
                     .Where(x =>
                         (x.Inactive == false) && (x.IsDelete == null || x.IsDelete == false) &&
-                        (columnSearch[1] == "" || (x.Type != null && x.Type.Value.ToString() == columnSearch[1])) &&
+                        (columnSearch[1] == "" || (x.Type != null && CommonData.FREEOFCHARGE_TYPE[x.Type.Value].Item2.ToLower().Contains(columnSearch[1].ToLower()))) &&
                         (columnSearch[2] == "" || (x.Quantity != null && x.Quantity.Value.ToString() == columnSearch[2])) &&
                         (columnSearch[3] == "" || (x.FromDate != null && x.FromDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[3]))) &&
                         (columnSearch[4] == "" || (x.ToDate != null && x.ToDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[4]))) &&

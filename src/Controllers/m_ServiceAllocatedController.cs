@@ -211,7 +211,7 @@ namespace WebsiteProject.Controllers
             var listZone = db.m_ConfigServiceZone.AsEnumerable().Where(x => x.ServiceID == ServiceID && x.Inactive == false && x.IsDelete == false).Select(x => new
             {
                 II = x.ZoneID,
-                IT = x.m_Zone.ZoneCode + "-" + string.Join("", x.m_Zone.m_Zone_i18n.Where(y => y.LangCode.ToLower() == "vn").Select(y => y.Title)),
+                IT = x.m_Zone.ZoneCode + "-" + string.Join("", x.m_Zone.m_Zone_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)),
                 I = string.Join("/", x.m_Zone.m_Zone_i18n.Select(y => y.Title)),
             }).ToList();
 

@@ -351,10 +351,8 @@ namespace WebsiteProject.Helper
                             }
                         }
                     }
-                    // DONE is always written last and overwrites any ERR or API ERROR set in the
-                    // loop. Those errors survive only in the email text.
                     aSyncItemInfo = db.m_SyncActivityLog.FirstOrDefault(x => x.ID == id);
-                    aSyncItemInfo.Status = "DONE";
+                    if (aSyncItemInfo.Status == "SYNC...") aSyncItemInfo.Status = "DONE";
                     emailContent += string.Format("-{0}: {1}{2}", aSyncItemInfo.TableName, aSyncItemInfo.Status, Environment.NewLine);
                     db.SaveChanges();
                 }
@@ -404,7 +402,7 @@ namespace WebsiteProject.Helper
                         }
                     }
                     aSyncItemInfo = db.m_SyncActivityLog.FirstOrDefault(x => x.ID == id);
-                    aSyncItemInfo.Status = "DONE";
+                    if (aSyncItemInfo.Status == "SYNC...") aSyncItemInfo.Status = "DONE";
                     emailContent += string.Format("-{0}: {1}{2}", aSyncItemInfo.TableName, aSyncItemInfo.Status, Environment.NewLine);
                     db.SaveChanges();
                 }

@@ -24,5 +24,6 @@ namespace WebsiteProject.Models
 
         public virtual ICollection<m_Zone_i18n> m_Zone_i18n { get; set; }
         public virtual m_ZoneType m_ZoneType { get; set; }
+        public virtual m_Site m_Site { get; set; }
     }
 }

@@ -11,14 +11,14 @@ function ezDate(v) {
 // id: table selector; url: the DataHandler action; columns: DataTables columns (data = the
 // result's field names); options.para: function returning extra request fields (Para0, Para1, ...);
 // options.export: the Export action; options.links: the controller whose Details/Edit/Delete the
-// first column links to by the row's ID.
+// first column links to by the row's ID; options.noDelete: that controller has no Delete.
 function ezGrid(id, url, columns, options) {
     options = options || {};
     var last = null;
     if (options.links) {
         columns[0].render = function (v) {
             var c = options.links;
-            return '<a href="/' + c + '/Details/' + v + '">Xem</a> <a href="/' + c + '/Edit/' + v + '">Sửa</a> <a href="/' + c + '/Delete/' + v + '">Xóa</a>';
+            return '<a href="/' + c + '/Details/' + v + '">Xem</a> <a href="/' + c + '/Edit/' + v + '">Sửa</a>' + (options.noDelete ? '' : ' <a href="/' + c + '/Delete/' + v + '">Xóa</a>');
         };
     }
     columns.forEach(function (c) { if (!c.render) c.render = function (v) { return $('<div>').text(ezDate(v)).html(); }; });
