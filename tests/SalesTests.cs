@@ -16,6 +16,7 @@ public class SalesTests
     // Services of HCM01 seeded for issue 8: one of the REVENUES group, one of the PAYMENT group.
     const string Revenue = "5E8C0000-0000-4000-8000-000000000041", Payment = "5E8C0000-0000-4000-8000-000000000045";
     const string Blocked = "Không thể xóa dữ liệu do đã có các dữ liệu liên quan.";
+    const string Site2 = "6f1b2c3d-0000-4000-8000-000000000002";
 
     readonly Site site = new();
 
@@ -104,6 +105,8 @@ public class SalesTests
         Assert.Contains(Shown(c, key), Site.XlsxText(site.Export($"/{c}/Export", Site.Grid(Lists[c].Columns, Lists[c].Key, Shown(c, key)))));
         if (c == "m_FreeOfCharge")   // searched by the type's name, as in the grid
             Assert.Contains(key, Site.XlsxText(site.Export($"/{c}/Export", Site.Grid(Lists[c].Columns, 1, "khách mời"))));
+        if (c == "m_Voucher")   // the quick filter, as the page sends it
+            Assert.Contains(key, Site.XlsxText(site.Export($"/{c}/Export", Site.Grid(Lists[c].Columns, extra: new() { ["Para0"] = "Name", ["Para1"] = key }))));
     }
 
     [Theory, MemberData(nameof(All))]
@@ -147,6 +150,35 @@ public class SalesTests
             Assert.Equal(HttpStatusCode.BadRequest, site.Status($"/{c}/{action}"));
             Assert.Equal(HttpStatusCode.NotFound, site.Status($"/{c}/{action}/{Guid.NewGuid()}"));
         }
+    }
+
+    [Theory]
+    [InlineData("m_EmailTemplate")]
+    [InlineData("m_PromotionLink")]
+    public void AnotherSitesRowIsNotChanged(string c)
+    {
+        var (key, id) = Create(c);
+        var other = new Site();
+        Assert.Equal("1", other.PostJson("/MultiSite/ChangeSite", new { id = Site2 }).GetProperty("Message").GetString());
+        var form = Form(c, NewKey(c), alt: true);
+        if (c == "m_PromotionLink") form.Fields["ServiceRateID"] = Selected(site.Get($"/{c}/Edit/{id}"), "ServiceRateID");
+        Assert.Equal(HttpStatusCode.NotFound, other.PostForm($"/{c}/Create", $"/{c}/Edit/{id}", form.Fields, form.Rows).StatusCode);
+        Assert.Equal(HttpStatusCode.NotFound, other.PostForm($"/{c}/Create", $"/{c}/Delete/{id}", new()).StatusCode);
+        Assert.Contains(id, Ids(c, Lists[c].Key, Shown(c, key)));
+        if (c == "m_EmailTemplate")   // the export holds the current site's templates only
+            Assert.DoesNotContain(key, Site.XlsxText(other.Export($"/{c}/Export", Site.Grid(Lists[c].Columns, 1, key))));
+    }
+
+    [Fact]
+    public void PromotionLinkWithoutLevelIsListedAndFoundByServiceText()
+    {
+        var form = Form("m_PromotionLink", "");
+        form.Fields["ProfileLevelID"] = "";
+        form.Fields["ServiceRateID"] = Regex.Match(site.Get("/m_PromotionLink/Create"), "name=\"ServiceRateID\"><option value=\"([^\"]+)\"").Groups[1].Value;
+        Assert.Equal("/m_PromotionLink", Path(Post("/m_PromotionLink/Create", form)));
+        var row = site.PostJson("/m_PromotionLink/DataHandler", Site.Grid(9, 4, "ve-cong", extra: new() { ["length"] = 100000, ["Para0"] = "quick" }))
+            .GetProperty("data").EnumerateArray().Where(x => x.GetProperty("ProfileLevel").GetString() == "");
+        Assert.NotEmpty(row);
     }
 
     [Fact]

@@ -128,6 +128,8 @@ namespace WebsiteProject.Controllers
             data = data.Replace("\\", string.Empty);
             data = data.Trim('"');
             DTParameters param = JsonConvert.DeserializeObject<DTParameters>(data);
+            NameValueCollection userData = FormsAuthenticationExtensions.FormsAuthenticationTicketExtensions.GetStructuredUserData(((FormsIdentity)System.Web.HttpContext.Current.User.Identity).Ticket);
+            Guid SiteID = Guid.Parse(userData["Site"]);
             List<string> columnSearch = new List<string>();
             foreach (var item in param.Columns)
             {
@@ -140,7 +142,7 @@ namespace WebsiteProject.Controllers
                     .AsEnumerable()
                     .Where
                     (x =>
-                        x.Inactive == false && (x.IsDelete == null || x.IsDelete == false) &&
+                        x.Inactive == false && (x.IsDelete == null || x.IsDelete == false) && x.SiteID == SiteID &&
                         (columnSearch[1] == "" || x.KeyName != null && x.KeyName.ToLower().Contains(columnSearch[1].ToLower())) &&
                         (columnSearch[2] == "" || x.Type != null && x.Type.ToString() == columnSearch[2]) &&
                         (columnSearch[3] == "" || x.SiteID != null && x.m_Site.SiteCode.ToLower().Contains(columnSearch[3].ToLower())) &&
@@ -180,7 +182,7 @@ namespace WebsiteProject.Controllers
                     .AsEnumerable()
                     .Where
                     (x =>
-                        x.Inactive == false && (x.IsDelete == null || x.IsDelete == false) &&
+                        x.Inactive == false && (x.IsDelete == null || x.IsDelete == false) && x.SiteID == SiteID &&
                         (param.Para1 == null || x.KeyName != null && x.KeyName.ToLower().Contains(param.Para1.ToLower())) &&
                         (columnSearch[1] == "" || x.KeyName != null && x.KeyName.ToLower().Contains(columnSearch[1].ToLower())) &&
                         (columnSearch[2] == "" || x.Type != null && x.Type.ToString() == columnSearch[2]) &&
@@ -325,7 +327,9 @@ namespace WebsiteProject.Controllers
         [ValidateInput(false)]
         public ActionResult Edit(ezEmailTemplate m_EmailTemplate, Guid id)
         {
-            var listData = db.m_EmailTemplate.FirstOrDefault(x => x.ID == id);
+            NameValueCollection userData = FormsAuthenticationExtensions.FormsAuthenticationTicketExtensions.GetStructuredUserData(((FormsIdentity)System.Web.HttpContext.Current.User.Identity).Ticket);
+            Guid SiteID = Guid.Parse(userData["Site"]);
+            var listData = db.m_EmailTemplate.FirstOrDefault(x => x.ID == id && x.SiteID == SiteID);
             if (listData == null)
             {
                 return HttpNotFound();
@@ -387,7 +391,13 @@ namespace WebsiteProject.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteConfirmed(Guid id)
         {
-            var data = db.m_EmailTemplate.Find(id);
+            NameValueCollection userData = FormsAuthenticationExtensions.FormsAuthenticationTicketExtensions.GetStructuredUserData(((FormsIdentity)System.Web.HttpContext.Current.User.Identity).Ticket);
+            Guid SiteID = Guid.Parse(userData["Site"]);
+            var data = db.m_EmailTemplate.FirstOrDefault(x => x.ID == id && x.SiteID == SiteID);
+            if (data == null)
+            {
+                return HttpNotFound();
+            }
             if (!CommonAction.CheckDeleteData("m_EmailTemplate", id, null))
             {
                 ModelState.AddModelError("", "Không thể xóa dữ liệu do đã có các dữ liệu liên quan. Bạn cần kiểm tra lại thông tin trước khi xóa dữ liệu.");

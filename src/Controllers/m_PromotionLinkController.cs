@@ -50,7 +50,7 @@ namespace WebsiteProject.Controllers
                                     .Select(x => new ezPromotionLink
                                     {
                                         ID = x.ID,
-                                        ProfileLevel = x.m_ProfileLevel.Name,
+                                        ProfileLevel = x.ProfileLevelID != null ? x.m_ProfileLevel.Name : "",
                                         ServiceRate = string.Join("", x.m_ServiceRate.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)),
                                         Promotion = (x.PromotionID != null? string.Join("", x.m_Promotion.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)):""),
                                         Service = (x.ServiceID != null ? x.m_Service.ServiceCode +" - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)) : ""),
@@ -83,7 +83,7 @@ namespace WebsiteProject.Controllers
                                             }
                                             if (columnSearch[4] != null)
                                             {
-                                                if (x.ServiceID == null || x.ServiceID.ToString().Contains(columnSearch[4].ToLower()) == false)
+                                                if (x.ServiceID == null || (x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title))).ToLower().Contains(columnSearch[4].ToLower()) == false)
                                                     return false;
                                             }
                                             if (columnSearch[5] != null)
@@ -112,7 +112,7 @@ namespace WebsiteProject.Controllers
                                         .Select(x => new ezPromotionLink
                                         {
                                             ID = x.ID,
-                                            ProfileLevel = x.m_ProfileLevel.Name,
+                                            ProfileLevel = x.ProfileLevelID != null ? x.m_ProfileLevel.Name : "",
                                             ServiceRate = string.Join("", x.m_ServiceRate.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)),
                                             Promotion = (x.PromotionID != null? string.Join("", x.m_Promotion.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)):""),
                                             Service = (x.ServiceID != null? x.m_Service.ServiceCode + " - " + string.Join("", x.m_Service.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)) : ""),
@@ -352,6 +352,10 @@ namespace WebsiteProject.Controllers
             Guid aSiteID = Guid.Parse(CurrentUserData["Site"]);
 
             m_PromotionLink oldM_PromotionLink = db.m_PromotionLink.Find(id);
+            if (oldM_PromotionLink == null || oldM_PromotionLink.m_ServiceRate?.SiteID != aSiteID)
+            {
+                return HttpNotFound();
+            }
 
             if (ModelState.IsValid)
             {
@@ -465,7 +469,13 @@ namespace WebsiteProject.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteConfirmed(Guid id)
         {
+            var cookie = System.Web.HttpContext.Current.User.Identity as System.Web.Security.FormsIdentity;
+            Guid aSiteID = Guid.Parse(cookie.Ticket.GetStructuredUserData()["Site"]);
             m_PromotionLink m_PromotionLink = db.m_PromotionLink.Find(id);
+            if (m_PromotionLink == null || m_PromotionLink.m_ServiceRate?.SiteID != aSiteID)
+            {
+                return HttpNotFound();
+            }
             var check = CommonAction.CheckDeleteData("m_PromotionLink", id);
             if (!check) ModelState.AddModelError("", "Không thể xóa dữ liệu do đã có các dữ liệu liên quan. Bạn cần kiểm tra lại thông tin trước khi xóa dữ liệu.");
             if (ModelState.IsValid)

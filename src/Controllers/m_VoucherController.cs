@@ -220,11 +220,11 @@ namespace WebsiteProject.Controllers
             // if state provided
             else
             {
-                // When Para1 is empty the name filter is off. Otherwise Name must contain Para2.
+                // When Para1 is empty the name filter is off. Otherwise Name must contain Para1.
                 // The remaining column filters match the branch above.
                 var onlyData = db.m_Voucher.AsEnumerable().Where(x =>
                           (x.Inactive == false) && (x.IsDelete == null || x.IsDelete == false)
-                          && (param.Para1 == "" || ((((x.Name != null ? x.Name.ToLower() : "")).Contains(param.Para2.ToLower()))))
+                          && (param.Para1 == "" || ((((x.Name != null ? x.Name.ToLower() : "")).Contains(param.Para1.ToLower()))))
                           && (columnSearch[1] == "" || ((((x.Name != null ? x.Name.ToLower() : "")).Contains(columnSearch[1].ToLower())))) &&
                        (columnSearch[2] == "" || ((((x.IssuedDate != null ? x.IssuedDate.Value.ToString("dd/MM/yyyy") : "")).ToLower().Contains(columnSearch[2].ToLower())))) &&
                        (columnSearch[3] == "" || ((((x.ExpirationDate != null ? x.ExpirationDate.Value.ToString("dd/MM/yyyy") : "")).ToLower().Contains(columnSearch[3].ToLower())))) &&
