@@ -226,6 +226,9 @@ public class StaffTests
         var row = rows.EnumerateArray().Single(x => x.GetProperty("ID").GetString().ToUpper() == Member1);
         Assert.Equal("Phường Bến Nghé", row.GetProperty("Ward").GetString());
         Assert.Equal("PRF-MEMBER", row.GetProperty("Profile").GetString());
+        Assert.DoesNotContain("secret1", rows.GetRawText());   // no password is sent
+        var anonymous = Site.Body(new Site(false).Http.PostAsync("/m_Member/DataHandler", new StringContent(JsonSerializer.Serialize(Site.Grid(22)), System.Text.Encoding.UTF8, "application/json")).Result);
+        Assert.DoesNotContain("member1", anonymous);
         Assert.Contains("id=\"grid\"", site.Get("/m_Member/Index"));
     }
 
@@ -235,6 +238,7 @@ public class StaffTests
         var text = Site.XlsxText(site.Export("/m_Member/Export", Site.Grid(22)));
         Assert.Contains("member1@example.com", text);
         Assert.Contains("member2@example.com", text);
+        Assert.DoesNotContain("secret1", text);
     }
 
     [Fact]

@@ -101,7 +101,7 @@ namespace WebsiteProject.Controllers
                     // Also deferred, so every Count inside the add loop sends its own query to the
                     // database, and rows added earlier in the loop are already saved by then.
                     var list = db.m_EmployeeZone.Where(x => aCurrentEZoneList.Contains(x.ID));
-                    foreach (var lo in list)
+                    foreach (var lo in list.ToList())
                     {
                         if (!EmployeeZones.Contains(lo.ZoneID.Value))
                         {
@@ -144,7 +144,7 @@ namespace WebsiteProject.Controllers
                 else
                 {
                     var list = db.m_EmployeeMealShift.Where(x => aCurrentEMealList.Contains(x.ID));
-                    foreach (var lo in list)
+                    foreach (var lo in list.ToList())
                     {
                         if (!EmployeeMeals.Contains(lo.MealShiftID.Value))
                         {

@@ -35,6 +35,10 @@ namespace WebsiteProject.Controllers
         public ActionResult DeleteConfirmed(Guid id)
         {
             m_Employee m_employee = db.m_Employee.Find(id);
+            if (m_employee == null)
+            {
+                return HttpNotFound();
+            }
 
             // Deletion is refused while other records still depend on this employee. The empty key
             // makes the error apply to the whole form, so the confirmation page is shown again.

@@ -18,7 +18,7 @@ using WebsiteProject.Models;
 namespace WebsiteProject.Controllers
 {
 
-    [AllowAnonymous]
+    [AuthorizeController]
     public class m_MemberController : Controller
     {
         private ezTicketEntities db = new ezTicketEntities();
@@ -62,7 +62,6 @@ namespace WebsiteProject.Controllers
                                 (columnSearch[13] == null || (x.MemberType != null && x.MemberType.ToLower().Contains(columnSearch[13].ToLower()))) &&
                                 (columnSearch[14] == null || (x.ProfileID != null && x.m_Profile.Name.ToLower().Contains(columnSearch[14].ToLower()))) &&
                                 (columnSearch[15] == null || (x.Username != null && x.Username.ToLower().Contains(columnSearch[15].ToLower()))) &&
-                                (columnSearch[16] == null || (x.Password != null && x.Password.ToLower().Contains(columnSearch[16].ToLower()))) &&
                                 (columnSearch[18] == null || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[18].ToLower()))) &&
                                 (columnSearch[19] == null || (x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[19]))) &&
                                 (columnSearch[20] == null || (x.UpdatedBy != null && x.UpdatedBy.ToLower().Contains(columnSearch[20].ToLower()))) &&
@@ -85,7 +84,6 @@ namespace WebsiteProject.Controllers
                               MemberType = x.MemberType,
                               Profile = x.ProfileID == null? "" : x.m_Profile.ProfileCode,
                               Username = x.Username,
-                              Password = x.Password,
                               Avatar = x.Avatar,
                               CreatedBy = x.CreatedBy,
                               CreatedDate = x.CreatedDate,
@@ -146,7 +144,6 @@ namespace WebsiteProject.Controllers
                                 (columnSearch[13] == "" || (x.MemberType != null && x.MemberType.ToLower().Contains(columnSearch[13].ToLower()))) &&
                                 (columnSearch[14] == "" || (x.ProfileID != null && x.m_Profile.Name.ToLower().Contains(columnSearch[14].ToLower()))) &&
                                 (columnSearch[15] == "" || (x.Username != null && x.Username.ToLower().Contains(columnSearch[15].ToLower()))) &&
-                                (columnSearch[16] == "" || (x.Password != null && x.Password.ToLower().Contains(columnSearch[16].ToLower()))) &&
                                 (columnSearch[18] == "" || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[18].ToLower()))) &&
                                 (columnSearch[19] == "" || (x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[19]))) &&
                                 (columnSearch[20] == "" || (x.UpdatedBy != null && x.UpdatedBy.ToLower().Contains(columnSearch[20].ToLower()))) &&
@@ -167,7 +164,6 @@ namespace WebsiteProject.Controllers
                               MemberType = x.MemberType,
                               ProfileID = x.ProfileID == null ? "" : x.m_Profile.ProfileCode,
                               Username = x.Username,
-                              Password = x.Password,
                               Avatar = x.Avatar,
                               CreatedBy = x.CreatedBy,
                               CreatedDate = x.CreatedDate,

@@ -24,7 +24,6 @@ namespace WebsiteProject.Models
         public string MemberType { get; set; }
         public string Profile { get; set; }
         public string Username { get; set; }
-        public string Password { get; set; }
         public string Avatar { get; set; }
         public string CreatedBy { get; set; }
         public Nullable<System.DateTime> CreatedDate { get; set; }
