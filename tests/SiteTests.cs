@@ -27,7 +27,7 @@ public class SiteTests
     {
         ["SiteCode"] = code, ["Email"] = code + "@example.com", ["FeaturedBoosts"] = "1", ["Lat"] = "21.03", ["Lng"] = "105.85",
         ["StarRanking"] = "4.5", ["PriceFrom"] = "150000", ["SiteSettingID"] = setting, ["CityID"] = City, ["DistrictID"] = District, ["WardID"] = Ward,
-        ["ServerName"] = "http://127.0.0.1:8090", ["SiteLang[0].LangCode"] = "vi", ["SiteLang[0].Title"] = "Khu " + code,
+        ["ServerName"] = "http://127.0.0.1:8090", ["Password"] = "pw-" + code, ["SiteLang[0].LangCode"] = "vi", ["SiteLang[0].Title"] = "Khu " + code, ["SiteLang[0].Location"] = "Hồ Gươm",
         ["SiteLang[1].LangCode"] = "en", ["SiteLang[1].Title"] = "Park " + code,
     });
 
@@ -48,6 +48,7 @@ public class SiteTests
         CreateSite(p + "A");
         CreateSite(p + "B");
         Assert.Equal("Phường Hàng Trống/Hang Trong Ward", SiteRow(p + "A").GetProperty("Ward").GetString());
+        Assert.DoesNotContain("pw-", SiteRow(p + "A").GetRawText());   // no password is sent
         Assert.Single(Rows("/m_Site/DataHandler", 32, 21, "Hàng Trống", new() { ["Para0"] = "SiteCode", ["Para1"] = p + "B" }).EnumerateArray());
         var r = site.PostJson("/m_Site/DataHandler", Site.Grid(32, sortBy: "SiteCode", extra: new()
         {
@@ -65,6 +66,7 @@ public class SiteTests
         var text = Site.XlsxText(site.Export("/m_Site/Export", Site.Grid(32, 1, code)));
         Assert.Contains("SiteCode", text);
         Assert.Contains(code + "@example.com", text);
+        Assert.DoesNotContain("pw-" + code, text);
     }
 
     [Fact]
@@ -77,6 +79,7 @@ public class SiteTests
         var page = WebUtility.HtmlDecode(site.Get("/m_Site/Details/" + SiteRow(code).GetProperty("ID").GetString()));
         Assert.Contains("Khu " + code, page);
         Assert.Contains("Park " + code, page);
+        Assert.Contains("Hồ Gươm", page);   // the location typed on Create
         Assert.Contains($"selected=\"selected\" value=\"{setting}\">{ot}</option>", page);
         Assert.Contains("selected=\"selected\" value=\"5e7e0000-0000-4000-8000-000000000042\">Phường Hàng Trống/Hang Trong Ward", page);
         Assert.Contains("selected=\"selected\" value=\"5e7e0000-0000-4000-8000-000000000001\">Hà Nội/Hanoi<", page);
@@ -128,11 +131,21 @@ public class SiteTests
     [Fact]
     public void SecondSiteListReturnsRows()
     {
-        var code = Site.Unique("S");
-        CreateSite(code);
+        var p = Site.Unique("S");
+        var setting = CreateSetting(Site.Unique("OT"));
+        CreateSite(p + "A", setting);
+        CreateSite(p + "B");
         Assert.Contains("/m_Site/DTm_SiteList", site.Get("/m_Site/m_SiteList"));
-        var row = Rows("/m_Site/DTm_SiteList", 32, 0, "", new() { ["Para1"] = code }).EnumerateArray().Single();
-        Assert.Equal(code + "@example.com", row.GetProperty("Email").GetString());
+        var row = Rows("/m_Site/DTm_SiteList", 32, 0, "", new() { ["Para1"] = p + "A" }).EnumerateArray().Single();
+        Assert.Equal(p + "A@example.com", row.GetProperty("Email").GetString());
+        Assert.Equal(setting, row.GetProperty("SiteSettingIDID").GetString());
+        Assert.Equal("Phường Hàng Trống/Hang Trong Ward", row.GetProperty("WardIDID").GetString());
+        Assert.DoesNotContain("pw-", row.GetRawText());
+        var sorted = site.PostJson("/m_Site/DTm_SiteList", Site.Grid(32, sortBy: "SiteCode", extra: new()
+        {
+            ["Para1"] = p, ["length"] = 1, ["order"] = new[] { new Dictionary<string, object> { ["column"] = 1, ["dir"] = "desc" } },
+        }));
+        Assert.Equal(p + "B", sorted.GetProperty("data")[0].GetProperty("SiteCode").GetString());
     }
 
     [Fact]

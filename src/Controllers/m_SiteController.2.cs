@@ -55,7 +55,6 @@ namespace WebsiteProject.Controllers
                  (columnSearch[24] == "" || (x.ServerName != null && x.ServerName.ToLower().Contains(columnSearch[24].ToLower()))) &&
                  (columnSearch[25] == "" || (x.DatabaseName != null && x.DatabaseName.ToLower().Contains(columnSearch[25].ToLower()))) &&
                  (columnSearch[26] == "" || (x.Username != null && x.Username.ToLower().Contains(columnSearch[26].ToLower()))) &&
-                 (columnSearch[27] == "" || (x.Password != null && x.Password.ToLower().Contains(columnSearch[27].ToLower()))) &&
                  (columnSearch[28] == "" || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[28].ToLower()))) &&
                  (columnSearch[29] == "" || ((x.CreatedDate != null) && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[29]))) &&
                  (columnSearch[30] == "" || (x.UpdatedBy != null && x.UpdatedBy.ToLower().Contains(columnSearch[30].ToLower()))) &&
@@ -89,7 +88,6 @@ namespace WebsiteProject.Controllers
                     ServerName = x.ServerName,
                     DatabaseName = x.DatabaseName,
                     Username = x.Username,
-                    Password = x.Password,
                     CreatedBy = x.CreatedBy,
                     CreatedDate = x.CreatedDate,
                     UpdatedBy = x.UpdatedBy,
@@ -137,7 +135,6 @@ namespace WebsiteProject.Controllers
                 (columnSearch[24] == "" || (x.ServerName != null && x.ServerName.ToLower().Contains(columnSearch[24].ToLower()))) &&
                 (columnSearch[25] == "" || (x.DatabaseName != null && x.DatabaseName.ToLower().Contains(columnSearch[25].ToLower()))) &&
                 (columnSearch[26] == "" || (x.Username != null && x.Username.ToLower().Contains(columnSearch[26].ToLower()))) &&
-                (columnSearch[27] == "" || (x.Password != null && x.Password.ToLower().Contains(columnSearch[27].ToLower()))) &&
                 (columnSearch[28] == "" || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[28].ToLower()))) &&
                 (columnSearch[29] == "" || ((x.CreatedDate != null) && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[29]))) &&
                 (columnSearch[30] == "" || (x.UpdatedBy != null && x.UpdatedBy.ToLower().Contains(columnSearch[30].ToLower()))) &&
@@ -171,7 +168,6 @@ namespace WebsiteProject.Controllers
                     ServerName = x.ServerName,
                     DatabaseName = x.DatabaseName,
                     Username = x.Username,
-                    Password = x.Password,
                     CreatedBy = x.CreatedBy,
                     CreatedDate = x.CreatedDate,
                     UpdatedBy = x.UpdatedBy,

@@ -53,6 +53,7 @@ namespace WebsiteProject.Controllers
                         Address = _class.Address,
                         City = _class.City,
                         Country = _class.Country,
+                        Location = _class.Location,
                         IsDelete = false,
                     };
                     db.m_Site_i18n.Add(site_i18n);

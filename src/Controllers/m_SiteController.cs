@@ -64,7 +64,6 @@ namespace WebsiteProject.Controllers
                                                        && (ColumnSearch[24] == null || (x.ServerName != null && x.ServerName.ToLower().Contains(ColumnSearch[24].ToLower())))
                                                        && (ColumnSearch[25] == null || (x.DatabaseName != null && x.DatabaseName.ToLower().Contains(ColumnSearch[25].ToLower())))
                                                        && (ColumnSearch[26] == null || (x.Username != null && x.Username.ToLower().Contains(ColumnSearch[26].ToLower())))
-                                                       && (ColumnSearch[27] == null || (x.Password != null && x.Password.ToLower().Contains(ColumnSearch[27].ToLower())))
                                                        && (ColumnSearch[28] == null || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(ColumnSearch[28].ToLower())))
                                                        && (ColumnSearch[29] == null || (x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(ColumnSearch[29])))
                                                        && (ColumnSearch[30] == null || (x.UpdatedBy != null && x.UpdatedBy.ToLower().Contains(ColumnSearch[30].ToLower())))
@@ -101,7 +100,6 @@ namespace WebsiteProject.Controllers
                                                        && (ColumnSearch[24] == null || (x.ServerName != null && x.ServerName.ToLower().Contains(ColumnSearch[24].ToLower())))
                                                        && (ColumnSearch[25] == null || (x.DatabaseName != null && x.DatabaseName.ToLower().Contains(ColumnSearch[25].ToLower())))
                                                        && (ColumnSearch[26] == null || (x.Username != null && x.Username.ToLower().Contains(ColumnSearch[26].ToLower())))
-                                                       && (ColumnSearch[27] == null || (x.Password != null && x.Password.ToLower().Contains(ColumnSearch[27].ToLower())))
                                                        && (ColumnSearch[28] == null || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(ColumnSearch[28].ToLower())))
                                                        && (ColumnSearch[29] == null || (x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(ColumnSearch[29])))
                                                        && (ColumnSearch[30] == null || (x.UpdatedBy != null && x.UpdatedBy.ToLower().Contains(ColumnSearch[30].ToLower())))
@@ -140,7 +138,6 @@ namespace WebsiteProject.Controllers
                         ServerName = x.ServerName,
                         DatabaseName = x.DatabaseName,
                         Username = x.Username,
-                        Password = x.Password,
                         CreatedBy = x.CreatedBy,
                         CreatedDate = x.CreatedDate,
                         UpdatedBy = x.UpdatedBy,
