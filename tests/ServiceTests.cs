@@ -104,6 +104,8 @@ public class ServiceTests
         var (title, _) = CreateRate();
         // Searched by the title's ASCII part: the client escapes "á" as \u00e1, and Export drops every backslash.
         Assert.Contains(title, Site.XlsxText(site.Export("/m_ServiceRate/Export", Site.Grid(18, 1, title[4..]))));
+        // The state filter: the rate is active, so the inactive export leaves it out.
+        Assert.DoesNotContain(title, Site.XlsxText(site.Export("/m_ServiceRate/Export", Site.Grid(18, 1, title[4..], extra: new() { ["Para0"] = "true" }))));
     }
 
     [Fact]
@@ -131,6 +133,20 @@ public class ServiceTests
         Assert.Equal(2, DailyGrid(id).GetArrayLength());   // Sunday dropped
         Assert.All(DailyGrid(id).EnumerateArray(), d => Assert.Equal(200000m, d.GetProperty("NetPrice").GetDecimal()));
         Assert.Equal(3, Regex.Matches(Site.XlsxText(site.Export("/m_ServiceRate/ExportDaily", Site.Grid(14, extra: new() { ["Para0"] = id }))), "<row ").Count);
+    }
+
+    [Fact]
+    public void RateEditRefusesNoLinesAndAnotherSitesRate()
+    {
+        var (title, id) = CreateRate();
+        var page = Text(PostMultipart($"/m_ServiceRate/Edit/{id}", $"/m_ServiceRate/Edit/{id}", RateFields(title, 1000, "01/07/2024", "07/07/2024")));
+        Assert.Contains("Bạn cần chọn ít nhất 01 service đi kèm.", page);
+        Assert.Contains("VE-CONG", WebUtility.HtmlDecode(site.Get($"/m_ServiceRate/Details/{id}")));
+        var other = new Site();
+        Assert.Equal("1", other.PostJson("/MultiSite/ChangeSite", new { id = "6f1b2c3d-0000-4000-8000-000000000002" }).GetProperty("Message").GetString());
+        var r = other.PostForm("/m_ServiceRate/Create", $"/m_ServiceRate/Edit/{id}", new(), RateFields(title + "x", 1000, "01/07/2024", "07/07/2024", (VeCong, 1000m, null)));
+        Assert.Equal(HttpStatusCode.NotFound, r.StatusCode);
+        Assert.Equal(150000m, RateGrid(title)[0].GetProperty("PublicNetPrice").GetDecimal());
     }
 
     [Fact]

@@ -173,9 +173,9 @@ namespace WebsiteProject.Controllers
             if (string.IsNullOrEmpty(param.Para0))
             {
 
-                // Export selects rows by Inactive == false, not by IsDelete, so it can return a
-                // different set of rows than the grid shows for the same filters.
-                var q = db.m_ServiceGenerate.AsEnumerable().Where(x => x.Inactive == false
+                // Export selects rows by Inactive == false as well as by the IsDelete the grid
+                // filters on, so inactive rows the grid shows are left out.
+                var q = db.m_ServiceGenerate.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false)
                                                              && (columnSearch[1] == "" || (x.ServiceID.HasValue && string.Join("/", x.m_Service.m_Service_i18n.Select(y => y.Title)).ToLower().Contains(columnSearch[1].ToLower())))
                                                              && (columnSearch[2] == "" || (x.OriginServiceID.HasValue && string.Join("/", x.m_Service1.m_Service_i18n.Select(y => y.Title)).ToLower().Contains(columnSearch[2].ToLower())))
                                                              && (columnSearch[3] == "" || (x.Type != null && x.Type.ToLower().Contains(columnSearch[3].ToLower())))
@@ -225,7 +225,7 @@ namespace WebsiteProject.Controllers
             else
             {
                 // This branch is identical to the one above, so Para0 does not change the export.
-                var q = db.m_ServiceGenerate.AsEnumerable().Where(x => x.Inactive == false
+                var q = db.m_ServiceGenerate.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false)
                                                             && (columnSearch[1] == "" || (x.ServiceID.HasValue && string.Join("/", x.m_Service.m_Service_i18n.Select(y => y.Title)).ToLower().Contains(columnSearch[1].ToLower())))
                                                             && (columnSearch[2] == "" || (x.OriginServiceID.HasValue && string.Join("/", x.m_Service1.m_Service_i18n.Select(y => y.Title)).ToLower().Contains(columnSearch[2].ToLower())))
                                                             && (columnSearch[3] == "" || (x.Type != null && x.Type.ToLower().Contains(columnSearch[3].ToLower())))
@@ -349,9 +349,9 @@ namespace WebsiteProject.Controllers
 
             // The lists are rebuilt so the invalid form can render again with the posted
             // selections preselected.
-            ViewBag.ServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode == null).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_ServiceGenerate.ServiceID);
+            ViewBag.ServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode == null && x.IsDelete == false).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_ServiceGenerate.ServiceID);
 
-            ViewBag.OriginServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode != null).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_ServiceGenerate.OriginServiceID);
+            ViewBag.OriginServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode != null && x.IsDelete == false).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_ServiceGenerate.OriginServiceID);
 
             ViewBag.RateOrder = new SelectList(CommonData.RATE_ORDER, "Item1", "Item2", m_ServiceGenerate.RateOrder);
 
@@ -380,9 +380,9 @@ namespace WebsiteProject.Controllers
             }
 
 
-            ViewBag.ServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode == null).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_servicegenerate.ServiceID);
+            ViewBag.ServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode == null && x.IsDelete == false).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_servicegenerate.ServiceID);
 
-            ViewBag.OriginServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode != null).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_servicegenerate.OriginServiceID);
+            ViewBag.OriginServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode != null && x.IsDelete == false).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_servicegenerate.OriginServiceID);
 
             ViewBag.RateOrder = new SelectList(CommonData.RATE_ORDER, "Item1", "Item2", m_servicegenerate.RateOrder);
 
@@ -436,9 +436,9 @@ namespace WebsiteProject.Controllers
 
             // Rebuilds the dropdowns so the invalid form can render again with the posted
             // selections.
-            ViewBag.ServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode == null).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_ServiceGenerate.ServiceID);
+            ViewBag.ServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode == null && x.IsDelete == false).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_ServiceGenerate.ServiceID);
 
-            ViewBag.OriginServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode != null).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_ServiceGenerate.OriginServiceID);
+            ViewBag.OriginServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.AdjustServiceCode != null && x.IsDelete == false).Select(x => new { K = x.ID, V = string.Join("/", x.m_Service_i18n.Select(y => y.Title)) }), "K", "V", m_ServiceGenerate.OriginServiceID);
 
             ViewBag.RateOrder = new SelectList(CommonData.RATE_ORDER, "Item1", "Item2", m_ServiceGenerate.RateOrder);
 

@@ -236,7 +236,7 @@ namespace WebsiteProject.Controllers
             }
             else
             {
-                var query = db.m_ServiceRate.AsEnumerable().Where(x => x.IsDelete == false && x.SiteID == SiteID
+                var query = db.m_ServiceRate.AsEnumerable().Where(x => x.IsDelete == false && x.Inactive == (param.Para0 == "true") && x.SiteID == SiteID
                   && (columnSearch[1] == "" || (x.m_ServiceRate_i18n != null && string.Join("", x.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)).ToLower().Contains(columnSearch[1].ToLower())))
                   && (columnSearch[2] == "" || (x.IndexingRequire != null && x.IndexingRequire.ToString() == columnSearch[2]))
                   && (columnSearch[3] == "" || (x.CurrencyCode != null && x.CurrencyCode.ToLower().Contains(columnSearch[3].ToLower())))
@@ -762,7 +762,7 @@ namespace WebsiteProject.Controllers
             var CoolconfigHight = db.m_SystemConfig.FirstOrDefault(x => x.ConfigKey == "IMAGE_HEIGHT");
 
 
-            var aCurrentServiceRate = db.m_ServiceRate.FirstOrDefault(x => x.ID == id);
+            var aCurrentServiceRate = db.m_ServiceRate.FirstOrDefault(x => x.ID == id && x.SiteID == SiteID);
 
             if (aCurrentServiceRate == null)
             {
@@ -798,6 +798,11 @@ namespace WebsiteProject.Controllers
             if (DaysOfWeek == null)
             {
                 ModelState.AddModelError("", "Phải chọn DayOfWeek");
+            }
+
+            if (m_ServiceRate.Details == null || m_ServiceRate.Details.Count() == 0)
+            {
+                ModelState.AddModelError("", "Bạn cần chọn ít nhất 01 service đi kèm.");
             }
 
             if (ModelState.IsValid)
