@@ -102,6 +102,12 @@ public class CityZoneDeviceTests
     {
         var (key, id) = Create(c);
         Assert.Contains(Forms[c].KeyColumn == 0 || c == "m_ComputerShowImage" ? id : key, ExportText(c, key));
+        if (c == "m_CardReader")   // the type column filters the export as it does the grid
+        {
+            var request = Site.Grid(8, 1, key);
+            ((List<Dictionary<string, object>>)request["columns"])[2]["search"] = new Dictionary<string, object> { ["value"] = "no such type", ["regex"] = false };
+            Assert.DoesNotContain(key, Site.XlsxText(site.Export("/m_CardReader/Export", request)));
+        }
     }
 
     [Theory]

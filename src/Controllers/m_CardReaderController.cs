@@ -177,6 +177,7 @@ namespace WebsiteProject.Controllers
                 // file.
                 var result  = db.m_CardReader.AsEnumerable().Where(x=>x.Inactive == false && (x.IsDelete == null || x.IsDelete == false))
                     .Where(x => (columnSearch[1] == "" || (x.CardReader != null && x.CardReader.ToLower().Contains(columnSearch[1].ToLower())))
+                      && (columnSearch[2] == "" || x.Type != null && _type[x.Type.Value].Item2.ToLower().Contains(columnSearch[2].ToLower()))
                       && (columnSearch[3] == "" || x.Length != null && x.Length.Value.ToString() == columnSearch[3])
                       && (columnSearch[4] == "" || x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[4].ToLower()))
                       && (columnSearch[5] == "" || x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[5]))
@@ -219,6 +220,7 @@ namespace WebsiteProject.Controllers
             var result2 = db.m_CardReader.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false))
                                                         .Where(x => (param.Para1 == null || (x.CardReader != null && x.CardReader.ToLower().Contains(param.Para1.ToLower())))
             && (columnSearch[1] == "" || (x.CardReader != null && x.CardReader.ToLower().Contains(columnSearch[1].ToLower())))
+                      && (columnSearch[2] == "" || x.Type != null && _type[x.Type.Value].Item2.ToLower().Contains(columnSearch[2].ToLower()))
                       && (columnSearch[3] == "" || x.Length != null && x.Length.Value.ToString() == columnSearch[3])
                       && (columnSearch[4] == "" || x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[4].ToLower()))
                       && (columnSearch[5] == "" || x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[5]))
