@@ -9,7 +9,7 @@ namespace WebsiteProject.Tests;
 /// refused delete of a synced row and api/Test (issue 10). The syncs run as Hangfire jobs in the site.</summary>
 public class SyncTests
 {
-    const string ZoneDef = "5c0e0000-0000-4000-8000-000000000011", Hcm = "6f1b2c3d-0000-4000-8000-000000000001";
+    const string ZoneDef = "5c0e0000-0000-4000-8000-000000000011", Hcm = "6f1b2c3d-0000-4000-8000-000000000001", Hn = "6f1b2c3d-0000-4000-8000-000000000002";
     const string SiteServer = "http://127.0.0.1:8090/pos/Synchronized/rows/", MailDev = "http://127.0.0.1:1080/email";
 
     readonly Site site = new();
@@ -162,6 +162,17 @@ public class SyncTests
     }
 
     [Fact]
+    public void HistoryListsEachSitesTablesOfARun()
+    {
+        var run = Guid();
+        // HN01 first, so the last report mail of the run is HCM01's, as ReportMailReachesMaildev expects.
+        site.PostJson("/m_Sync/SyncFull", new { TableSync = new[] { ZoneDef }, SiteList = new[] { Hn, Hcm }, NewGuid = run });
+        Assert.Equal(4, Result(run).Count);
+        var history = site.PostJson("/m_Sync/DataHandler", Site.Grid(4, extra: new() { ["length"] = 100000 })).GetProperty("data");
+        Assert.Equal(new[] { "m_Zone", "m_Zone" }, history.EnumerateArray().Where(x => x.GetProperty("ActivityGroup").GetString() == run).Select(x => x.GetProperty("TableList").GetString()));
+    }
+
+    [Fact]
     public void ChosenRowSyncReachesTheSiteServer()
     {
         var (code, zone) = CreateZone();
@@ -214,6 +225,7 @@ public class SyncTests
         Assert.Equal("Bạn chọn đầy đủ các thông tin.", site.PostJson("/m_Sync/SyncFull", new { TableSync = new string[0], SiteList = new[] { Hcm }, NewGuid = Guid() }).GetString());
         Assert.Equal("Bảng dữ liệu không tồn tại", site.PostJson("/m_Sync/SyncDetail", new { TableSyncID = System.Guid.NewGuid(), SyncData = new[] { Hcm }, NewID = Guid() }).GetString());
         Assert.Equal(HttpStatusCode.BadRequest, site.Status("/m_Sync/Details?id=" + Guid()));
+        Assert.Equal(0, site.PostJson("/m_Sync/SyncDetail", new { TableSyncID = ZoneDef, NewID = Guid() }).GetArrayLength());   // no row chosen
 
         // A site that doesn't exist: each item ends with SITE INFO ERROR.
         var unknown = System.Guid.NewGuid().ToString();

@@ -52,14 +52,14 @@ namespace WebsiteProject.Controllers
                     filter.Add(item.Search.Value);
                 }
                 // The recursive CTE builds a comma-separated list of table names per
-                // ActivityGroup, adding one name per step in TableName order. For tables A, B and
+                // ActivityGroup and site, adding one name per step in TableName order. For tables A, B and
                 // C it yields "A", "A, B" and "A, B, C". Each string starts with the one before
                 // it, so MAX picks the full list. MAXRECURSION 0 lifts the default limit of 100
                 // steps, so groups with more tables still complete.
                 List<ezSyncActivityLastLog> dt = db.Database.SqlQuery<ezSyncActivityLastLog>(@"WITH x as 
 (
   SELECT ActivityGroup, ActivityDate, SiteCode, SiteID, TableName = CONVERT(NVARCHAR(MAX), TableName),
-    r1 = ROW_NUMBER() OVER (PARTITION BY ActivityGroup ORDER BY TableName)
+    r1 = ROW_NUMBER() OVER (PARTITION BY ActivityGroup, SiteID ORDER BY TableName)
   FROM dbo.m_SyncActivityLastLog JOIN m_Site on m_Site.ID = m_SyncActivityLastLog.SiteID
 ),
 a AS 
@@ -73,6 +73,7 @@ r AS
   SELECT x.ActivityGroup, x.ActivityDate, x.SiteCode, x.SiteID, r.TableName + N', ' + x.TableName, x.r1
     FROM x INNER JOIN r
 	ON r.ActivityGroup = x.ActivityGroup
+	AND r.SiteID = x.SiteID
 	AND x.r1 = r.r1 + 1
 )
 SELECT ActivityGroup, ActivityDate, SiteCode, SiteID, MAX(TableName) TableList
@@ -340,7 +341,7 @@ SELECT ActivityGroup, ActivityDate, SiteCode, SiteID, MAX(TableName) TableList
 
             var aSyncListBySeq = new List<Guid>();
 
-            foreach (var item in SyncData)
+            foreach (var item in SyncData ?? new Guid[0])
             {
                 var aSyncItemID = Guid.NewGuid();
                 aSyncListBySeq.Add(aSyncItemID);

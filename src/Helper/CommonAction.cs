@@ -128,13 +128,13 @@ namespace WebsiteProject.Helper
                     // Convert.ToInt16 throws OverflowException if the offset falls outside the
                     // Int16 range.
                     destX = System.Convert.ToInt16((Width -
-                                 (sourceWidth * nPercent)) / 2);
+                                 (sourceWidth * Math.Min(nPercent, 1))) / 2);
                 }
                 else
                 {
                     nPercent = nPercentW;
                     destY = System.Convert.ToInt16((Height -
-                                 (sourceHeight * nPercent)) / 2);
+                                 (sourceHeight * Math.Min(nPercent, 1))) / 2);
                 }
 
             }
@@ -290,7 +290,7 @@ namespace WebsiteProject.Helper
                 Dictionary<Guid, string> syncHostDic = new Dictionary<Guid, string>();
                 // Only active sites get an endpoint. A site whose ServerName is null gets
                 // "/pos/Synchronized/sync" with no host.
-                var siteList = db.m_Site.Where(x => x.Inactive == false);
+                var siteList = db.m_Site.Where(x => x.Inactive == false).ToList();
                 foreach (var item in siteList)
                 {
                     syncHostDic.Add(item.ID, string.Format("{0}/pos/Synchronized/sync", (item.ServerName ?? "").Trim('/')));
@@ -498,7 +498,7 @@ namespace WebsiteProject.Helper
                                     ID = Guid.NewGuid(),
                                     SyncActivityLogID = id,
                                     TableName = aTabbleRef.TableName,
-                                    DataID = aTabbleRef.TableName.Contains("m_PermissionLogin") ? aMasterData.UserName : ((Guid)aMasterData.ID).ToString().ToUpper(),
+                                    DataID = aTableInfoMaster.TableName.Contains("m_PermissionLogin") ? aMasterData.UserName : ((Guid)aMasterData.ID).ToString().ToUpper(),
                                     Status = true
                                 });
                             }
@@ -510,7 +510,7 @@ namespace WebsiteProject.Helper
                                     ID = Guid.NewGuid(),
                                     SyncActivityLogID = id,
                                     TableName = aTabbleRef.TableName,
-                                    DataID = aTabbleRef.TableName.Contains("m_PermissionLogin") ? aMasterData.UserName : ((Guid)aMasterData.ID).ToString().ToUpper(),
+                                    DataID = aTableInfoMaster.TableName.Contains("m_PermissionLogin") ? aMasterData.UserName : ((Guid)aMasterData.ID).ToString().ToUpper(),
                                     Status = false
                                 });
                             }
