@@ -23,14 +23,14 @@ function ezGrid(id, url, columns, options) {
     }
     columns.forEach(function (c) { if (!c.render) c.render = function (v) { return $('<div>').text(ezDate(v)).html(); }; });
     var filters = $('<tr class="filters">');
-    columns.forEach(function (c, i) { filters.append($('<th>').append(i == 0 ? '' : $('<input type="text" size="8">'))); });
+    columns.forEach(function (c, i) { filters.append($('<th>').attr('data-col', i).append(i == 0 ? '' : $('<input type="text" size="8">'))); });
     $(id).append($('<thead>').append($('<tr>').append(columns.map(function (c) { return $('<th>').text(c.title || c.data); }))).append(filters));
     var table = $(id).DataTable({
         serverSide: true, processing: true, searching: false, orderCellsTop: true,
         order: columns.length > 1 ? [[1, 'asc']] : [],
         columns: columns,
         ajax: function (data, callback) {
-            filters.find('th').each(function (i) { data.columns[i].search.value = $(this).find('input').val() || ''; });
+            filters.find('th').each(function () { data.columns[$(this).data('col')].search.value = $(this).find('input').val() || ''; });   // a hidden column has no cell here
             if (options.para) $.extend(data, options.para());
             last = data;
             $.ajax({ url: url, type: 'POST', contentType: 'application/json', data: JSON.stringify(data), success: function (r) {
