@@ -146,6 +146,7 @@ public class ServiceTests
         Assert.Equal("1", other.PostJson("/MultiSite/ChangeSite", new { id = "6f1b2c3d-0000-4000-8000-000000000002" }).GetProperty("Message").GetString());
         var r = other.PostForm("/m_ServiceRate/Create", $"/m_ServiceRate/Edit/{id}", new(), RateFields(title + "x", 1000, "01/07/2024", "07/07/2024", (VeCong, 1000m, null)));
         Assert.Equal(HttpStatusCode.NotFound, r.StatusCode);
+        Assert.Equal(HttpStatusCode.NotFound, other.PostForm("/m_ServiceRate/Create", $"/m_ServiceRate/Delete/{id}", new()).StatusCode);
         Assert.Equal(150000m, RateGrid(title)[0].GetProperty("PublicNetPrice").GetDecimal());
     }
 

@@ -1319,7 +1319,12 @@ namespace WebsiteProject.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteConfirmed(Guid id)
         {
-            var aCurrentServiceRate = db.m_ServiceRate.Find(id);
+            Guid SiteID = Guid.Parse(((System.Web.Security.FormsIdentity)System.Web.HttpContext.Current.User.Identity).Ticket.GetStructuredUserData()["Site"]);
+            var aCurrentServiceRate = db.m_ServiceRate.FirstOrDefault(x => x.ID == id && x.SiteID == SiteID);
+            if (aCurrentServiceRate == null)
+            {
+                return HttpNotFound();
+            }
             if (!CommonAction.CheckDeleteData("m_ServiceRate", id, null))
             {
                 ModelState.AddModelError("", "Không thể xóa dữ liệu do đã có các dữ liệu liên quan. Bạn cần kiểm tra lại thông tin trước khi xóa dữ liệu.");
