@@ -227,8 +227,9 @@ public class StaffTests
         Assert.Equal("Phường Bến Nghé", row.GetProperty("Ward").GetString());
         Assert.Equal("PRF-MEMBER", row.GetProperty("Profile").GetString());
         Assert.DoesNotContain("secret1", rows.GetRawText());   // no password is sent
-        var anonymous = Site.Body(new Site(false).Http.PostAsync("/m_Member/DataHandler", new StringContent(JsonSerializer.Serialize(Site.Grid(22)), System.Text.Encoding.UTF8, "application/json")).Result);
-        Assert.DoesNotContain("member1", anonymous);
+        var anonymous = new Site(false).Get($"/m_Member/Details/{Member1}");   // the sign-in page
+        Assert.Contains("name=\"UserName\"", anonymous);
+        Assert.DoesNotContain("member1@example.com", anonymous);
         Assert.Contains("id=\"grid\"", site.Get("/m_Member/Index"));
     }
 
