@@ -60,13 +60,13 @@ namespace WebsiteProject.Controllers
                     var collection = new NameValueCollection { { "NeedChangePassword", userData["NeedChangePassword"]}, { "Img", userData["Img"]}, { "Site", id }, { "SiteArr", userData["SiteArr"] }, { "IsAdmin", userData["IsAdmin"] } };
                     fsx.SetAuthCookie(HttpContext.User.Identity.Name, false, collection);
 
-                    return Json(new i<string>("1"));
+                    return Json(new Msg<string>("1"));
                 }
-                return Json(new i<string>("0"));
+                return Json(new Msg<string>("0"));
             }
             catch (Exception)
             {
-                return Json(new i<string>("0"));
+                return Json(new Msg<string>("0"));
             }
         }
         #endregion

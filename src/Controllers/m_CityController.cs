@@ -229,7 +229,7 @@ namespace WebsiteProject.Controllers
             ViewBag.RegionID = new SelectList(
                                 db.m_Region.AsEnumerable()
                                 .Where(x => x.Inactive != null && x.Inactive == false && x.IsDelete != null && x.IsDelete == false)
-                                .Select(x => new v<Guid, string>(x.ID, x.Code + " - " + string.Join("", x.m_Region_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Name)))), "K", "V");
+                                .Select(x => new KeyValueItem<Guid, string>(x.ID, x.Code + " - " + string.Join("", x.m_Region_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Name)))), "K", "V");
             return View(city);
         }
 
@@ -273,7 +273,7 @@ namespace WebsiteProject.Controllers
             ViewBag.RegionID = new SelectList(
                                 db.m_Region.AsEnumerable()
                                 .Where(x => x.Inactive != null && x.Inactive == false && x.IsDelete != null && x.IsDelete == false)
-                                .Select(x => new v<Guid, string>(x.ID, x.Code + " - " + string.Join("", x.m_Region_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Name)))), "K", "V");
+                                .Select(x => new KeyValueItem<Guid, string>(x.ID, x.Code + " - " + string.Join("", x.m_Region_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Name)))), "K", "V");
             return View(ezCity);
         }
 
@@ -293,7 +293,7 @@ namespace WebsiteProject.Controllers
             ViewBag.RegionID = new SelectList(
                                 db.m_Region.AsEnumerable()
                                 .Where(x => x.Inactive != null && x.Inactive == false && x.IsDelete != null && x.IsDelete == false)
-                                .Select(x => new v<Guid, string>(x.ID, x.Code + " - " + string.Join("", x.m_Region_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Name)))), "K", "V", m_City.RegionID);
+                                .Select(x => new KeyValueItem<Guid, string>(x.ID, x.Code + " - " + string.Join("", x.m_Region_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Name)))), "K", "V", m_City.RegionID);
             ezCity m = m_City.ForceType<ezCity>();
 
             List<ezCity_i18n> list = m_City.m_City_i18n.Select(x => new ezCity_i18n()
@@ -379,7 +379,7 @@ namespace WebsiteProject.Controllers
             ViewBag.RegionID = new SelectList(
                                 db.m_Region.AsEnumerable()
                                 .Where(x => x.Inactive != null && x.Inactive == false && x.IsDelete != null && x.IsDelete == false)
-                                .Select(x => new v<Guid, string>(x.ID, x.Code + " - " + string.Join("", x.m_Region_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Name)))), "K", "V", m_City.RegionID);
+                                .Select(x => new KeyValueItem<Guid, string>(x.ID, x.Code + " - " + string.Join("", x.m_Region_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Name)))), "K", "V", m_City.RegionID);
             return View(m_City);
         }
 

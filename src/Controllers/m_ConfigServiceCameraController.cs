@@ -113,7 +113,7 @@ namespace WebsiteProject.Controllers
             catch (Exception ex)
             {
                 // Any failure returns only the exception message, not the grid result shape.
-                return Json(new result<string>(ex.Message));
+                return Json(new Msg<string>(ex.Message));
             }
         }
 

@@ -41,17 +41,17 @@ namespace WebsiteProject.Controllers
             // AsEnumerable pulls every ward into memory before filtering, so the name join over
             // m_Ward_i18n runs in C# and not in SQL. The label is every translated name joined by
             // "/", for example "A/B".
-            ViewBag.WardID = new SelectList(db.m_Ward.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new v<Guid, string>(
+            ViewBag.WardID = new SelectList(db.m_Ward.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new KeyValueItem<Guid, string>(
                 x.ID,
                 String.Join("/", x.m_Ward_i18n.Select(y => y.Name))
             )), "K", "V", m_employee.WardID);
             // Unlike the ward list, the district and city lists pass no selected value, so no
             // current choice is pre-selected.
-            ViewBag.DistrictID = new SelectList(db.m_District.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new v<Guid, string>(
+            ViewBag.DistrictID = new SelectList(db.m_District.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new KeyValueItem<Guid, string>(
                 x.ID,
                 String.Join("/", x.m_District_i18n.Select(y => y.Name))
             )), "K", "V");
-            ViewBag.CityID = new SelectList(db.m_City.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new v<Guid, string>(
+            ViewBag.CityID = new SelectList(db.m_City.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false).Select(x => new KeyValueItem<Guid, string>(
                 x.ID,
                 String.Join("/", x.m_City_i18n.Select(y => y.Name))
             )), "K", "V");

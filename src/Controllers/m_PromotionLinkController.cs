@@ -162,17 +162,17 @@ namespace WebsiteProject.Controllers
 
             ViewBag.PromotionID = new SelectList(
                         db.m_Promotion.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false)
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))), "K", "V", m_PromotionLink.PromotionID);
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))), "K", "V", m_PromotionLink.PromotionID);
 
             ViewBag.ProfileLevelID = new SelectList(db.m_ProfileLevel.Where(x => x.Inactive == false && x.IsDelete == false), "ID", "Name", m_PromotionLink.ProfileLevelID);
 
             ViewBag.ServiceRateID = new SelectList(
                         db.m_ServiceRate.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == aSiteID)
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))), "K", "V", m_PromotionLink.ServiceRateID);
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))), "K", "V", m_PromotionLink.ServiceRateID);
 
             ViewBag.ServiceID = new SelectList(
                         db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && (x.SiteID == aSiteID && x.ServiceGroupID != null && x.m_ServiceGroup.Type == "REVENUES"))
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))), "K", "V", m_PromotionLink.ServiceID);
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))), "K", "V", m_PromotionLink.ServiceID);
 
             return View(m_PromotionLink);
         }
@@ -197,17 +197,17 @@ namespace WebsiteProject.Controllers
 
             ViewBag.PromotionID = new SelectList(
                         db.m_Promotion.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false)
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
 
             ViewBag.ProfileLevelID = new SelectList(db.m_ProfileLevel.Where(x => x.Inactive == false && x.IsDelete == false), "ID", "Name");
 
             ViewBag.ServiceRateID = new SelectList(
                         db.m_ServiceRate.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == aSiteID)
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
 
             ViewBag.ServiceID = new SelectList(
                         db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && (x.SiteID == aSiteID && x.ServiceGroupID != null && x.m_ServiceGroup.Type == "REVENUES"))
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
 
             ViewBag.ProfileEZ = db.m_Profile.AsEnumerable()
                 .Where(x => x.Inactive == false && x.IsDelete == false)
@@ -262,17 +262,17 @@ namespace WebsiteProject.Controllers
             //Xử lý lại list
             ViewBag.PromotionID = new SelectList(
                         db.m_Promotion.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false)
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
 
             ViewBag.ProfileLevelID = new SelectList(db.m_ProfileLevel.Where(x => x.Inactive == false && x.IsDelete == false), "ID", "Name");
 
             ViewBag.ServiceRateID = new SelectList(
                         db.m_ServiceRate.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == aSiteID)
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
 
             ViewBag.ServiceID = new SelectList(
                         db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && (x.SiteID == aSiteID && x.ServiceGroupID != null && x.m_ServiceGroup.Type == "REVENUES"))
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V");
 
             ViewBag.ProfileEZ = db.m_Profile.AsEnumerable()
                 .Where(x => x.Inactive == false && x.IsDelete == false)
@@ -315,19 +315,19 @@ namespace WebsiteProject.Controllers
 
             ViewBag.PromotionID = new SelectList(
                         db.m_Promotion.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false)
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), 
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), 
                         "K", "V", m_PromotionLink.PromotionID);
 
             ViewBag.ProfileLevelID = new SelectList(db.m_ProfileLevel.Where(x => x.Inactive == false && x.IsDelete == false), "ID", "Name", m_PromotionLink.ProfileLevelID);
 
             ViewBag.ServiceRateID = new SelectList(
                         db.m_ServiceRate.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == aSiteID)
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), 
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), 
                         "K", "V", m_PromotionLink.ServiceRateID);
 
             ViewBag.ServiceID = new SelectList(
                         db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && (x.SiteID == aSiteID && x.ServiceGroupID != null && x.m_ServiceGroup.Type == "REVENUES"))
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), 
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), 
                         "K", "V", m_PromotionLink.ServiceID);
 
             ViewBag.ProfileEZ = db.m_Profile.AsEnumerable()
@@ -426,17 +426,17 @@ namespace WebsiteProject.Controllers
             //Xử lý lại list
             ViewBag.PromotionID = new SelectList(
                         db.m_Promotion.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false)
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V", m_PromotionLink.PromotionID);
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_Promotion_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V", m_PromotionLink.PromotionID);
 
             ViewBag.ProfileLevelID = new SelectList(db.m_ProfileLevel.Where(x => x.Inactive == false && x.IsDelete == false), "ID", "Name", m_PromotionLink.ProfileLevelID);
 
             ViewBag.ServiceRateID = new SelectList(
                         db.m_ServiceRate.AsEnumerable().Where(x => x.Inactive == false && x.SiteID == aSiteID && x.IsDelete == false)
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V", m_PromotionLink.ServiceRateID);
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_ServiceRate_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V", m_PromotionLink.ServiceRateID);
 
             ViewBag.ServiceID = new SelectList(
                         db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && (x.SiteID == aSiteID && x.ServiceGroupID != null && x.m_ServiceGroup.Type == "REVENUES"))
-                        .Select(x => new v<Guid, string>(x.ID, string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V", m_PromotionLink.ServiceID);
+                        .Select(x => new KeyValueItem<Guid, string>(x.ID, string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)))).OrderBy(x => x.V), "K", "V", m_PromotionLink.ServiceID);
 
             ViewBag.ProfileEZ = db.m_Profile.AsEnumerable()
                 .Where(x => x.Inactive == false && x.IsDelete == false)

@@ -152,7 +152,7 @@ namespace WebsiteProject.Controllers
             }
             catch (Exception ex)
             {
-                return Json(new j<string>(ex.Message));
+                return Json(new Msg<string>(ex.Message));
             }
         }        
 	}

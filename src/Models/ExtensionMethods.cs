@@ -79,16 +79,11 @@ namespace WebsiteProject.Models
     }
 
     /// <summary>A key and a text, for drop-down lists ("K", "V").</summary>
-    public class v<TK, TV>
+    public class KeyValueItem<TK, TV>
     {
-        public v(TK k, TV v) { K = k; V = v; }
+        public KeyValueItem(TK k, TV v) { K = k; V = v; }
         public TK K { get; set; }
         public TV V { get; set; }
-    }
-
-    public class KeyValueItem<TK, TV> : v<TK, TV>
-    {
-        public KeyValueItem(TK k, TV v) : base(k, v) { }
     }
 
     /// <summary>A one-value JSON answer.</summary>
@@ -97,10 +92,6 @@ namespace WebsiteProject.Models
         public Msg(T message) { Message = message; }
         public T Message { get; set; }
     }
-
-    public class i<T> : Msg<T> { public i(T message) : base(message) { } }
-    public class j<T> : Msg<T> { public j(T message) : base(message) { } }
-    public class result<T> : Msg<T> { public result(T message) : base(message) { } }
 
     /// <summary>Every page of a controller so marked needs a signed-in user.</summary>
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method)]
