@@ -314,8 +314,8 @@ namespace WebsiteProject.Helper
 
                     foreach (var tableItem in tableRefList)
                     {
-                        string strQuerry = string.Format("SELECT {0}.* FROM {0} {1} {2}", tableItem.TableName, tableItem.JoinPart, tableItem.WherePart);
-                        var syncTableData = connection.Query(strQuerry, new { ID = aSyncItemInfo.TableID });
+                        string strQuery = string.Format("SELECT {0}.* FROM {0} {1} {2}", tableItem.TableName, tableItem.JoinPart, tableItem.WherePart);
+                        var syncTableData = connection.Query(strQuery, new { ID = aSyncItemInfo.TableID });
                         foreach (var dataItem in syncTableData)
                         {
                             var client = new RestClient();
@@ -365,8 +365,8 @@ namespace WebsiteProject.Helper
                         emailContent += string.Format("- SITE: {0}-{1}", siteItem.SiteCode, Environment.NewLine);
                         foreach (var tableItem in tableRefList)
                         {
-                            string strQuerry = string.Format("SELECT {0}.* FROM {0} {1} {2}", tableItem.TableName, tableItem.JoinPart, tableItem.WherePart);
-                            var syncTableData = connection.Query(strQuerry, new { ID = aSyncItemInfo.TableID });
+                            string strQuery = string.Format("SELECT {0}.* FROM {0} {1} {2}", tableItem.TableName, tableItem.JoinPart, tableItem.WherePart);
+                            var syncTableData = connection.Query(strQuery, new { ID = aSyncItemInfo.TableID });
                             foreach (var dataItem in syncTableData)
                             {
                                 var client = new RestClient();
@@ -436,23 +436,23 @@ namespace WebsiteProject.Helper
                 m_SyncActivityLastLog aSyncMasterItem = db.m_SyncActivityLastLog.FirstOrDefault(x => x.ID == aSyncItemInfo.SyncActivityLastLogID);
                 m_SyncByTable aTableInfoMaster = db.m_SyncByTable.AsEnumerable().FirstOrDefault(x => x.ID == aSyncMasterItem.TableID.Value);
 
-                string strQuerry = string.Empty;
+                string strQuery = string.Empty;
                 if (string.IsNullOrWhiteSpace(aTableInfoMaster.TableFK))
                 {
                     // ISNULL treats a NULL IsDelete as not deleted. The SiteID filter is appended
                     // only for tables that have that column.
-                    strQuerry = String.Format("SELECT * FROM {0} WHERE ISNULL(ISDELETE,0) = 0 {1}", aTableInfoMaster.TableName, aTableInfoMaster.IsHaveSiteID == true ? " AND SiteID = @SiteID" : "");
+                    strQuery = String.Format("SELECT * FROM {0} WHERE ISNULL(ISDELETE,0) = 0 {1}", aTableInfoMaster.TableName, aTableInfoMaster.IsHaveSiteID == true ? " AND SiteID = @SiteID" : "");
                 }
                 else
                 {
                     // Here TableFK is used as a full SELECT, unlike in SyncDetailItem where it is
                     // wrapped as a subquery, and the WHERE is appended to it directly.
-                    strQuerry = String.Format("{0} WHERE ISNULL(ISDELETE,0) = 0 {1}", aTableInfoMaster.TableFK, aTableInfoMaster.IsHaveSiteID == true ? " AND SiteID = @SiteID" : "");
+                    strQuery = String.Format("{0} WHERE ISNULL(ISDELETE,0) = 0 {1}", aTableInfoMaster.TableFK, aTableInfoMaster.IsHaveSiteID == true ? " AND SiteID = @SiteID" : "");
                 }
                 //Sync Table
-                var aTabbleRef = db.m_SyncByTableRef.First(x => x.ID == aSyncItemInfo.TableID);
+                var aTableRef = db.m_SyncByTableRef.First(x => x.ID == aSyncItemInfo.TableID);
 
-                var masterDataItemList = connection.Query(strQuerry, new { SiteID = aSyncMasterItem.SiteID });
+                var masterDataItemList = connection.Query(strQuery, new { SiteID = aSyncMasterItem.SiteID });
                 int countSuccess = 0;
                 int countFail = 0;
                 // With no master rows the status becomes "0/0" and no email is sent.
@@ -466,10 +466,10 @@ namespace WebsiteProject.Helper
                 string emailContent = "ĐỒNG BỘ DỮ LIỆU FULL SITE " + aSiteInfo.SiteCode + Environment.NewLine;
                 foreach (var aMasterData in masterDataItemList)
                 {
-                    string subStrQuerry = String.Format("SELECT {0}.* FROM {0} {1} {2}", aTabbleRef.TableName, aTabbleRef.JoinPart, aTabbleRef.WherePart);
+                    string strRefQuery = String.Format("SELECT {0}.* FROM {0} {1} {2}", aTableRef.TableName, aTableRef.JoinPart, aTableRef.WherePart);
                     // Login tables are keyed by UserName, not ID, so the child query's @ID gets
                     // the user name instead.
-                    var syncTableData = connection.Query(subStrQuerry,
+                    var syncTableData = connection.Query(strRefQuery,
                         new { ID = aTableInfoMaster.TableName.Contains("m_PermissionLogin") ? aMasterData.UserName : aMasterData.ID });
                     foreach (var dataItem in syncTableData)
                     {
@@ -479,7 +479,7 @@ namespace WebsiteProject.Helper
                         var request = new RestRequest(Method.POST);
                         request.RequestFormat = DataFormat.Json;
 
-                        var body = new { TableName = aTabbleRef.TableName, DataItem = dataItem };
+                        var body = new { TableName = aTableRef.TableName, DataItem = dataItem };
                         request.AddHeader("Accept", "application/json");
                         request.AddHeader("Authorization", "Bearer YOUR_SYNC_API_TOKEN");
                         request.AddBody(body);
@@ -497,7 +497,7 @@ namespace WebsiteProject.Helper
                                 {
                                     ID = Guid.NewGuid(),
                                     SyncActivityLogID = id,
-                                    TableName = aTabbleRef.TableName,
+                                    TableName = aTableRef.TableName,
                                     DataID = aTableInfoMaster.TableName.Contains("m_PermissionLogin") ? aMasterData.UserName : ((Guid)aMasterData.ID).ToString().ToUpper(),
                                     Status = true
                                 });
@@ -509,7 +509,7 @@ namespace WebsiteProject.Helper
                                 {
                                     ID = Guid.NewGuid(),
                                     SyncActivityLogID = id,
-                                    TableName = aTabbleRef.TableName,
+                                    TableName = aTableRef.TableName,
                                     DataID = aTableInfoMaster.TableName.Contains("m_PermissionLogin") ? aMasterData.UserName : ((Guid)aMasterData.ID).ToString().ToUpper(),
                                     Status = false
                                 });
