@@ -243,7 +243,7 @@ public class SyncTests
         var sql = new Site(false).PostJson("/api/Test", new { table = "m_Zone", data = new { ID = Hcm, ZoneCode = "Z1" } }).GetString();
         Assert.Equal("IF EXISTS (SELECT 1 FROM [m_Zone] WHERE [ID] = @ID) UPDATE [m_Zone] SET [ZoneCode] = @ZoneCode WHERE [ID] = @ID "
             + "ELSE INSERT INTO [m_Zone] ([ID], [ZoneCode]) VALUES (@ID, @ZoneCode)", sql);
-        // A login table is keyed by its ExceptTableDic columns; a row that is all key is only inserted.
+        // A login table is keyed by its columns in TableKeyColumns; a row that is all key is only inserted.
         sql = new Site(false).PostJson("/api/Test", new { table = "m_PermissionLoginGroup", data = new { UserName = "u", GroupID = Hcm } }).GetString();
         Assert.Equal("IF NOT EXISTS (SELECT 1 FROM [m_PermissionLoginGroup] WHERE [USERNAME] = @USERNAME AND [GROUPID] = @GROUPID) "
             + "INSERT INTO [m_PermissionLoginGroup] ([UserName], [GroupID]) VALUES (@UserName, @GroupID)", sql);

@@ -26,7 +26,7 @@ namespace WebsiteProject.Helper
         /// Maps tables to their key columns, separated by semicolons, for tables that are keyed by
         /// something other than a single ID.
         /// </summary>
-        private static Dictionary<string, string> ExceptTableDic = new Dictionary<string, string>
+        private static Dictionary<string, string> TableKeyColumns = new Dictionary<string, string>
         {
             { "m_PermissionLogin","USERNAME" },
             { "m_PermissionLoginGroup","USERNAME;GROUPID" },
@@ -66,7 +66,7 @@ namespace WebsiteProject.Helper
         {
             // The row is updated where its key matches, else inserted; the values stay parameters
             // named after their columns.
-            var keys = ExceptTableDic.ContainsKey(table) ? ExceptTableDic[table].Split(';') : new[] { "ID" };
+            var keys = TableKeyColumns.ContainsKey(table) ? TableKeyColumns[table].Split(';') : new[] { "ID" };
             var cols = args.Keys.ToList();
             string where = string.Join(" AND ", keys.Select(k => string.Format("[{0}] = @{0}", k)));
             string set = string.Join(", ", cols.Where(c => !keys.Contains(c, StringComparer.OrdinalIgnoreCase)).Select(c => string.Format("[{0}] = @{0}", c)));
