@@ -300,16 +300,16 @@ namespace WebsiteProject.Helper
                 // to every active site.
                 if (aTableInfoMaster.IsHaveSiteID == true)
                 {
-                    Guid? aGetSite = null;
+                    Guid? aSiteID = null;
                     // Without TableFK the SiteID is read from the master table itself. Otherwise
                     // TableFK is a subquery that must expose both ID and SiteID.
                     if (string.IsNullOrWhiteSpace(aTableInfoMaster.TableFK))
                     {
-                        aGetSite = connection.Query<Guid?>("SELECT SiteID FROM " + aTableInfoMaster.TableName + " WHERE ID = @ID", new { ID = aSyncItemInfo.TableID }).FirstOrDefault();
+                        aSiteID = connection.Query<Guid?>("SELECT SiteID FROM " + aTableInfoMaster.TableName + " WHERE ID = @ID", new { ID = aSyncItemInfo.TableID }).FirstOrDefault();
                     }
                     else
                     {
-                        aGetSite = connection.Query<Guid?>("SELECT SiteID FROM (" + aTableInfoMaster.TableFK + ") B WHERE ID = @ID", new { ID = aSyncItemInfo.TableID }).FirstOrDefault();
+                        aSiteID = connection.Query<Guid?>("SELECT SiteID FROM (" + aTableInfoMaster.TableFK + ") B WHERE ID = @ID", new { ID = aSyncItemInfo.TableID }).FirstOrDefault();
                     }
 
                     foreach (var tableItem in tableRefList)
@@ -321,7 +321,7 @@ namespace WebsiteProject.Helper
                             var client = new RestClient();
                             // Throws if the row has no site (null SiteID) or its site is inactive
                             // or missing, because only active sites are in the dictionary.
-                            client.BaseUrl = new Uri(syncHostDic[aGetSite.Value]);
+                            client.BaseUrl = new Uri(syncHostDic[aSiteID.Value]);
                             var request = new RestRequest(Method.POST);
                             request.RequestFormat = DataFormat.Json;
                             var body = new { TableName = tableItem.TableName, DataItem = dataItem };
@@ -652,10 +652,10 @@ namespace WebsiteProject.Helper
                         string keyCol = string.Format("{0}ID", tableName.Replace("m_",""));
                         // Dynamic LINQ over the entity set named by the string. Each listed table
                         // must have the key column and a nullable IsDelete, or the query fails.
-                        var a = db.Set(fullClassName).AsQueryable().Where(string.Format("{0} = @0 and (IsDelete == null or IsDelete = false)", keyCol), id);
-                        if (a != null)
+                        var liveRows = db.Set(fullClassName).AsQueryable().Where(string.Format("{0} = @0 and (IsDelete == null or IsDelete = false)", keyCol), id);
+                        if (liveRows != null)
                         {
-                            if (a.Count() > 0)
+                            if (liveRows.Count() > 0)
                             {
                                 return false;
                             }
