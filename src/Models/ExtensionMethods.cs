@@ -113,7 +113,7 @@ namespace WebsiteProject.Controllers
                 var value = property.GetValue(obj);
 
 
-                expando.Add(property.Name, value == null || new[] { typeof(Enum), typeof(string),typeof(char),typeof(Guid), typeof(bool), typeof(byte), typeof(short), typeof(int), typeof(long), typeof(float), typeof(double), typeof(decimal), typeof(sbyte), typeof(ushort), typeof(uint), typeof(ulong), typeof(DateTime), typeof(DateTimeOffset), typeof(TimeSpan), typeof(System.Collections.IEnumerable) }.Any(oo => oo.IsInstanceOfType(value)) ? value : value.ToExpando());
+                expando.Add(property.Name, value == null || new[] { typeof(Enum), typeof(string),typeof(char),typeof(Guid), typeof(bool), typeof(byte), typeof(short), typeof(int), typeof(long), typeof(float), typeof(double), typeof(decimal), typeof(sbyte), typeof(ushort), typeof(uint), typeof(ulong), typeof(DateTime), typeof(DateTimeOffset), typeof(TimeSpan), typeof(System.Collections.IEnumerable) }.Any(type => type.IsInstanceOfType(value)) ? value : value.ToExpando());
             }
 
             return (ExpandoObject)expando;
