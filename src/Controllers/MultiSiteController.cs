@@ -23,14 +23,14 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                var siteArr = ((FormsIdentity)HttpContext.User.Identity).Ticket.GetStructuredUserData()["Site"];
+                var currentSiteId = ((FormsIdentity)HttpContext.User.Identity).Ticket.GetStructuredUserData()["Site"];
                 // Built once per session, so permission changes appear only in a new session.
                 if (Session["UserSite"] == null)
                     Session["UserSite"] = db.m_PermissionLoginSite.AsEnumerable().Where(x => x.Inactive == false && x.Username == HttpContext.User.Identity.Name).Select(x => x.m_Site).Where(x => x.Inactive == false).Select(x => new ezSite {
                         ID = x.ID,
                         SiteCode = string.Join("", x.m_Site_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)),
                     }).ToList();
-                return PartialView("_MultiSite", siteArr);
+                return PartialView("_MultiSite", currentSiteId);
             }
             catch (Exception)
             {
@@ -54,11 +54,11 @@ namespace WebsiteProject.Controllers
                 //kiem tra nguoi dung co kiem soat trang nay hay khong 
                 if (userData["SiteArr"].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries).ToList().Contains(id))
                 {
-                    var fsx = new FormsAuthentication();
+                    var formsAuthentication = new FormsAuthentication();
                     // Only Site takes the new id; every other field is copied as is, and any field
                     // left out here would be lost from the reissued cookie.
                     var collection = new NameValueCollection { { "NeedChangePassword", userData["NeedChangePassword"]}, { "Img", userData["Img"]}, { "Site", id }, { "SiteArr", userData["SiteArr"] }, { "IsAdmin", userData["IsAdmin"] } };
-                    fsx.SetAuthCookie(HttpContext.User.Identity.Name, false, collection);
+                    formsAuthentication.SetAuthCookie(HttpContext.User.Identity.Name, false, collection);
 
                     return Json(new Msg<string>("1"));
                 }
