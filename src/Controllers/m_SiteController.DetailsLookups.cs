@@ -47,8 +47,8 @@ namespace WebsiteProject.Controllers
             // carrying only its LangCode, so the view shows an empty input for it.
             foreach (string lang in LangCode)
             {
-                var SiteLangs = SiteLang.Where(x => x.LangCode == lang).Count();
-                if (SiteLangs == 0)
+                var SiteLangCount = SiteLang.Where(x => x.LangCode == lang).Count();
+                if (SiteLangCount == 0)
                 {
                     SiteLang.Add(new ezSite_i18n() { LangCode = lang });
                 }

@@ -22,9 +22,9 @@ namespace WebsiteProject.Controllers
             data = data.Replace(@"\", string.Empty).Trim(new Char[] { '"' });
             DTParameters param = JsonConvert.DeserializeObject<DTParameters>(data);
             var columnSearch = new List<string>();
-            foreach (DTColumn h in param.Columns)
+            foreach (DTColumn column in param.Columns)
             {
-                columnSearch.Add(h.Search.Value);
+                columnSearch.Add(column.Search.Value);
             }
             if (string.IsNullOrEmpty(param.Para0))
             {
@@ -94,7 +94,6 @@ namespace WebsiteProject.Controllers
                     UpdatedDate = x.UpdatedDate,
                 });
 
-                MemoryStream output = new MemoryStream();
                 byte[] bytes = null;
                 using (ExcelPackage excel = new ExcelPackage())
                 {
@@ -174,7 +173,6 @@ namespace WebsiteProject.Controllers
                     UpdatedDate = x.UpdatedDate,
                 });
 
-                MemoryStream output = new MemoryStream();
                 byte[] bytes = null;
                 using (ExcelPackage excel = new ExcelPackage())
                 {

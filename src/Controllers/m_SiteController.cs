@@ -29,7 +29,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                var jsonResult = new JsonResult();
                 List<string> ColumnSearch = new List<string>();
                 foreach (var item in param.Columns)
                 {
