@@ -40,20 +40,20 @@ namespace WebsiteProject.Controllers
                 // Each translation is saved in its own SaveChanges call after the site row is
                 // stored. If one fails, the site and the earlier translations stay saved. An empty
                 // SiteLang stores a site with no translations.
-                foreach(ezSite_i18n _class in ezSite.SiteLang)
+                foreach(ezSite_i18n siteLang in ezSite.SiteLang)
                 {
 
                     m_Site_i18n site_i18n = new m_Site_i18n()
                     {
                         ID = Guid.NewGuid(),
                         SiteID = item.ID,
-                        LangCode = _class.LangCode,
-                        Title = _class.Title,
-                        Description = _class.Description,
-                        Address = _class.Address,
-                        City = _class.City,
-                        Country = _class.Country,
-                        Location = _class.Location,
+                        LangCode = siteLang.LangCode,
+                        Title = siteLang.Title,
+                        Description = siteLang.Description,
+                        Address = siteLang.Address,
+                        City = siteLang.City,
+                        Country = siteLang.Country,
+                        Location = siteLang.Location,
                         IsDelete = false,
                     };
                     db.m_Site_i18n.Add(site_i18n);
@@ -215,20 +215,20 @@ namespace WebsiteProject.Controllers
                 db.SaveChanges();
 
                 // Texts are matched to the stored rows by LangCode; a language with no row gets one.
-                foreach (ezSite_i18n _class in ezSite.SiteLang)
+                foreach (ezSite_i18n siteLang in ezSite.SiteLang)
                 {
-                    m_Site_i18n site_i18n = item.m_Site_i18n.FirstOrDefault(x => x.LangCode == _class.LangCode);
+                    m_Site_i18n site_i18n = item.m_Site_i18n.FirstOrDefault(x => x.LangCode == siteLang.LangCode);
                     if (site_i18n == null)
                     {
-                        site_i18n = new m_Site_i18n() { ID = Guid.NewGuid(), SiteID = item.ID, LangCode = _class.LangCode, IsDelete = false };
+                        site_i18n = new m_Site_i18n() { ID = Guid.NewGuid(), SiteID = item.ID, LangCode = siteLang.LangCode, IsDelete = false };
                         db.m_Site_i18n.Add(site_i18n);
                     }
-                    site_i18n.Title = _class.Title;
-                    site_i18n.Description = _class.Description;
-                    site_i18n.Address = _class.Address;
-                    site_i18n.City = _class.City;
-                    site_i18n.Country = _class.Country;
-                    site_i18n.Location = _class.Location;
+                    site_i18n.Title = siteLang.Title;
+                    site_i18n.Description = siteLang.Description;
+                    site_i18n.Address = siteLang.Address;
+                    site_i18n.City = siteLang.City;
+                    site_i18n.Country = siteLang.Country;
+                    site_i18n.Location = siteLang.Location;
                     db.SaveChanges();
                 }
                 return RedirectToAction("Index");
