@@ -31,8 +31,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                JsonResult result = new JsonResult();
-
                 var columnSearch = new List<string>();
                 // Filters are read by position, from index 1 to index 10, and column 0 is never
                 // used. The grid must therefore post at least 11 columns in this order; otherwise
@@ -107,7 +105,7 @@ namespace WebsiteProject.Controllers
                     recordsTotal = vmSiteSetting.Count()
                 };
 
-                result = Json(returnValue);
+                JsonResult result = Json(returnValue);
                 // The default JsonResult length limit would make serialization throw on a large
                 // result set.
                 result.MaxJsonLength = int.MaxValue;
@@ -164,7 +162,6 @@ namespace WebsiteProject.Controllers
                                     x.CurrencyCode,
                                     x.Weekend,
                                 });
-            var result = new System.IO.MemoryStream();
             byte[] fileContents = null;
             using (OfficeOpenXml.ExcelPackage pck = new OfficeOpenXml.ExcelPackage())
             {
@@ -237,7 +234,7 @@ namespace WebsiteProject.Controllers
         {
             if (ModelState.IsValid)
             {
-                m_SiteSetting m_SiteSetting = (m_SiteSetting)ezSiteSetting.ForceType<m_SiteSetting>();
+                m_SiteSetting m_SiteSetting = ezSiteSetting.ForceType<m_SiteSetting>();
                 m_SiteSetting.ID = Guid.NewGuid();
                 // Weekend is stored as the checked values joined by ", ", and Edit splits it back
                 // on commas and spaces. For example, ["Sat","Sun"] becomes "Sat, Sun" and then
@@ -284,7 +281,7 @@ namespace WebsiteProject.Controllers
             {
                 return HttpNotFound();
             }
-            ezSiteSetting m_SiteSetting_ = (ezSiteSetting)m_SiteSetting.ForceType<ezSiteSetting>();
+            ezSiteSetting m_SiteSetting_ = m_SiteSetting.ForceType<ezSiteSetting>();
 
             List<ezSiteSetting_i18n> lang = m_SiteSetting.m_SiteSetting_i18n.Select(x => new ezSiteSetting_i18n()
             {
