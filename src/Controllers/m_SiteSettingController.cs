@@ -40,7 +40,7 @@ namespace WebsiteProject.Controllers
                     columnSearch.Add(column.Search.Value);
                 }
 
-                List<m_SiteSetting> vmSiteSetting = new List<m_SiteSetting>();
+                List<m_SiteSetting> siteSettings = new List<m_SiteSetting>();
                 if (param.Para0 == null)
                 {
                     // The whole table is loaded and filtered in memory. A null search value means
@@ -48,7 +48,7 @@ namespace WebsiteProject.Controllers
                     // while numeric columns must equal the value's ToString() text exactly, so
                     // "12" does not match 125. Rows with a null field never match an active filter
                     // on that column.
-                    vmSiteSetting = db.m_SiteSetting.AsEnumerable()
+                    siteSettings = db.m_SiteSetting.AsEnumerable()
                                 .Where(x => (x.IsDelete == null || x.IsDelete == false) &&
                                    ((columnSearch[1] != null && x.OpenTime != null && x.OpenTime.ToLower().Contains(columnSearch[1].ToLower())) || columnSearch[1] == null) &&
                                    ((columnSearch[2] != null && x.InfoEmail != null && x.InfoEmail.ToLower().Contains(columnSearch[2].ToLower())) || columnSearch[2] == null) &&
@@ -66,7 +66,7 @@ namespace WebsiteProject.Controllers
                 else
                 {
 
-                    vmSiteSetting = db.m_SiteSetting.AsEnumerable()
+                    siteSettings = db.m_SiteSetting.AsEnumerable()
                                 .Where(x => (x.IsDelete == null || x.IsDelete == false) &&
                                    ((columnSearch[1] != null && x.OpenTime != null && x.OpenTime.ToLower().Contains(columnSearch[1].ToLower())) || columnSearch[1] == null) &&
                                    ((columnSearch[2] != null && x.InfoEmail != null && x.InfoEmail.ToLower().Contains(columnSearch[2].ToLower())) || columnSearch[2] == null) &&
@@ -87,7 +87,7 @@ namespace WebsiteProject.Controllers
                 var returnValue = new DTResult<ezSiteSetting>
                 {
                     draw = param.Draw,
-                    data = vmSiteSetting.Select(x => new ezSiteSetting()
+                    data = siteSettings.Select(x => new ezSiteSetting()
                     {
                         ID = x.ID,
                         OpenTime = x.OpenTime,
@@ -101,8 +101,8 @@ namespace WebsiteProject.Controllers
                         CurrencyCode = x.CurrencyCode,
                         Weekend = x.Weekend,
                     }).Skip(param.Start).Take(param.Length).ToList(),
-                    recordsFiltered = vmSiteSetting.Count(),
-                    recordsTotal = vmSiteSetting.Count()
+                    recordsFiltered = siteSettings.Count(),
+                    recordsTotal = siteSettings.Count()
                 };
 
                 JsonResult result = Json(returnValue);
@@ -204,12 +204,12 @@ namespace WebsiteProject.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
-            m_SiteSetting City = db.m_SiteSetting.Find(id);
-            if (City == null)
+            m_SiteSetting siteSetting = db.m_SiteSetting.Find(id);
+            if (siteSetting == null)
             {
                 return HttpNotFound();
             }
-            return View(City);
+            return View(siteSetting);
         }
         //// GET: /m_SiteSetting/Create
         public ActionResult Create()
@@ -281,7 +281,7 @@ namespace WebsiteProject.Controllers
             {
                 return HttpNotFound();
             }
-            ezSiteSetting m_SiteSetting_ = m_SiteSetting.ForceType<ezSiteSetting>();
+            ezSiteSetting ezSiteSetting = m_SiteSetting.ForceType<ezSiteSetting>();
 
             List<ezSiteSetting_i18n> lang = m_SiteSetting.m_SiteSetting_i18n.Select(x => new ezSiteSetting_i18n()
             {
@@ -304,14 +304,14 @@ namespace WebsiteProject.Controllers
             }
             // The view lists languages by LangCode in descending order, whatever order they were
             // stored or added in.
-            m_SiteSetting_.SiteSettingLang = lang.OrderByDescending(x => x.LangCode).ToList();
+            ezSiteSetting.SiteSettingLang = lang.OrderByDescending(x => x.LangCode).ToList();
 
             // This reverses the ", " join from Create and Edit. RemoveEmptyEntries drops the empty
             // piece left between the comma and the space, and a null Weekend yields no selected
             // days.
             ViewBag.ezWeekendList = new MultiSelectList(CommonData.DAY_OF_WEEK, "Item1", "Item2", (m_SiteSetting.Weekend ?? "").Split(new string[] { ",", " " }, StringSplitOptions.RemoveEmptyEntries));
             ViewBag.CurrencyCode = new SelectList(db.m_Currency.Where(x => x.Inactive == false && x.IsDelete == false), "CurrencyCode", "CurrencyCode", m_SiteSetting.CurrencyCode);
-            return View(m_SiteSetting_);
+            return View(ezSiteSetting);
         }
 
         ////
@@ -319,7 +319,7 @@ namespace WebsiteProject.Controllers
         [HttpPost]
         [ValidateAntiForgeryToken]
         [ValidateInput(false)]
-        public ActionResult Edit(ezSiteSetting m_SiteSetting,Guid id,string[] ezWeekend)
+        public ActionResult Edit(ezSiteSetting ezSiteSetting,Guid id,string[] ezWeekend)
         {
 
             // Looked up before validation, so an unknown id gets 404 even when the posted form is
@@ -334,20 +334,20 @@ namespace WebsiteProject.Controllers
             {
                 // Only these columns are copied from the form. ID and any other stored columns
                 // keep their database values.
-                model.OpenTime = m_SiteSetting.OpenTime;
-                model.InfoEmail = m_SiteSetting.InfoEmail;
-                model.NotifyBCCEmail = m_SiteSetting.NotifyBCCEmail;
-                model.NotifyCCEmail = m_SiteSetting.NotifyCCEmail;
-                model.DistanceToAirport = m_SiteSetting.DistanceToAirport;
-                model.DistanceToCenter = m_SiteSetting.DistanceToCenter;
-                model.MinuteToAirPort = m_SiteSetting.MinuteToAirPort;
-                model.MinuteToCenter = m_SiteSetting.MinuteToCenter;
-                model.CurrencyCode = m_SiteSetting.CurrencyCode;
-                model.Weekend = m_SiteSetting.Weekend = string.Join(", ", ezWeekend ?? new string[0]);
+                model.OpenTime = ezSiteSetting.OpenTime;
+                model.InfoEmail = ezSiteSetting.InfoEmail;
+                model.NotifyBCCEmail = ezSiteSetting.NotifyBCCEmail;
+                model.NotifyCCEmail = ezSiteSetting.NotifyCCEmail;
+                model.DistanceToAirport = ezSiteSetting.DistanceToAirport;
+                model.DistanceToCenter = ezSiteSetting.DistanceToCenter;
+                model.MinuteToAirPort = ezSiteSetting.MinuteToAirPort;
+                model.MinuteToCenter = ezSiteSetting.MinuteToCenter;
+                model.CurrencyCode = ezSiteSetting.CurrencyCode;
+                model.Weekend = ezSiteSetting.Weekend = string.Join(", ", ezWeekend ?? new string[0]);
                 db.SaveChanges();
 
 
-                foreach (var item in m_SiteSetting.SiteSettingLang)
+                foreach (var item in ezSiteSetting.SiteSettingLang)
                 {
                     // Policies are matched to stored rows by LangCode. A language with no row gets
                     // a new one; if two rows share a LangCode, only the first is updated.
@@ -376,8 +376,8 @@ namespace WebsiteProject.Controllers
                 return RedirectToAction("Index");
             }
             ViewBag.ezWeekendList = new MultiSelectList(CommonData.DAY_OF_WEEK, "Item1", "Item2", ezWeekend);
-            ViewBag.CurrencyCode = new SelectList(db.m_Currency.Where(x => x.Inactive == false && x.IsDelete == false), "CurrencyCode", "CurrencyCode", m_SiteSetting.CurrencyCode);
-            return View(m_SiteSetting);
+            ViewBag.CurrencyCode = new SelectList(db.m_Currency.Where(x => x.Inactive == false && x.IsDelete == false), "CurrencyCode", "CurrencyCode", ezSiteSetting.CurrencyCode);
+            return View(ezSiteSetting);
         }
 
         //// GET: /m_SiteSetting/Delete/5
@@ -387,12 +387,12 @@ namespace WebsiteProject.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
-            m_SiteSetting City = db.m_SiteSetting.Find(id);
-            if (City == null)
+            m_SiteSetting siteSetting = db.m_SiteSetting.Find(id);
+            if (siteSetting == null)
             {
                 return HttpNotFound();
             }
-            return View(City);
+            return View(siteSetting);
         }
 
         ////
@@ -401,7 +401,7 @@ namespace WebsiteProject.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteConfirmed(Guid id)
         {
-            m_SiteSetting City = db.m_SiteSetting.Find(id);
+            m_SiteSetting siteSetting = db.m_SiteSetting.Find(id);
             // A failed related-data check adds a model error, which makes ModelState invalid below
             // and redisplays the page with the message instead of deleting.
             if (!CommonAction.CheckDeleteData("m_SiteSetting", id))
@@ -411,11 +411,11 @@ namespace WebsiteProject.Controllers
             if (ModelState.IsValid)
             {
                 // This is a soft delete: the row stays in the table with IsDelete set.
-                City.IsDelete = true;
+                siteSetting.IsDelete = true;
                 db.SaveChanges();
                 return RedirectToAction("Index");
             }
-            return View(City);
+            return View(siteSetting);
         }
 
         protected override void Dispose(bool disposing)
