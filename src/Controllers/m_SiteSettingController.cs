@@ -249,14 +249,14 @@ namespace WebsiteProject.Controllers
                 db.SaveChanges();
                 foreach (var item in ezSiteSetting.SiteSettingLang)
                 {
-                    m_SiteSetting_i18n ml = new m_SiteSetting_i18n();
-                    ml.ID = Guid.NewGuid();
-                    ml.IsDelete = false;
-                    ml.SiteSettingID = m_SiteSetting.ID;
-                    ml.LangCode = item.LangCode;
-                    ml.PaymentPolicy = item.PaymentPolicyHtml;
-                    ml.SitePolicy = item.SitePolicyHtml;
-                    db.m_SiteSetting_i18n.Add(ml);
+                    m_SiteSetting_i18n setting_i18n = new m_SiteSetting_i18n();
+                    setting_i18n.ID = Guid.NewGuid();
+                    setting_i18n.IsDelete = false;
+                    setting_i18n.SiteSettingID = m_SiteSetting.ID;
+                    setting_i18n.LangCode = item.LangCode;
+                    setting_i18n.PaymentPolicy = item.PaymentPolicyHtml;
+                    setting_i18n.SitePolicy = item.SitePolicyHtml;
+                    db.m_SiteSetting_i18n.Add(setting_i18n);
                     db.SaveChanges();
                 }
                 return RedirectToAction("Index");
@@ -351,23 +351,23 @@ namespace WebsiteProject.Controllers
                 {
                     // Policies are matched to stored rows by LangCode. A language with no row gets
                     // a new one; if two rows share a LangCode, only the first is updated.
-                    var md = model.m_SiteSetting_i18n.FirstOrDefault(x => x.LangCode == item.LangCode);
-                    if (md == null)
+                    var stored_i18n = model.m_SiteSetting_i18n.FirstOrDefault(x => x.LangCode == item.LangCode);
+                    if (stored_i18n == null)
                     {
-                        m_SiteSetting_i18n ml = new m_SiteSetting_i18n();
-                        ml.ID = Guid.NewGuid();
-                        ml.IsDelete = false;
-                        ml.SiteSettingID = id;
-                        ml.LangCode = item.LangCode;
-                        ml.SitePolicy = item.SitePolicyHtml;
-                        ml.PaymentPolicy = item.PaymentPolicyHtml;
-                        db.m_SiteSetting_i18n.Add(ml);
+                        m_SiteSetting_i18n setting_i18n = new m_SiteSetting_i18n();
+                        setting_i18n.ID = Guid.NewGuid();
+                        setting_i18n.IsDelete = false;
+                        setting_i18n.SiteSettingID = id;
+                        setting_i18n.LangCode = item.LangCode;
+                        setting_i18n.SitePolicy = item.SitePolicyHtml;
+                        setting_i18n.PaymentPolicy = item.PaymentPolicyHtml;
+                        db.m_SiteSetting_i18n.Add(setting_i18n);
                         db.SaveChanges();
                     }
                     else
                     {
-                        md.SitePolicy = item.SitePolicyHtml;
-                        md.PaymentPolicy = item.PaymentPolicyHtml;
+                        stored_i18n.SitePolicy = item.SitePolicyHtml;
+                        stored_i18n.PaymentPolicy = item.PaymentPolicyHtml;
                         db.SaveChanges();
                     }
                 }
