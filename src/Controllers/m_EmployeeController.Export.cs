@@ -107,7 +107,6 @@ namespace WebsiteProject.Controllers
                      x.UpdatedBy,
                      x.UpdatedDate,
                 });
-                MemoryStream stream_no_para = new MemoryStream();
                 byte[] excel_no_para = null;
                 // The whole workbook is built in memory and returned as a byte array. The package
                 // is disposed before the file result is sent.
@@ -119,8 +118,8 @@ namespace WebsiteProject.Controllers
                 }
                 // The download name is always ExportData.xlsx, and the MIME type below tells the
                 // browser it is an Excel Open XML workbook.
-                var f_l_time_chiaydivao = String.Format("ExportData" + ".xlsx");
-                return File(excel_no_para, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", f_l_time_chiaydivao);
+                var fileName = String.Format("ExportData" + ".xlsx");
+                return File(excel_no_para, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
             }
             // Same filter as the branch above, plus the master-code filter from Para1. Para1 is
             // only tested for null, so an empty Para1 matches every row that has a MasterCode and
@@ -187,7 +186,6 @@ namespace WebsiteProject.Controllers
                  x.UpdatedDate,
             });
 
-            MemoryStream stream = new MemoryStream();
             byte[] excel = null;
             // Same workbook layout as the no-Para0 branch: one sheet named Sheet1, a header row,
             // then one row per employee.
@@ -199,8 +197,8 @@ namespace WebsiteProject.Controllers
             }
             {
                 // Same fixed file name and content type as the no-Para0 branch.
-                var f_l_time_chiaydivao = String.Format("ExportData" + ".xlsx");
-                return File(excel, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", f_l_time_chiaydivao);
+                var fileName = String.Format("ExportData" + ".xlsx");
+                return File(excel, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
             }
         }
         #endregion
