@@ -33,7 +33,7 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                JsonResult junresult = new JsonResult();
+                JsonResult jsonResult = new JsonResult();
 
                 // The search value at position i belongs to grid column i. Position 0 is never
                 // read, so the filters start at position 1 with MasterCode and run through
@@ -172,11 +172,11 @@ namespace WebsiteProject.Controllers
                     recordsTotal = listEmployee.Count(),
                 };
 
-                junresult = Json(result);
+                jsonResult = Json(result);
                 // This lifts the default JSON size cap, because the grid returns one object per
                 // row for the whole page with every column filled in.
-                junresult.MaxJsonLength = Int32.MaxValue;
-                return junresult;
+                jsonResult.MaxJsonLength = Int32.MaxValue;
+                return jsonResult;
 
             }
             catch (Exception ex)
