@@ -86,13 +86,13 @@ namespace WebsiteProject.Controllers
                 m_Employee.CreatedDate = DateTime.Now;
                 m_Employee.CreatedBy = HttpContext.User.Identity.Name;
                 db.m_Employee.Add(m_Employee);
-                foreach (Guid lo in EmployeeZones ?? new Guid[0])
+                foreach (Guid zoneID in EmployeeZones ?? new Guid[0])
                 {
-                    db.m_EmployeeZone.Add(new m_EmployeeZone { ID = Guid.NewGuid(), EmployeeID = m_Employee.ID, ZoneID = lo, Inactive = false, IsDelete = false, CreatedDate = DateTime.Now, CreatedBy = m_Employee.CreatedBy });
+                    db.m_EmployeeZone.Add(new m_EmployeeZone { ID = Guid.NewGuid(), EmployeeID = m_Employee.ID, ZoneID = zoneID, Inactive = false, IsDelete = false, CreatedDate = DateTime.Now, CreatedBy = m_Employee.CreatedBy });
                 }
-                foreach (Guid lo in EmployeeMeals ?? new Guid[0])
+                foreach (Guid mealShiftID in EmployeeMeals ?? new Guid[0])
                 {
-                    db.m_EmployeeMealShift.Add(new m_EmployeeMealShift { ID = Guid.NewGuid(), EmployeeID = m_Employee.ID, MealShiftID = lo, Inactive = false, IsDelete = false, CreatedDate = DateTime.Now, CreatedBy = m_Employee.CreatedBy });
+                    db.m_EmployeeMealShift.Add(new m_EmployeeMealShift { ID = Guid.NewGuid(), EmployeeID = m_Employee.ID, MealShiftID = mealShiftID, Inactive = false, IsDelete = false, CreatedDate = DateTime.Now, CreatedBy = m_Employee.CreatedBy });
                 }
                 db.SaveChanges();
                 return RedirectToAction("Index");

@@ -101,11 +101,11 @@ namespace WebsiteProject.Controllers
                     // Also deferred, so every Count inside the add loop sends its own query to the
                     // database, and rows added earlier in the loop are already saved by then.
                     var list = db.m_EmployeeZone.Where(x => aCurrentEZoneList.Contains(x.ID));
-                    foreach (var lo in list.ToList())
+                    foreach (var link in list.ToList())
                     {
-                        if (!EmployeeZones.Contains(lo.ZoneID.Value))
+                        if (!EmployeeZones.Contains(link.ZoneID.Value))
                         {
-                            var record = db.m_EmployeeZone.Find(lo.ID);
+                            var record = db.m_EmployeeZone.Find(link.ID);
                             record.Inactive = true;
                             record.UpdatedDate = DateTime.Now;
                             record.UpdatedBy = HttpContext.User.Identity.Name;
@@ -115,14 +115,14 @@ namespace WebsiteProject.Controllers
 
                     // New link rows get a fresh Guid, are stamped with the current user and are
                     // saved one at a time.
-                    foreach (Guid lo in EmployeeZones)
+                    foreach (Guid zoneID in EmployeeZones)
                     {
-                        if (list.Count(x => x.ZoneID == lo) == 0)
+                        if (list.Count(x => x.ZoneID == zoneID) == 0)
                         {
                             m_EmployeeZone record = new m_EmployeeZone();
                             record.ID = Guid.NewGuid();
                             record.EmployeeID = id;
-                            record.ZoneID = lo;
+                            record.ZoneID = zoneID;
                             record.Inactive = false;
                             record.CreatedDate = DateTime.Now;
                             record.IsDelete = false;
@@ -144,11 +144,11 @@ namespace WebsiteProject.Controllers
                 else
                 {
                     var list = db.m_EmployeeMealShift.Where(x => aCurrentEMealList.Contains(x.ID));
-                    foreach (var lo in list.ToList())
+                    foreach (var link in list.ToList())
                     {
-                        if (!EmployeeMeals.Contains(lo.MealShiftID.Value))
+                        if (!EmployeeMeals.Contains(link.MealShiftID.Value))
                         {
-                            var record = db.m_EmployeeMealShift.Find(lo.ID);
+                            var record = db.m_EmployeeMealShift.Find(link.ID);
                             record.Inactive = true;
                             record.UpdatedDate = DateTime.Now;
                             record.UpdatedBy = HttpContext.User.Identity.Name;
@@ -156,14 +156,14 @@ namespace WebsiteProject.Controllers
                         }
                     }
 
-                    foreach (Guid lo in EmployeeMeals)
+                    foreach (Guid mealShiftID in EmployeeMeals)
                     {
-                        if (list.Count(x => x.MealShiftID == lo) == 0)
+                        if (list.Count(x => x.MealShiftID == mealShiftID) == 0)
                         {
                             m_EmployeeMealShift record = new m_EmployeeMealShift();
                             record.ID = Guid.NewGuid();
                             record.EmployeeID = id;
-                            record.MealShiftID = lo;
+                            record.MealShiftID = mealShiftID;
                             record.Inactive = false;
                             record.CreatedDate = DateTime.Now;
                             record.IsDelete = false;
