@@ -2,11 +2,12 @@ using System;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
+using WebsiteProject.Helper;
 using WebsiteProject.Models;
 
 namespace WebsiteProject.Controllers
 {
-    public partial class m_EmployeeController : WebsiteProject.Helper.BaseController
+    public partial class m_EmployeeController : BaseController
     {
         // GET: Details
         public ActionResult Details(Guid? id)

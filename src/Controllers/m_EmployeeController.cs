@@ -4,12 +4,13 @@ using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.Mvc;
+using WebsiteProject.Helper;
 using WebsiteProject.Models;
 
 namespace WebsiteProject.Controllers
 {
     [AuthorizeController]
-    public partial class m_EmployeeController : Helper.BaseController
+    public partial class m_EmployeeController : BaseController
     {
         /// <summary>
         /// These values are passed through ViewBag for the view to use. State defaults to the
