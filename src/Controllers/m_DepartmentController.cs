@@ -63,7 +63,7 @@ namespace WebsiteProject.Controllers
                    (columnSearch[6] == null || (x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[6])))).AsQueryable().SortBy(param.SortOrder).ToList();
                 // Paging happens after filtering and sorting, and both counts are the filtered
                 // total.
-                var result1 = new DTResult<ezDepartment>
+                var dtResult = new DTResult<ezDepartment>
                 {
                     draw = param.Draw,
                     data = data.Select(x => new ezDepartment
@@ -81,7 +81,7 @@ namespace WebsiteProject.Controllers
                 };
                 // Without AllowGet the JSON result is refused for GET requests, so the table must
                 // post here.
-                result = Json(result1);
+                result = Json(dtResult);
                 // Raises the serializer's length limit so large pages don't fail to serialize.
                 result.MaxJsonLength = int.MaxValue;
                 return result;
@@ -128,7 +128,6 @@ namespace WebsiteProject.Controllers
                 x.UpdatedBy,
                 x.UpdatedDate});
 
-            MemoryStream fileContents = new MemoryStream();
             byte[] bytes = null;
             using (var package = new ExcelPackage())
             {
