@@ -107,15 +107,14 @@ namespace WebsiteProject.Controllers
                                   (columnSearch[6] == "" || (x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[6])))
                           select x).AsQueryable().SortBy(param.SortOrder);
 
-            var test = source.Select(x => new { Name = x.Name, Description = x.Description, CreatedBy = x.CreatedBy, CreatedDate = x.CreatedDate, UpdatedBy = x.UpdatedBy, UpdatedDate = x.UpdatedDate });
+            var rows = source.Select(x => new { Name = x.Name, Description = x.Description, CreatedBy = x.CreatedBy, CreatedDate = x.CreatedDate, UpdatedBy = x.UpdatedBy, UpdatedDate = x.UpdatedDate });
 
-            MemoryStream output = new MemoryStream();
             byte[] bytes = null;
             using (ExcelPackage excel = new ExcelPackage())
             {
                 // The header row comes from the anonymous type's property names, and their order
                 // sets the column order. ID is left out of the sheet.
-                excel.Workbook.Worksheets.Add("Sheet1").Cells["A1"].LoadFromCollection(test, true);
+                excel.Workbook.Worksheets.Add("Sheet1").Cells["A1"].LoadFromCollection(rows, true);
                 bytes = excel.GetAsByteArray();
             }
             string fileName = string.Format("ExportData.xlsx");
