@@ -41,8 +41,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                JsonResult resultJson = new JsonResult();
-
                 List<string> columnSearch = new List<string>();
 
                 foreach (var column in param.Columns)
@@ -150,8 +148,6 @@ namespace WebsiteProject.Controllers
                         UpdatedDate = x.UpdatedDate
                     });
 
-                MemoryStream stream = new MemoryStream();
-
                 byte[] fileBytes = null;
 
                 using (ExcelPackage xp = new ExcelPackage())
@@ -183,8 +179,6 @@ namespace WebsiteProject.Controllers
                         UpdatedDate = x.UpdatedDate
                     });
                 
-                MemoryStream stream = new MemoryStream();
-
                 byte[] fileBytes = null;
 
                 using (var xp = new ExcelPackage())
