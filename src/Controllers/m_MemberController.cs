@@ -38,7 +38,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                JsonResult jsonResult = new JsonResult();
                 List<String> columnSearch = new List<string>();
 
                 foreach (var column in param.Columns)
@@ -173,14 +172,11 @@ namespace WebsiteProject.Controllers
 
 
             byte[] fileBytes;
-            using (var stream = new MemoryStream())
+            using (var pkg = new ExcelPackage())
             {
-                using (var pkg = new ExcelPackage())
-                {
-                    var ws = pkg.Workbook.Worksheets.Add("Sheet1");
-                    ws.Cells[1, 1].LoadFromCollection(query, true);
-                    fileBytes = pkg.GetAsByteArray();
-                }
+                var ws = pkg.Workbook.Worksheets.Add("Sheet1");
+                ws.Cells[1, 1].LoadFromCollection(query, true);
+                fileBytes = pkg.GetAsByteArray();
             }
             return File(fileBytes, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
         }
