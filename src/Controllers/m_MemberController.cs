@@ -56,7 +56,7 @@ namespace WebsiteProject.Controllers
                                 (columnSearch[8] == null || (x.CardIssueCount.ToString().Equals(columnSearch[8]))) &&
                                 (columnSearch[9] == null || (x.PhoneNumber != null && x.PhoneNumber.ToLower().Contains(columnSearch[9].ToLower()))) &&
                                 (columnSearch[10] == null || (x.PostalCode != null && x.PostalCode.ToLower().Contains(columnSearch[10].ToLower()))) &&
-                                (columnSearch[11] == null || (x.WardID != Guid.Parse("00000000-0000-0000-0000-000000000000") && (string.Join("", db.m_Ward.Find(x.WardID).m_Ward_i18n.Where(y => y.LangCode == "vi").Select(y => y.Name))).ToLower().Contains(columnSearch[11].ToLower()))) &&
+                                (columnSearch[11] == null || (x.WardID != Guid.Empty && (string.Join("", db.m_Ward.Find(x.WardID).m_Ward_i18n.Where(y => y.LangCode == "vi").Select(y => y.Name))).ToLower().Contains(columnSearch[11].ToLower()))) &&
                                 (columnSearch[12] == null || (x.IdentityCard != null && x.IdentityCard.ToLower().Contains(columnSearch[12].ToLower()))) &&
                                 (columnSearch[13] == null || (x.MemberType != null && x.MemberType.ToLower().Contains(columnSearch[13].ToLower()))) &&
                                 (columnSearch[14] == null || (x.ProfileID != null && x.m_Profile.Name.ToLower().Contains(columnSearch[14].ToLower()))) &&
@@ -78,7 +78,7 @@ namespace WebsiteProject.Controllers
                               CardIssueCount = x.CardIssueCount,
                               PhoneNumber = x.PhoneNumber,
                               PostalCode = x.PostalCode,
-                              Ward = x.WardID == Guid.Parse("00000000-0000-0000-0000-000000000000") ? "" : (string.Join("", db.m_Ward.FirstOrDefault(y => y.ID == x.WardID) == null ? null : db.m_Ward.Find(x.WardID).m_Ward_i18n.Where(y => y.LangCode == "vi").Select(y => y.Name))),
+                              Ward = x.WardID == Guid.Empty ? "" : (string.Join("", db.m_Ward.FirstOrDefault(y => y.ID == x.WardID) == null ? null : db.m_Ward.Find(x.WardID).m_Ward_i18n.Where(y => y.LangCode == "vi").Select(y => y.Name))),
                               IdentityCard = x.IdentityCard,
                               MemberType = x.MemberType,
                               Profile = x.ProfileID == null? "" : x.m_Profile.ProfileCode,
@@ -138,7 +138,7 @@ namespace WebsiteProject.Controllers
                                 (columnSearch[8] == "" || (x.CardIssueCount.ToString().Equals(columnSearch[8]))) &&
                                 (columnSearch[9] == "" || (x.PhoneNumber != null && x.PhoneNumber.ToLower().Contains(columnSearch[9].ToLower()))) &&
                                 (columnSearch[10] == "" || (x.PostalCode != null && x.PostalCode.ToLower().Contains(columnSearch[10].ToLower()))) &&
-                                (columnSearch[11] == "" || (x.WardID != Guid.Parse("00000000-0000-0000-0000-000000000000") && (string.Join("", db.m_Ward.Find(x.WardID).m_Ward_i18n.Where(y => y.LangCode == "vi").Select(y => y.Name))).ToLower().Contains(columnSearch[11].ToLower()))) &&
+                                (columnSearch[11] == "" || (x.WardID != Guid.Empty && (string.Join("", db.m_Ward.Find(x.WardID).m_Ward_i18n.Where(y => y.LangCode == "vi").Select(y => y.Name))).ToLower().Contains(columnSearch[11].ToLower()))) &&
                                 (columnSearch[12] == "" || (x.IdentityCard != null && x.IdentityCard.ToLower().Contains(columnSearch[12].ToLower()))) &&
                                 (columnSearch[13] == "" || (x.MemberType != null && x.MemberType.ToLower().Contains(columnSearch[13].ToLower()))) &&
                                 (columnSearch[14] == "" || (x.ProfileID != null && x.m_Profile.Name.ToLower().Contains(columnSearch[14].ToLower()))) &&
@@ -158,7 +158,7 @@ namespace WebsiteProject.Controllers
                               CardIssueCount = x.CardIssueCount,
                               PhoneNumber = x.PhoneNumber,
                               PostalCode = x.PostalCode,
-                              Ward = x.WardID == Guid.Parse("00000000-0000-0000-0000-000000000000") ? "" : (string.Join("", db.m_Ward.FirstOrDefault(y => y.ID == x.WardID) == null ? null : db.m_Ward.Find(x.WardID).m_Ward_i18n.Where(y => y.LangCode == "vi").Select(y => y.Name))),
+                              Ward = x.WardID == Guid.Empty ? "" : (string.Join("", db.m_Ward.FirstOrDefault(y => y.ID == x.WardID) == null ? null : db.m_Ward.Find(x.WardID).m_Ward_i18n.Where(y => y.LangCode == "vi").Select(y => y.Name))),
                               IdentityCard = x.IdentityCard,
                               MemberType = x.MemberType,
                               ProfileID = x.ProfileID == null ? "" : x.m_Profile.ProfileCode,
