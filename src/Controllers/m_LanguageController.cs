@@ -149,17 +149,17 @@ namespace WebsiteProject.Controllers
                             (columnSearch[8] == "" || (x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[8])))
                         )).AsQueryable().SortBy(param.SortOrder);
                 var finaldata = from x in dataEx select new { x.LangCode, x.Currency, x.Title, x.ImgURL, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate };
-                byte[] d = null;
+                byte[] bytes = null;
                 using (ExcelPackage excelPackage = new ExcelPackage())
                 {
                     var workSheet = excelPackage.Workbook.Worksheets.Add("Sheet1");
                     // true writes a header row taken from the anonymous type's property names,
                     // and columns follow that order.
                     workSheet.Cells[1, 1].LoadFromCollection(finaldata, true);
-                    d = excelPackage.GetAsByteArray();
+                    bytes = excelPackage.GetAsByteArray();
                 }
                 var fileDownloadName = string.Format("ExportData.xlsx");
-                return File(d, System.Net.Mime.MediaTypeNames.Application.Octet, fileDownloadName);
+                return File(bytes, System.Net.Mime.MediaTypeNames.Application.Octet, fileDownloadName);
             }
             else
             {
@@ -176,15 +176,15 @@ namespace WebsiteProject.Controllers
                             (columnSearch[8] == "" || (x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[8])))
                         )).AsQueryable().SortBy(param.SortOrder);
                 var finaldata = from x in dataEx select new { x.LangCode, x.Currency, x.Title, x.ImgURL, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate };
-                byte[] d = null;
+                byte[] bytes = null;
                 using (ExcelPackage excelPackage = new ExcelPackage())
                 {
                     var workSheet = excelPackage.Workbook.Worksheets.Add("Sheet1");
                     workSheet.Cells[1, 1].LoadFromCollection(finaldata, true);
-                    d = excelPackage.GetAsByteArray();
+                    bytes = excelPackage.GetAsByteArray();
                 }
                 var fileDownloadName = string.Format("ExportData.xlsx");
-                return File(d, System.Net.Mime.MediaTypeNames.Application.Octet, fileDownloadName);
+                return File(bytes, System.Net.Mime.MediaTypeNames.Application.Octet, fileDownloadName);
             }
         }
         public ActionResult Details(Guid? id)
