@@ -40,7 +40,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                var response = new JsonResult();
                 // Column search values are read by position, and only indexes 1 to 3 are used:
                 // from-code, to-code and rate. The grid must send at least four columns. A null
                 // value means no filter for that column.
@@ -90,12 +89,12 @@ namespace WebsiteProject.Controllers
                 // Paging runs after the full filtered list is sorted. Both counts below use that
                 // filtered list, so 42 matching rows report 42 for both recordsFiltered and
                 // recordsTotal.
-                var pagedTodos = items.Skip(param.Start).Take(param.Length).ToList();
+                var pagedRates = items.Skip(param.Start).Take(param.Length).ToList();
 
                 var result = new DTResult<ezExchangeRate>
                 {
                     draw = param.Draw,
-                    data = pagedTodos,
+                    data = pagedRates,
                     recordsFiltered = items.Count(),
                     recordsTotal = items.Count()
                 };
@@ -146,21 +145,17 @@ namespace WebsiteProject.Controllers
                                                         }).AsQueryable().SortBy(param.SortOrder).ToList();
                
                 
-                 using (var stream = new MemoryStream())
+                byte[] storage = null;
+                using (var package = new OfficeOpenXml.ExcelPackage())
                 {
-                    byte[] storage = null;
-                    using (var package = new OfficeOpenXml.ExcelPackage())
-                    {
-                        package.Workbook.Worksheets.Add("Sheet1").Cells[1, 1].LoadFromCollection(items, true);
-                        // The bytes must be taken before the package is disposed at the end of
-                        // this using block.
-                        storage = package.GetAsByteArray();
-                    }
-                    var filename = string.Format("ExportData.xlsx");
-
-                    return File(storage, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", filename);
-
+                    package.Workbook.Worksheets.Add("Sheet1").Cells[1, 1].LoadFromCollection(items, true);
+                    // The bytes must be taken before the package is disposed at the end of
+                    // this using block.
+                    storage = package.GetAsByteArray();
                 }
+                var filename = string.Format("ExportData.xlsx");
+
+                return File(storage, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", filename);
             }
             else
             {
@@ -176,19 +171,15 @@ namespace WebsiteProject.Controllers
                                                             CurCode1 = x.m_Currency1.CurrencyCode,
                                                             Rate = x.Rate
                                                         }).AsQueryable().SortBy(param.SortOrder).ToList();
-                using (var stream = new MemoryStream())
+                byte[] storage = null;
+                using (var package = new OfficeOpenXml.ExcelPackage())
                 {
-                    byte[] storage = null;
-                    using (var package = new OfficeOpenXml.ExcelPackage())
-                    {
-                        package.Workbook.Worksheets.Add("Sheet1").Cells[1, 1].LoadFromCollection(items, true);
-                        storage = package.GetAsByteArray();
-                    }
-                    var filename = string.Format("ExportData.xlsx");
-
-                    return File(storage, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", filename);
-
+                    package.Workbook.Worksheets.Add("Sheet1").Cells[1, 1].LoadFromCollection(items, true);
+                    storage = package.GetAsByteArray();
                 }
+                var filename = string.Format("ExportData.xlsx");
+
+                return File(storage, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", filename);
             }
         }
 
