@@ -35,7 +35,6 @@ namespace WebsiteProject.Controllers
             {
                 NameValueCollection userData = FormsAuthenticationExtensions.FormsAuthenticationTicketExtensions.GetStructuredUserData(((FormsIdentity)System.Web.HttpContext.Current.User.Identity).Ticket);
                 Guid SiteID = Guid.Parse(userData["Site"]);
-                var returnObj = new JsonResult();
                 List<string> columnSearch = new List<string>();
                 foreach (var item in param.Columns)
                 {
@@ -164,7 +163,6 @@ namespace WebsiteProject.Controllers
                         UpdatedDate = x.UpdatedDate,
                     });
 
-                var stream = new MemoryStream();
                 byte[] datasource = null;
                 using (ExcelPackage pack = new ExcelPackage())
                 {
@@ -205,7 +203,6 @@ namespace WebsiteProject.Controllers
                         UpdatedDate = x.UpdatedDate,
                     });
 
-                var stream = new MemoryStream();
                 byte[] datasource = null;
                 using (ExcelPackage pack = new ExcelPackage())
                 {
@@ -240,9 +237,9 @@ namespace WebsiteProject.Controllers
                 LangCode = x.LangCode,
             }).ToList();
             
-            ezEmailTemplate m_EmailTemplate = new ezEmailTemplate();
-            m_EmailTemplate.EmailTemplateLang = lang;
-            return View(m_EmailTemplate);
+            ezEmailTemplate model = new ezEmailTemplate();
+            model.EmailTemplateLang = lang;
+            return View(model);
         }
 
 
@@ -251,26 +248,26 @@ namespace WebsiteProject.Controllers
         [ValidateInput(false)]
         public ActionResult Create(ezEmailTemplate ezEmailTemplate)
         {
-            var objs = ezEmailTemplate.ForceType<m_EmailTemplate>();
+            var m_EmailTemplate = ezEmailTemplate.ForceType<m_EmailTemplate>();
             if (ModelState.IsValid)
             {
                 NameValueCollection userData = FormsAuthenticationExtensions.FormsAuthenticationTicketExtensions.GetStructuredUserData(((FormsIdentity)System.Web.HttpContext.Current.User.Identity).Ticket);
                 Guid SiteID = Guid.Parse(userData["Site"]);
-                objs.ID = Guid.NewGuid();
+                m_EmailTemplate.ID = Guid.NewGuid();
                 
-                objs.SiteID = SiteID;
-                objs.Inactive = false;
-                objs.CreatedDate = DateTime.Now;
-                objs.IsDelete = false;
-                objs.CreatedBy = System.Web.HttpContext.Current.User.Identity.Name;
-                db.m_EmailTemplate.Add(objs);
+                m_EmailTemplate.SiteID = SiteID;
+                m_EmailTemplate.Inactive = false;
+                m_EmailTemplate.CreatedDate = DateTime.Now;
+                m_EmailTemplate.IsDelete = false;
+                m_EmailTemplate.CreatedBy = System.Web.HttpContext.Current.User.Identity.Name;
+                db.m_EmailTemplate.Add(m_EmailTemplate);
                 db.SaveChanges();
                 foreach(var item in ezEmailTemplate.EmailTemplateLang)
                 {
                     m_EmailTemplate_i18n obj = new m_EmailTemplate_i18n();
                     obj.ID = Guid.NewGuid();
                     obj.IsDelete = false;
-                    obj.EmailTemplateID = objs.ID;
+                    obj.EmailTemplateID = m_EmailTemplate.ID;
                     obj.LangCode = item.LangCode;
                     obj.Body = item.Body;
                     obj.Title = item.Title;
@@ -300,7 +297,7 @@ namespace WebsiteProject.Controllers
             }
 
             var model = m_EmailTemplate.ForceType<ezEmailTemplate>();
-            var entity = m_EmailTemplate.m_EmailTemplate_i18n.Select(x => new ezEmailTemplate_i18n()
+            var langs = m_EmailTemplate.m_EmailTemplate_i18n.Select(x => new ezEmailTemplate_i18n()
             {
                 ID = x.ID,
                 Description = x.Description,
@@ -311,14 +308,14 @@ namespace WebsiteProject.Controllers
             }).ToList();
             foreach (var item in db.m_Language.Where(x=>x.Inactive == false && x.IsDelete == false).OrderBy(x => x.CreatedDate).Select(x => x.LangCode))
             {
-                if(entity.Where(x=>x.LangCode==item).Count()==0)
+                if(langs.Where(x=>x.LangCode==item).Count()==0)
                 {
-                    entity.Add(new ezEmailTemplate_i18n() {
+                    langs.Add(new ezEmailTemplate_i18n() {
                         LangCode = item,
                     });
                 }
             }
-            model.EmailTemplateLang = entity.OrderByDescending(x => x.LangCode).ToList();
+            model.EmailTemplateLang = langs.OrderByDescending(x => x.LangCode).ToList();
             return View(model);
         }
 
@@ -329,22 +326,22 @@ namespace WebsiteProject.Controllers
         {
             NameValueCollection userData = FormsAuthenticationExtensions.FormsAuthenticationTicketExtensions.GetStructuredUserData(((FormsIdentity)System.Web.HttpContext.Current.User.Identity).Ticket);
             Guid SiteID = Guid.Parse(userData["Site"]);
-            var listData = db.m_EmailTemplate.FirstOrDefault(x => x.ID == id && x.SiteID == SiteID);
-            if (listData == null)
+            var existingTemplate = db.m_EmailTemplate.FirstOrDefault(x => x.ID == id && x.SiteID == SiteID);
+            if (existingTemplate == null)
             {
                 return HttpNotFound();
             }
             if (ModelState.IsValid)
             {
-                listData.KeyName = m_EmailTemplate.KeyName;
-                listData.Type = m_EmailTemplate.Type;
-                listData.Inactive = m_EmailTemplate.Inactive;
-                listData.UpdatedDate = DateTime.Now;
-                listData.UpdatedBy = System.Web.HttpContext.Current.User.Identity.Name;
+                existingTemplate.KeyName = m_EmailTemplate.KeyName;
+                existingTemplate.Type = m_EmailTemplate.Type;
+                existingTemplate.Inactive = m_EmailTemplate.Inactive;
+                existingTemplate.UpdatedDate = DateTime.Now;
+                existingTemplate.UpdatedBy = System.Web.HttpContext.Current.User.Identity.Name;
                 db.SaveChanges();
                 foreach (var item in m_EmailTemplate.EmailTemplateLang)
                 {
-                    var entity = listData.m_EmailTemplate_i18n.FirstOrDefault(x=>x.LangCode==item.LangCode);
+                    var entity = existingTemplate.m_EmailTemplate_i18n.FirstOrDefault(x=>x.LangCode==item.LangCode);
                     if(entity == null)
                     {
                         m_EmailTemplate_i18n obj = new m_EmailTemplate_i18n();
