@@ -39,7 +39,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                var dtsource = new JsonResult();
                 List<string> columnSearch = new List<string>();
 
                 foreach (var col in param.Columns)
@@ -129,8 +128,7 @@ namespace WebsiteProject.Controllers
             }
             catch (Exception e)
             {
-                var result = Json(new { error = e.Message });
-                return result;
+                return Json(new { error = e.Message });
             }
         }
 
@@ -166,20 +164,17 @@ namespace WebsiteProject.Controllers
 
                 var result = _data.Select(x => new { x.Type, x.Quantity, x.FromDate, x.ToDate, x.Description, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate });
 
-                using (MemoryStream stream = new MemoryStream())
+                byte[] content = null;
+
+                using (ExcelPackage excel = new ExcelPackage())
                 {
-                    byte[] content = null;
-
-                    using (ExcelPackage excel = new ExcelPackage())
-                    {
-                        var workSheet = excel.Workbook.Worksheets.Add("Sheet1");
-                        workSheet.Cells[1, 1].LoadFromCollection(result, true);
-                        content = excel.GetAsByteArray();
-                    }
-
-                    var fileName = string.Format("ExportData.xlsx");
-                    return File(content, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
+                    var workSheet = excel.Workbook.Worksheets.Add("Sheet1");
+                    workSheet.Cells[1, 1].LoadFromCollection(result, true);
+                    content = excel.GetAsByteArray();
                 }
+
+                var fileName = string.Format("ExportData.xlsx");
+                return File(content, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
             }
             else
             {
@@ -202,20 +197,17 @@ namespace WebsiteProject.Controllers
 
                 var result = _data.Select(x => new { x.Type, x.Quantity, x.FromDate, x.ToDate, x.Description, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate });
 
-                using (MemoryStream stream = new MemoryStream())
+                byte[] content = null;
+
+                using (ExcelPackage excel = new ExcelPackage())
                 {
-                    byte[] content = null;
-
-                    using (ExcelPackage excel = new ExcelPackage())
-                    {
-                        var workSheet = excel.Workbook.Worksheets.Add("Sheet1");
-                        workSheet.Cells[1, 1].LoadFromCollection(result, true);
-                        content = excel.GetAsByteArray();
-                    }
-
-                    var fileName = string.Format("ExportData.xlsx");
-                    return File(content, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
+                    var workSheet = excel.Workbook.Worksheets.Add("Sheet1");
+                    workSheet.Cells[1, 1].LoadFromCollection(result, true);
+                    content = excel.GetAsByteArray();
                 }
+
+                var fileName = string.Format("ExportData.xlsx");
+                return File(content, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
             }
 
         }
@@ -235,8 +227,8 @@ namespace WebsiteProject.Controllers
                 });
 
             // default a row
-            FreeOfChargeServiceModel anew = new FreeOfChargeServiceModel();
-            return PartialView("Editors/_FreeOfChargeServiceEditor", anew);
+            FreeOfChargeServiceModel model = new FreeOfChargeServiceModel();
+            return PartialView("Editors/_FreeOfChargeServiceEditor", model);
         }
 
         // GET: /m_FreeOfCharge/Details/5
