@@ -43,7 +43,6 @@ namespace WebsiteProject.Controllers
             try
             {
 
-                JsonResult vm = new JsonResult();
                 List<string> columnSearch = new List<string>();
                 foreach (var col in param.Columns)
                 {
@@ -144,7 +143,6 @@ namespace WebsiteProject.Controllers
                     LogoURL = x.LogoURL,
                 });
 
-                MemoryStream outputStream = new MemoryStream();
                 #region generate writer
                 byte[] filecontent = null;
 
@@ -175,7 +173,6 @@ namespace WebsiteProject.Controllers
                     LogoURL = x.LogoURL,
                 });
 
-                MemoryStream outputStream = new MemoryStream();
                 #region generate writer
                 byte[] filecontent = null;
                 using (ExcelPackage package = new ExcelPackage())
@@ -215,9 +212,9 @@ namespace WebsiteProject.Controllers
         {
             // One empty translation slot is added for each active, non-deleted language, in the
             // order the languages were created.
-            List<ezPaymentGateway_i18n> dl = db.m_Language.Where(x => x.Inactive == false && x.IsDelete == false).OrderBy(x => x.CreatedDate).Select(x => new ezPaymentGateway_i18n { LangCode = x.LangCode }).ToList();
-            ezPaymentGateway ez = new ezPaymentGateway { PaymentGatewayLang = dl };
-            return View(ez);
+            List<ezPaymentGateway_i18n> langs = db.m_Language.Where(x => x.Inactive == false && x.IsDelete == false).OrderBy(x => x.CreatedDate).Select(x => new ezPaymentGateway_i18n { LangCode = x.LangCode }).ToList();
+            ezPaymentGateway model = new ezPaymentGateway { PaymentGatewayLang = langs };
+            return View(model);
         }
         [HttpPost]
         [ValidateAntiForgeryToken]
@@ -319,25 +316,25 @@ namespace WebsiteProject.Controllers
         {
 
             // The gateway is looked up by the route id, not by any ID carried in the posted model.
-            var existigm_PaymentGateway = db.m_PaymentGateway.FirstOrDefault(x => x.ID == id);
-            if (existigm_PaymentGateway == null)
+            var existingGateway = db.m_PaymentGateway.FirstOrDefault(x => x.ID == id);
+            if (existingGateway == null)
             {
                 return HttpNotFound();
             }
             if (ModelState.IsValid)
             {
-                existigm_PaymentGateway.PaymentCode = m_PaymentGateway.PaymentCode;
-                existigm_PaymentGateway.LogoURL = m_PaymentGateway.LogoURL;
-                existigm_PaymentGateway.Inactive = m_PaymentGateway.Inactive;
-                existigm_PaymentGateway.UpdatedDate = DateTime.Now;
-                existigm_PaymentGateway.UpdatedBy = HttpContext.User.Identity.Name;
+                existingGateway.PaymentCode = m_PaymentGateway.PaymentCode;
+                existingGateway.LogoURL = m_PaymentGateway.LogoURL;
+                existingGateway.Inactive = m_PaymentGateway.Inactive;
+                existingGateway.UpdatedDate = DateTime.Now;
+                existingGateway.UpdatedBy = HttpContext.User.Identity.Name;
                 db.SaveChanges();
                 #region Menus Lang
                 foreach (ezPaymentGateway_i18n item in m_PaymentGateway.PaymentGatewayLang)
                 {
                     // Translations are matched by LangCode. A language with no stored row gets a
                     // new one, and an existing row has its title and description overwritten.
-                    m_PaymentGateway_i18n m_PaymentGateway_i18n = existigm_PaymentGateway.m_PaymentGateway_i18n.FirstOrDefault(x => x.LangCode == item.LangCode);
+                    m_PaymentGateway_i18n m_PaymentGateway_i18n = existingGateway.m_PaymentGateway_i18n.FirstOrDefault(x => x.LangCode == item.LangCode);
                     if (m_PaymentGateway_i18n == null)
                     {
                         m_PaymentGateway_i18n = new m_PaymentGateway_i18n();
@@ -357,7 +354,7 @@ namespace WebsiteProject.Controllers
                 }
                 db.SaveChanges();
 
-                IEnumerable<Guid> detailsIds = from d in existigm_PaymentGateway.m_PaymentParameter
+                IEnumerable<Guid> detailsIds = from d in existingGateway.m_PaymentParameter
                                                where d.IsDelete == false
                                                select d.ID;
 
@@ -373,20 +370,20 @@ namespace WebsiteProject.Controllers
 
                 foreach (Guid detailId in deleteDetails)
                 {
-                    var delt =  db.m_PaymentParameter.Find(detailId);
-                    delt.IsDelete = true;
+                    var deletedParameter =  db.m_PaymentParameter.Find(detailId);
+                    deletedParameter.IsDelete = true;
                     db.SaveChanges();
                 }
                 foreach (var item in m_PaymentGateway.Details)
                 {
                     if (item.ID != null)
                     {
-                        var SEO = db.m_PaymentParameter.Find(item.ID.Value);
+                        var parameter = db.m_PaymentParameter.Find(item.ID.Value);
                         // A posted ID that belongs to another gateway is left unchanged.
-                        if (SEO.PaymentGatewayID == id)
+                        if (parameter.PaymentGatewayID == id)
                         {
-                            SEO.KeyName = item.KeyName;
-                            SEO.Description = item.Description;
+                            parameter.KeyName = item.KeyName;
+                            parameter.Description = item.Description;
                         }
                     }
                     else
