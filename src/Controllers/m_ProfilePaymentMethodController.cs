@@ -42,7 +42,6 @@ namespace WebsiteProject.Controllers
                 var data = identity.Ticket.GetStructuredUserData();
                 Guid aSiteID = Guid.Parse(data["Site"]);
 
-                var dtResult = new JsonResult();
                 List<ezProfilePaymentMethod> dtsource = new List<ezProfilePaymentMethod>();
                 List<string> columnSearch = new List<string>();
                 foreach (var column in param.Columns)
@@ -105,8 +104,8 @@ namespace WebsiteProject.Controllers
         public FileContentResult Export(string data)
         {
             var identity = (FormsIdentity)System.Web.HttpContext.Current.User.Identity;
-            var dt = identity.Ticket.GetStructuredUserData();
-            Guid aSiteID = Guid.Parse(dt["Site"]);
+            var userData = identity.Ticket.GetStructuredUserData();
+            Guid aSiteID = Guid.Parse(userData["Site"]);
 
             data = data.Replace("\\", string.Empty).Trim('"');
             DTParameters param = Newtonsoft.Json.JsonConvert.DeserializeObject<DTParameters>(data);
@@ -129,8 +128,6 @@ namespace WebsiteProject.Controllers
                         Profile = x.m_Profile.ProfileCode + " - " + x.m_Profile.Name + " - " + x.m_Profile.IdentityCard
                     });
 
-
-                var stream = new MemoryStream();
 
                 byte[] dump = null;
                 using (var package = new ExcelPackage())
@@ -155,8 +152,6 @@ namespace WebsiteProject.Controllers
                         Profile = x.m_Profile.ProfileCode + " - " + x.m_Profile.Name + " - " + x.m_Profile.IdentityCard
                     });
 
-
-                var stream = new MemoryStream();
 
                 byte[] dump = null;
                 using (var package = new ExcelPackage())
