@@ -35,7 +35,6 @@ namespace WebsiteProject.Controllers
                 NameValueCollection CurrentUserData = cookie.Ticket.GetStructuredUserData();
                 Guid aSiteID = Guid.Parse(CurrentUserData["Site"]);
 
-                JsonResult json = new JsonResult();
                 var columnSearch = new List<string>();
                 foreach (var col in param.Columns)
                 {
@@ -131,9 +130,9 @@ namespace WebsiteProject.Controllers
                         recordsTotal = data.Count()
                     };
 
-                var test = Json(result);
-                test.MaxJsonLength = Int32.MaxValue;
-                return test;
+                var json = Json(result);
+                json.MaxJsonLength = Int32.MaxValue;
+                return json;
             }
             catch (Exception ex)
             {
@@ -408,7 +407,7 @@ namespace WebsiteProject.Controllers
 
                     foreach (var item in oldM_PromotionLink.m_PromotionLinkProfile.Where(x => x.Inactive == false && x.IsDelete == false)
                         .Select(x => x.ProfileID)
-                        .Except(m_PromotionLink.Details.Select(x => (Guid?)x.ProfileID)))
+                        .Except(m_PromotionLink.Details.Select(x => x.ProfileID)))
                     {
                         var plp = db.m_PromotionLinkProfile.FirstOrDefault(x => x.ProfileID == item.Value && x.PromotionLinkID == id);
                         if (plp!=null)
