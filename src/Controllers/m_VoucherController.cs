@@ -164,7 +164,7 @@ namespace WebsiteProject.Controllers
                 // In this method an empty string, not null, means "no filter". A null search value
                 // throws at ToLower. Rows are kept when Inactive is false. Nullable numeric
                 // equality means a null Quantity, rate or amount never matches a search value.
-                var onlyData1 = db.m_Voucher.AsEnumerable().Where(x =>
+                var vouchers = db.m_Voucher.AsEnumerable().Where(x =>
                 (x.Inactive == false) && (x.IsDelete == null || x.IsDelete == false)
                  && (columnSearch[1] == "" || ((((x.Name != null ? x.Name.ToLower() : "")).Contains(columnSearch[1].ToLower())))) &&
                 (columnSearch[2] == "" || ((((x.IssuedDate != null ? x.IssuedDate.Value.ToString("dd/MM/yyyy") : "")).ToLower().Contains(columnSearch[2].ToLower())))) &&
@@ -181,7 +181,7 @@ namespace WebsiteProject.Controllers
 
                 // ID is left out, so the sheet holds exactly these columns in this order.
                 // LoadFromCollection with true writes the property names as the header row.
-                var newOnly1 = (from x in onlyData1
+                var rows = (from x in vouchers
                                 select new
                                 {
                                     x.Name,
@@ -197,32 +197,30 @@ namespace WebsiteProject.Controllers
                                     x.UpdatedDate
                                 }).ToList();
 
-                var options1 = new MemoryStream();
-                Byte[] expResult1 = null;
+                Byte[] fileBytes = null;
                 try
                 {
-                    using (var excelPackage1 = new ExcelPackage())
+                    using (var excelPackage = new ExcelPackage())
                     {
                         //Write the sheet, load the whole query as a collection
-                        excelPackage1.Workbook.Worksheets.Add("Sheet1").Cells[1, 1].LoadFromCollection(newOnly1, true);
-                        options1 = new MemoryStream();
+                        excelPackage.Workbook.Worksheets.Add("Sheet1").Cells[1, 1].LoadFromCollection(rows, true);
                         // The bytes are taken before the package is disposed at the end of the
                         // using block.
-                        expResult1 = excelPackage1.GetAsByteArray();
+                        fileBytes = excelPackage.GetAsByteArray();
                     }
                 }
                 catch (Exception ex)
                 {
                 }
-                var fileName1 = string.Format("ExportData.xlsx");
-                return File(expResult1, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName1);
+                var fileName = string.Format("ExportData.xlsx");
+                return File(fileBytes, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
             }
             // if state provided
             else
             {
                 // When Para1 is empty the name filter is off. Otherwise Name must contain Para1.
                 // The remaining column filters match the branch above.
-                var onlyData = db.m_Voucher.AsEnumerable().Where(x =>
+                var vouchers = db.m_Voucher.AsEnumerable().Where(x =>
                           (x.Inactive == false) && (x.IsDelete == null || x.IsDelete == false)
                           && (param.Para1 == "" || ((((x.Name != null ? x.Name.ToLower() : "")).Contains(param.Para1.ToLower()))))
                           && (columnSearch[1] == "" || ((((x.Name != null ? x.Name.ToLower() : "")).Contains(columnSearch[1].ToLower())))) &&
@@ -241,7 +239,7 @@ namespace WebsiteProject.Controllers
 
                 // Same column set and order as the other export branch, so both files share one
                 // layout.
-                var newOnly = (from x in onlyData
+                var rows = (from x in vouchers
                                select new
                                {
                                    x.Name,
@@ -258,22 +256,20 @@ namespace WebsiteProject.Controllers
                                }).ToList();
 
 
-                var options = new MemoryStream();
-                Byte[] expResult = null;
+                Byte[] fileBytes = null;
                 try
                 {
                     using (var excelPackage = new ExcelPackage())
                     {
-                        excelPackage.Workbook.Worksheets.Add("Sheet1").Cells[1, 1].LoadFromCollection(newOnly, true);
-                        options = new MemoryStream();
-                        expResult = excelPackage.GetAsByteArray();
+                        excelPackage.Workbook.Worksheets.Add("Sheet1").Cells[1, 1].LoadFromCollection(rows, true);
+                        fileBytes = excelPackage.GetAsByteArray();
                     }
                 }
                 catch (Exception ex)
                 {
                 }
                 var fileName = string.Format("ExportData.xlsx");
-                return File(expResult, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
+                return File(fileBytes, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
             }
 
         }
