@@ -5,8 +5,7 @@ using WebsiteProject.Helper;
 namespace WebsiteProject.Controllers
 {
     /// <summary>
-    /// The part of m_ServiceController that the first commit lacks, down to the landing page its
-    /// Delete redirects to.
+    /// The landing page of m_ServiceController, which its Delete redirects to.
     /// </summary>
     [AuthorizeController]
     public partial class m_ServiceController : BaseController
