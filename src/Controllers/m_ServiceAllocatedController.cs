@@ -32,7 +32,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                JsonResult rs = new JsonResult();
                 List<string> columnSearch = new List<string>();
                 foreach (var colm in param.Columns)
                 {
@@ -132,7 +131,6 @@ namespace WebsiteProject.Controllers
                     UpdatedBy = x.UpdatedBy,
                     UpdatedDate = x.UpdatedDate,
                 });
-                MemoryStream outputMemStream = new MemoryStream();
                 byte[] filecontent = null;
                 using (ExcelPackage package = new ExcelPackage())
                 {
@@ -163,7 +161,6 @@ namespace WebsiteProject.Controllers
                     UpdatedBy = x.UpdatedBy,
                     UpdatedDate = x.UpdatedDate,
                 });
-                MemoryStream outputMemStream = new MemoryStream();
                 byte[] filecontent = null;
                 using (ExcelPackage package = new ExcelPackage())
                 {
