@@ -196,8 +196,8 @@ namespace WebsiteProject.Controllers
         public ActionResult Create()
         {
             NameValueCollection nvc = ((FormsIdentity)System.Web.HttpContext.Current.User.Identity).Ticket.GetStructuredUserData();
-            Guid ASiteID = Guid.Parse(nvc["Site"]);
-            ViewBag.ServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == ASiteID && x.m_ServiceGroup != null && x.m_ServiceGroup.Type == "REVENUES").Select(x => new { K = x.ID, V = x.ServiceCode + " - " + string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)) }), "K", "V");
+            Guid aSiteID = Guid.Parse(nvc["Site"]);
+            ViewBag.ServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == aSiteID && x.m_ServiceGroup != null && x.m_ServiceGroup.Type == "REVENUES").Select(x => new { K = x.ID, V = x.ServiceCode + " - " + string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)) }), "K", "V");
             return View();
         }
 
@@ -221,7 +221,7 @@ namespace WebsiteProject.Controllers
         public ActionResult Create(ezServiceAllocated m_ServiceAllocated)
         {
             NameValueCollection nvc = ((FormsIdentity)System.Web.HttpContext.Current.User.Identity).Ticket.GetStructuredUserData();
-            Guid ASiteID = Guid.Parse(nvc["Site"]);
+            Guid aSiteID = Guid.Parse(nvc["Site"]);
             if (m_ServiceAllocated.Detail == null || m_ServiceAllocated.Detail.Count == 0)
             {
                 ModelState.AddModelError("", "Không có danh sách zone. Hãy kiểm tra thông tin dịch vụ.");
@@ -260,7 +260,7 @@ namespace WebsiteProject.Controllers
 
             }
 
-            ViewBag.ServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == ASiteID && x.m_ServiceGroup != null && x.m_ServiceGroup.Type == "REVENUES").Select(x => new { K = x.ID, V = x.ServiceCode + " - " + string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)) }), "K", "V", m_ServiceAllocated.ServiceID);
+            ViewBag.ServiceID = new SelectList(db.m_Service.AsEnumerable().Where(x => x.Inactive == false && x.IsDelete == false && x.SiteID == aSiteID && x.m_ServiceGroup != null && x.m_ServiceGroup.Type == "REVENUES").Select(x => new { K = x.ID, V = x.ServiceCode + " - " + string.Join("", x.m_Service_i18n.Where(y => y.LangCode.ToLower() == "vi").Select(y => y.Title)) }), "K", "V", m_ServiceAllocated.ServiceID);
             return View(m_ServiceAllocated);
         }
 
@@ -306,7 +306,7 @@ namespace WebsiteProject.Controllers
                     ModelState.AddModelError("", "Tổng tỉ lệ phải bằng 100%");
                 }
             }
-            bool? isActive = m_ServiceAllocated.Inactive;
+            bool? inactive = m_ServiceAllocated.Inactive;
             var aCurrentServiceAllocated = db.m_ServiceAllocated.Find(id);
             if (ModelState.IsValid)
             {
@@ -320,7 +320,7 @@ namespace WebsiteProject.Controllers
                         model.Rate = item.Rate;
                         model.ZoneID = item.ID;
                         model.ServiceID = m_ServiceAllocated.ServiceID;
-                        model.Inactive = isActive;
+                        model.Inactive = inactive;
                         model.CreatedDate = DateTime.Now;
                         model.IsDelete = false;
                         model.CreatedBy = System.Web.HttpContext.Current.User.Identity.Name;
@@ -330,7 +330,7 @@ namespace WebsiteProject.Controllers
                     }
                     else
                     {
-                        exist.Inactive = isActive;
+                        exist.Inactive = inactive;
                         exist.Rate = item.Rate;
                         exist.UpdatedDate = DateTime.Now;
                         exist.UpdatedBy = System.Web.HttpContext.Current.User.Identity.Name;
