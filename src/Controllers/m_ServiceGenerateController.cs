@@ -207,7 +207,6 @@ namespace WebsiteProject.Controllers
                     x.UpdatedDate
                 });
 
-                var stream = new System.IO.MemoryStream();
                 byte[] fileBytes = null;
                 using (ExcelPackage package = new ExcelPackage())
                 {
@@ -254,7 +253,6 @@ namespace WebsiteProject.Controllers
                     x.UpdatedDate
                 });
 
-                var stream = new System.IO.MemoryStream();
                 byte[] fileBytes = null;
                 using (ExcelPackage package = new ExcelPackage())
                 {
