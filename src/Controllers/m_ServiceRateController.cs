@@ -43,7 +43,6 @@ namespace WebsiteProject.Controllers
                 Guid SiteID = Guid.Parse(structure["Site"]);
 
 
-                JsonResult jsonResult = new JsonResult();
                 var columnSearch = new List<string>();
                 foreach (var item in param.Columns)
                 {
@@ -223,7 +222,6 @@ namespace WebsiteProject.Controllers
                          UpdatedBy = x.UpdatedBy,
                          UpdatedDate = x.UpdatedDate
                      }).AsQueryable().SortBy(param.SortOrder).ToList();
-                MemoryStream stream = new MemoryStream();
                 byte[] _result = null;
                 using (ExcelPackage package = new ExcelPackage())
                 {
@@ -276,7 +274,6 @@ namespace WebsiteProject.Controllers
                       UpdatedBy = x.UpdatedBy,
                       UpdatedDate = x.UpdatedDate
                   }).AsQueryable().SortBy(param.SortOrder).ToList();
-                MemoryStream stream = new MemoryStream();
                 byte[] _result = null;
                 using (ExcelPackage package = new ExcelPackage())
                 {
@@ -1041,7 +1038,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                JsonResult jsonResult = new JsonResult();
                 var columnSearch = new List<string>();
                 foreach (var item in param.Columns)
                 {
@@ -1184,7 +1180,6 @@ namespace WebsiteProject.Controllers
                          UpdatedBy = x.UpdatedBy,
                          UpdatedDate = x.UpdatedDate
                      }).AsQueryable().SortBy(param.SortOrder).ToList();
-                MemoryStream stream = new MemoryStream();
                 byte[] _result = null;
                 using (ExcelPackage package = new ExcelPackage())
                 {
@@ -1229,7 +1224,6 @@ namespace WebsiteProject.Controllers
                       UpdatedBy = x.UpdatedBy,
                       UpdatedDate = x.UpdatedDate
                   }).AsQueryable().SortBy(param.SortOrder).ToList();
-                MemoryStream stream = new MemoryStream();
                 byte[] _result = null;
                 using (ExcelPackage package = new ExcelPackage())
                 {
