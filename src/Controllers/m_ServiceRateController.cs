@@ -492,8 +492,8 @@ namespace WebsiteProject.Controllers
             NameValueCollection structure = ((System.Web.Security.FormsIdentity)System.Web.HttpContext.Current.User.Identity).Ticket.GetStructuredUserData();
             Guid siteID = Guid.Parse(structure["Site"]);
 
-            var CoolconfigWidth = db.m_SystemConfig.FirstOrDefault(x => x.ConfigKey == "IMAGE_WIDTH");
-            var CoolconfigHight = db.m_SystemConfig.FirstOrDefault(x => x.ConfigKey == "IMAGE_HEIGHT");
+            var configWidth = db.m_SystemConfig.FirstOrDefault(x => x.ConfigKey == "IMAGE_WIDTH");
+            var configHeight = db.m_SystemConfig.FirstOrDefault(x => x.ConfigKey == "IMAGE_HEIGHT");
 
 
             var m_ServiceRate = ezServiceRate.ForceType<m_ServiceRate>();
@@ -565,7 +565,7 @@ namespace WebsiteProject.Controllers
                     using (var ms = new MemoryStream())
                     {
                         Image img = Image.FromStream(ImageProperties.InputStream, true, true);
-                        CommonAction.FixedSize(img, CoolconfigHight == null ? 300 : Convert.ToInt32(CoolconfigHight.ConfigValue), CoolconfigWidth == null ? 300 : Convert.ToInt32(CoolconfigWidth.ConfigValue), false).Save(ms, img.RawFormat);
+                        CommonAction.FixedSize(img, configHeight == null ? 300 : Convert.ToInt32(configHeight.ConfigValue), configWidth == null ? 300 : Convert.ToInt32(configWidth.ConfigValue), false).Save(ms, img.RawFormat);
                         m_ServiceRate.Image = ms.GetBuffer();
                         m_ServiceRate.ImageType = String.Format("data:{0};base64", ImageProperties.ContentType);
                     }
@@ -755,8 +755,8 @@ namespace WebsiteProject.Controllers
             NameValueCollection structure = ((System.Web.Security.FormsIdentity)System.Web.HttpContext.Current.User.Identity).Ticket.GetStructuredUserData();
             Guid SiteID = Guid.Parse(structure["Site"]);
 
-            var CoolconfigWidth = db.m_SystemConfig.FirstOrDefault(x => x.ConfigKey == "IMAGE_WIDTH");
-            var CoolconfigHight = db.m_SystemConfig.FirstOrDefault(x => x.ConfigKey == "IMAGE_HEIGHT");
+            var configWidth = db.m_SystemConfig.FirstOrDefault(x => x.ConfigKey == "IMAGE_WIDTH");
+            var configHeight = db.m_SystemConfig.FirstOrDefault(x => x.ConfigKey == "IMAGE_HEIGHT");
 
 
             var aCurrentServiceRate = db.m_ServiceRate.FirstOrDefault(x => x.ID == id && x.SiteID == SiteID);
@@ -821,7 +821,7 @@ namespace WebsiteProject.Controllers
                     using (var ms = new MemoryStream())
                     {
                         Image img = Image.FromStream(ImageProperties.InputStream, true, true);
-                        CommonAction.FixedSize(img, CoolconfigHight == null ? 300 : Convert.ToInt32(CoolconfigHight.ConfigValue), CoolconfigWidth == null ? 300 : Convert.ToInt32(CoolconfigWidth.ConfigValue), false).Save(ms, img.RawFormat);
+                        CommonAction.FixedSize(img, configHeight == null ? 300 : Convert.ToInt32(configHeight.ConfigValue), configWidth == null ? 300 : Convert.ToInt32(configWidth.ConfigValue), false).Save(ms, img.RawFormat);
                         aCurrentServiceRate.Image = ms.GetBuffer();
                         aCurrentServiceRate.ImageType = String.Format("data:{0};base64", ImageProperties.ContentType);
                     }
