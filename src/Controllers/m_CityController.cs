@@ -12,7 +12,6 @@ using System.IO;
 using System.Data;
 using OfficeOpenXml.Style;
 
-using required = System.ComponentModel.DataAnnotations.RequiredAttribute;
 using WebsiteProject.Helper;
 using FormsAuthenticationExtensions;
 
@@ -38,8 +37,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                JsonResult ret = new JsonResult();
-
                 List<string> columnSearch = new List<string>();
                 foreach (DTColumn item in param.Columns)
                 {
@@ -156,7 +153,6 @@ namespace WebsiteProject.Controllers
         });
 
 
-                MemoryStream ms = new MemoryStream();
                 Byte[] fileBytes = null;
                 using (ExcelPackage p = new ExcelPackage())
                 {
@@ -190,7 +186,6 @@ namespace WebsiteProject.Controllers
         });
 
 
-            MemoryStream ms2 = new MemoryStream();
             Byte[] fileBytes2 = null;
             using (ExcelPackage p = new ExcelPackage())
             {
