@@ -134,7 +134,7 @@ namespace WebsiteProject.Controllers
             {
                 // The export keeps only rows whose Inactive is false; rows with Inactive null are
                 // left out. All matching rows are exported, not just one page.
-                var pagedResult2 = db.m_City.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false)).Where(x =>
+                var cities = db.m_City.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false)).Where(x =>
             (columnSearch[1] == "" || (x.Code != null && x.Code.ToLower().Contains(columnSearch[1].ToLower()))) &&
             (columnSearch[2] == "" || (x.RegionID != null && x.m_Region.Code.ToLower().Contains(columnSearch[2].ToLower()))) &&
             (columnSearch[3] == "" || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[3].ToLower()))) &&
@@ -158,7 +158,7 @@ namespace WebsiteProject.Controllers
                 {
                     // The true flag writes the property names as a header row in row 1, and the
                     // columns follow the order of the anonymous type.
-                    p.Workbook.Worksheets.Add("Sheet1").Cells["A1"].LoadFromCollection(pagedResult2, true);
+                    p.Workbook.Worksheets.Add("Sheet1").Cells["A1"].LoadFromCollection(cities, true);
                     fileBytes = p.GetAsByteArray();
                 }
 
@@ -166,7 +166,7 @@ namespace WebsiteProject.Controllers
                 return File(fileBytes, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName);
             }
 
-            var pagedResult = db.m_City.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false)).Where(x =>
+            var quickCities = db.m_City.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false)).Where(x =>
             (param.Para1 == null || (x.Code != null && x.Code.ToLower().Contains(param.Para1.ToLower()))) &&
             (columnSearch[1] == "" || (x.Code != null && x.Code.ToLower().Contains(columnSearch[1].ToLower()))) &&
             (columnSearch[2] == "" || (x.RegionID != null && x.m_Region.Code.ToLower().Contains(columnSearch[2].ToLower()))) &&
@@ -186,15 +186,15 @@ namespace WebsiteProject.Controllers
         });
 
 
-            Byte[] fileBytes2 = null;
+            Byte[] quickFileBytes = null;
             using (ExcelPackage p = new ExcelPackage())
             {
-                p.Workbook.Worksheets.Add("Sheet1").Cells["A1"].LoadFromCollection(pagedResult, true);
-                fileBytes2 = p.GetAsByteArray();
+                p.Workbook.Worksheets.Add("Sheet1").Cells["A1"].LoadFromCollection(quickCities, true);
+                quickFileBytes = p.GetAsByteArray();
             }
 
-            string fileName2 = String.Format("ExportData.xlsx");
-            return File(fileBytes2, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", fileName2);
+            string quickFileName = String.Format("ExportData.xlsx");
+            return File(quickFileBytes, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", quickFileName);
         }
 
         public ActionResult Details(Guid? id)
