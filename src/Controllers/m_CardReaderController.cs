@@ -199,7 +199,6 @@ namespace WebsiteProject.Controllers
                         x.UpdatedDate
                     });
 
-                var rs = new MemoryStream();
                 Byte[] file = null;
                 using (ExcelPackage pck = new ExcelPackage())
                 {
@@ -241,7 +240,6 @@ namespace WebsiteProject.Controllers
                                                             x.UpdatedDate
                                                         });
 
-            var rs2 = new MemoryStream();
             Byte[] file2 = null;
             using (ExcelPackage pck = new ExcelPackage())
             {

@@ -172,7 +172,6 @@ namespace WebsiteProject.Controllers
                             UpdatedDate = x.UpdatedDate
                         })
                         .AsQueryable().SortBy(param.SortOrder).ToList();
-                var dt = new System.IO.MemoryStream();
                 byte[] FileBytes;
                 using (OfficeOpenXml.ExcelPackage excel = new OfficeOpenXml.ExcelPackage())
                 {
@@ -209,7 +208,6 @@ namespace WebsiteProject.Controllers
                             UpdatedDate = x.UpdatedDate
                         })
                         .AsQueryable().SortBy(param.SortOrder).ToList();
-                var dt = new System.IO.MemoryStream();
                 byte[] FileBytes;
                 using (OfficeOpenXml.ExcelPackage excel = new OfficeOpenXml.ExcelPackage())
                 {

@@ -141,7 +141,6 @@ namespace WebsiteProject.Controllers
                         (columnSearch[6] == "" || (x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[6])))))
                 .AsQueryable().SortBy(param.SortOrder);
                 var GridData = a.Select(x => new { x.Name, x.Description, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate });
-                MemoryStream ms = new MemoryStream();
                 byte[] Content = null;
                 using (OfficeOpenXml.ExcelPackage p = new OfficeOpenXml.ExcelPackage())
                 {
@@ -168,7 +167,6 @@ namespace WebsiteProject.Controllers
                         (columnSearch[6] == "" || (x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[6])))))
                 .AsQueryable().SortBy(param.SortOrder);
                 var GridData = a.Select(x => new { x.Name, x.Description, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate });
-                MemoryStream ms = new MemoryStream();
                 byte[] Content = null;
                 using (OfficeOpenXml.ExcelPackage p = new OfficeOpenXml.ExcelPackage())
                 {

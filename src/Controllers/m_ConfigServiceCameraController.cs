@@ -157,7 +157,6 @@ namespace WebsiteProject.Controllers
                       UpdatedDate = x.UpdatedDate,
                   }).AsQueryable().SortBy(param.SortOrder).ToList();
 
-                using (var stream = new MemoryStream())
                 using (var package = new ExcelPackage())
                 {
                     var workSheet = package.Workbook.Worksheets.Add("Sheet1");
@@ -194,7 +193,6 @@ namespace WebsiteProject.Controllers
                      UpdatedBy = x.UpdatedBy,
                      UpdatedDate = x.UpdatedDate,
                  }).AsQueryable().SortBy(param.SortOrder).ToList();            
-                using (var stream = new MemoryStream())
                 using (var package = new ExcelPackage())
                 {
                     var workSheet = package.Workbook.Worksheets.Add("Sheet1");

@@ -143,7 +143,6 @@ namespace WebsiteProject.Controllers
                     UpdatedBy = x.UpdateBy,
                     UpdatedDate = x.UpdateDate
                 });
-                var stream = new MemoryStream();
                 byte[] content = null;
                 using (var package = new ExcelPackage())
                 {
@@ -169,7 +168,6 @@ namespace WebsiteProject.Controllers
                     UpdatedBy = x.UpdateBy,
                     UpdatedDate = x.UpdateDate
                 });
-                var stream = new MemoryStream();
                 byte[] content = null;
                 using (var package = new ExcelPackage())
                 {

@@ -141,7 +141,6 @@ namespace WebsiteProject.Controllers
                 var dataTable = resultQ.Select(x => new { x.ZoneCode, x.ZoneService, ZoneType = x.ZoneTypeID == null ? "" : x.m_ZoneType.Name, x.CreatedBy, x.CreatedDate, x.UpdatedBy, UpdatedDate = x.UpdateDate })
                                 .ToList();
 
-                var stream = new MemoryStream();
                 byte[] result;
                 using (ExcelPackage xlPackage = new ExcelPackage())
                 {
@@ -172,7 +171,6 @@ namespace WebsiteProject.Controllers
                 var dataTable = resultQ.Select(x => new { x.ZoneCode, x.ZoneService, ZoneType = x.ZoneTypeID == null ? "" : x.m_ZoneType.Name, x.CreatedBy, x.CreatedDate, x.UpdatedBy, UpdateDated = x.UpdateDate })
                                 .ToList();
 
-                var stream = new MemoryStream();
                 byte[] result;
                 using (ExcelPackage xlPackage = new ExcelPackage())
                 {

@@ -156,7 +156,6 @@ namespace WebsiteProject.Controllers
                 UpdatedDate = x.UpdatedDate,
             });
 
-            using (MemoryStream memoryStream = new MemoryStream())
             using (ExcelPackage excelPackage = new ExcelPackage())
             {
                 // The header row takes the anonymous type's property names, so renaming them
