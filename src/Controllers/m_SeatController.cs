@@ -46,7 +46,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                JsonResult ret = new JsonResult();
                 // Positions follow the grid's column order. Index 0 is never filtered.
                 var columnSearch = new List<string>();
 
