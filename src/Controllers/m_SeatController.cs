@@ -56,7 +56,7 @@ namespace WebsiteProject.Controllers
                     columnSearch.Add(item.Search.Value);
                 }
 
-                List<m_Seat> m_Seat = new List<m_Seat>();
+                List<m_Seat> seats = new List<m_Seat>();
                 // With Para0 null only the column filters apply. Otherwise Para1 is also matched
                 // against SeatCode.
                 if (param.Para0 == null)
@@ -64,11 +64,11 @@ namespace WebsiteProject.Controllers
                     // Matching is a case-insensitive substring test. A row whose field is null
                     // drops out once that column has a filter. Dates are compared as dd/MM/yyyy
                     // text, so a search of "/12/" matches every December date.
-                    m_Seat = db.m_Seat.AsEnumerable().Where(x => (x.IsDelete == null || x.IsDelete == false) && (columnSearch[1] == null || (x.SeatCode != null && x.SeatCode.ToLower().Contains(columnSearch[1].ToLower()))) && (columnSearch[2] == null || (x.SeatNumber != null && x.SeatNumber.ToLower().Contains(columnSearch[2].ToLower()))) && (columnSearch[3] == null || (x.Status != null && x.Status.ToLower().Contains(columnSearch[3].ToLower()))) && (columnSearch[4] == null || (x.SeatType != null && x.SeatType.ToLower().Contains(columnSearch[4].ToLower()))) && (columnSearch[5] == null || (x.ZoneID != null && x.m_Zone.ZoneCode.ToLower().Contains(columnSearch[5].ToLower()))) && (columnSearch[6] == null || (x.ZoneID != null && x.m_Zone.m_Site.SiteCode.ToLower().Contains(columnSearch[6].ToLower()))) && (columnSearch[7] == null || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[7].ToLower()))) && (columnSearch[8] == null || (x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[8]))) && (columnSearch[9] == null || (x.UpdateBy != null && x.UpdateBy.ToLower().Contains(columnSearch[9].ToLower()))) && (columnSearch[10] == null || (x.UpdateDate != null && x.UpdateDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[10])))).AsQueryable().SortBy(param.SortOrder).ToList();
+                    seats = db.m_Seat.AsEnumerable().Where(x => (x.IsDelete == null || x.IsDelete == false) && (columnSearch[1] == null || (x.SeatCode != null && x.SeatCode.ToLower().Contains(columnSearch[1].ToLower()))) && (columnSearch[2] == null || (x.SeatNumber != null && x.SeatNumber.ToLower().Contains(columnSearch[2].ToLower()))) && (columnSearch[3] == null || (x.Status != null && x.Status.ToLower().Contains(columnSearch[3].ToLower()))) && (columnSearch[4] == null || (x.SeatType != null && x.SeatType.ToLower().Contains(columnSearch[4].ToLower()))) && (columnSearch[5] == null || (x.ZoneID != null && x.m_Zone.ZoneCode.ToLower().Contains(columnSearch[5].ToLower()))) && (columnSearch[6] == null || (x.ZoneID != null && x.m_Zone.m_Site.SiteCode.ToLower().Contains(columnSearch[6].ToLower()))) && (columnSearch[7] == null || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[7].ToLower()))) && (columnSearch[8] == null || (x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[8]))) && (columnSearch[9] == null || (x.UpdateBy != null && x.UpdateBy.ToLower().Contains(columnSearch[9].ToLower()))) && (columnSearch[10] == null || (x.UpdateDate != null && x.UpdateDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[10])))).AsQueryable().SortBy(param.SortOrder).ToList();
                 }
                 else
                 {
-                    m_Seat = db.m_Seat.AsEnumerable().Where(x => (x.IsDelete == null || x.IsDelete == false) && (param.Para1 == null || (x.SeatCode != null && x.SeatCode.ToLower().Contains(param.Para1.ToLower()))) && (columnSearch[1] == null || (x.SeatCode != null && x.SeatCode.ToLower().Contains(columnSearch[1].ToLower()))) && (columnSearch[2] == null || (x.SeatNumber != null && x.SeatNumber.ToLower().Contains(columnSearch[2].ToLower()))) && (columnSearch[3] == null || (x.Status != null && x.Status.ToLower().Contains(columnSearch[3].ToLower()))) && (columnSearch[4] == null || (x.SeatType != null && x.SeatType.ToLower().Contains(columnSearch[4].ToLower()))) && (columnSearch[5] == null || (x.ZoneID != null && x.m_Zone.ZoneCode.ToLower().Contains(columnSearch[5].ToLower()))) && (columnSearch[6] == null || (x.ZoneID != null && x.m_Zone.m_Site.SiteCode.ToLower().Contains(columnSearch[6].ToLower()))) && (columnSearch[7] == null || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[7].ToLower()))) && (columnSearch[8] == null || (x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[8]))) && (columnSearch[9] == null || (x.UpdateBy != null && x.UpdateBy.ToLower().Contains(columnSearch[9].ToLower()))) && (columnSearch[10] == null || (x.UpdateDate != null && x.UpdateDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[10])))).AsQueryable().SortBy(param.SortOrder).ToList();
+                    seats = db.m_Seat.AsEnumerable().Where(x => (x.IsDelete == null || x.IsDelete == false) && (param.Para1 == null || (x.SeatCode != null && x.SeatCode.ToLower().Contains(param.Para1.ToLower()))) && (columnSearch[1] == null || (x.SeatCode != null && x.SeatCode.ToLower().Contains(columnSearch[1].ToLower()))) && (columnSearch[2] == null || (x.SeatNumber != null && x.SeatNumber.ToLower().Contains(columnSearch[2].ToLower()))) && (columnSearch[3] == null || (x.Status != null && x.Status.ToLower().Contains(columnSearch[3].ToLower()))) && (columnSearch[4] == null || (x.SeatType != null && x.SeatType.ToLower().Contains(columnSearch[4].ToLower()))) && (columnSearch[5] == null || (x.ZoneID != null && x.m_Zone.ZoneCode.ToLower().Contains(columnSearch[5].ToLower()))) && (columnSearch[6] == null || (x.ZoneID != null && x.m_Zone.m_Site.SiteCode.ToLower().Contains(columnSearch[6].ToLower()))) && (columnSearch[7] == null || (x.CreatedBy != null && x.CreatedBy.ToLower().Contains(columnSearch[7].ToLower()))) && (columnSearch[8] == null || (x.CreatedDate != null && x.CreatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[8]))) && (columnSearch[9] == null || (x.UpdateBy != null && x.UpdateBy.ToLower().Contains(columnSearch[9].ToLower()))) && (columnSearch[10] == null || (x.UpdateDate != null && x.UpdateDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[10])))).AsQueryable().SortBy(param.SortOrder).ToList();
                 }
 
                 // Paging happens after filtering and sorting. For example, Start = 20 and Length =
@@ -76,7 +76,7 @@ namespace WebsiteProject.Controllers
                 var data = new DTResult<ezSeat>
                 {
                     draw = param.Draw,
-                    data = m_Seat.Select(x => new ezSeat()
+                    data = seats.Select(x => new ezSeat()
                     {
                         ID = x.ID,
                         SeatCode = x.SeatCode,
@@ -90,15 +90,15 @@ namespace WebsiteProject.Controllers
                         UpdateBy = x.UpdateBy,
                         UpdateDate = x.UpdateDate
                     }).Skip(param.Start).Take(param.Length).ToList(),
-                    recordsFiltered = m_Seat.Count(),
-                    recordsTotal = m_Seat.Count()
+                    recordsFiltered = seats.Count(),
+                    recordsTotal = seats.Count()
                 };
 
-                var dt = this.Json(data);
+                var json = this.Json(data);
                 // This lifts the serializer's default length limit, so a large page is not
                 // rejected.
-                dt.MaxJsonLength = Int32.MaxValue;
-                return dt;
+                json.MaxJsonLength = Int32.MaxValue;
+                return json;
             }
             catch (Exception ex)
             {
