@@ -216,7 +216,7 @@ namespace WebsiteProject.Controllers
 
             }
 
-            var result2 = db.m_CardReader.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false))
+            var quickResult = db.m_CardReader.AsEnumerable().Where(x => x.Inactive == false && (x.IsDelete == null || x.IsDelete == false))
                                                         .Where(x => (param.Para1 == null || (x.CardReader != null && x.CardReader.ToLower().Contains(param.Para1.ToLower())))
             && (columnSearch[1] == "" || (x.CardReader != null && x.CardReader.ToLower().Contains(columnSearch[1].ToLower())))
                       && (columnSearch[2] == "" || x.Type != null && _type[x.Type.Value].Item2.ToLower().Contains(columnSearch[2].ToLower()))
@@ -240,19 +240,19 @@ namespace WebsiteProject.Controllers
                                                             x.UpdatedDate
                                                         });
 
-            Byte[] file2 = null;
+            Byte[] quickFile = null;
             using (ExcelPackage pck = new ExcelPackage())
             {
                 var ws0 = pck.Workbook.Worksheets.Add("Sheet1");
-                ws0.Cells[1, 1].LoadFromCollection(result2, true);
-                file2 = pck.GetAsByteArray();
+                ws0.Cells[1, 1].LoadFromCollection(quickResult, true);
+                quickFile = pck.GetAsByteArray();
             }
 
 
 
-            var strName2 = string.Format("{0}", "ExportData.xlsx");
+            var quickStrName = string.Format("{0}", "ExportData.xlsx");
 
-            return File(file2, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", strName2);
+            return File(quickFile, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", quickStrName);
         }
 
         // GET: /m_CardReader/Details/5
