@@ -137,7 +137,7 @@ namespace WebsiteProject.Controllers
         /// </summary>
         private ezCardReader ToCardReaderModel(m_CardReader x)
         {
-            var backVm = new ezCardReader()
+            return new ezCardReader()
             {
                 ID = x.ID,
                 CardReader = x.CardReader,
@@ -148,7 +148,6 @@ namespace WebsiteProject.Controllers
                 UpdatedBy = x.UpdatedBy,
                 UpdatedDate = x.UpdatedDate,
             };
-            return backVm;
         }
 
         [HttpGet]
