@@ -131,7 +131,7 @@ namespace WebsiteProject.Controllers
             // filter.
             if (string.IsNullOrEmpty(param.Para0))
             {
-                var a = db.m_ComputerType.AsEnumerable().
+                var computerTypes = db.m_ComputerType.AsEnumerable().
                         Where(x => (x.Inactive == false) && (x.IsDelete != true) &&
                         ((columnSearch[1] == "" || (x.Name != null && x.Name.ToLower().Contains(columnSearch[1].ToLower()))) &&
                         (columnSearch[2] == "" || (x.Description != null && x.Description.ToLower().Contains(columnSearch[2].ToLower()))) &&
@@ -140,7 +140,7 @@ namespace WebsiteProject.Controllers
                         (columnSearch[5] == "" || (x.UpdatedBy != null && x.UpdatedBy.ToLower().Contains(columnSearch[5].ToLower()))) &&
                         (columnSearch[6] == "" || (x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[6])))))
                 .AsQueryable().SortBy(param.SortOrder);
-                var GridData = a.Select(x => new { x.Name, x.Description, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate });
+                var GridData = computerTypes.Select(x => new { x.Name, x.Description, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate });
                 byte[] Content = null;
                 using (OfficeOpenXml.ExcelPackage p = new OfficeOpenXml.ExcelPackage())
                 {
@@ -156,7 +156,7 @@ namespace WebsiteProject.Controllers
             }
             else
             {
-                var a = db.m_ComputerType.AsEnumerable().
+                var computerTypes = db.m_ComputerType.AsEnumerable().
                         Where(x => (x.Inactive == false) && (x.IsDelete != true) &&
                         ((param.Para1 == null || (x.Name != null && x.Name.ToLower().Contains(param.Para1.ToLower()))) &&
                         (columnSearch[1] == "" || (x.Name != null && x.Name.ToLower().Contains(columnSearch[1].ToLower()))) &&
@@ -166,7 +166,7 @@ namespace WebsiteProject.Controllers
                         (columnSearch[5] == "" || (x.UpdatedBy != null && x.UpdatedBy.ToLower().Contains(columnSearch[5].ToLower()))) &&
                         (columnSearch[6] == "" || (x.UpdatedDate != null && x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[6])))))
                 .AsQueryable().SortBy(param.SortOrder);
-                var GridData = a.Select(x => new { x.Name, x.Description, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate });
+                var GridData = computerTypes.Select(x => new { x.Name, x.Description, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate });
                 byte[] Content = null;
                 using (OfficeOpenXml.ExcelPackage p = new OfficeOpenXml.ExcelPackage())
                 {
