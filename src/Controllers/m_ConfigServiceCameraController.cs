@@ -166,10 +166,10 @@ namespace WebsiteProject.Controllers
                     workSheet.Cells[1, 1].LoadFromCollection(Data, true);
 
                     var arrByte = package.GetAsByteArray();
-                    var path = string.Format("ExportData.xlsx");
+                    var fileName = string.Format("ExportData.xlsx");
                     return File(arrByte,
                         "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet",
-                        path);
+                        fileName);
                 }
             }
             else
@@ -200,10 +200,10 @@ namespace WebsiteProject.Controllers
                     workSheet.Cells[1, 1].LoadFromCollection(Data, true);
 
                     var arrByte = package.GetAsByteArray();
-                    var path = string.Format("ExportData.xlsx");
+                    var fileName = string.Format("ExportData.xlsx");
                     return File(arrByte,
                         "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet",
-                        path);
+                        fileName);
                 }
             }            
         }
