@@ -38,7 +38,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                var output = new JsonResult(); ;
                 var columnSearch = new List<string>();
                 foreach (var column in param.Columns)
                 {
@@ -132,7 +131,6 @@ namespace WebsiteProject.Controllers
                            && ((columnSearch[7] != "") ? (x.UpdatedBy != null ? x.UpdatedBy.ToLower().Contains(columnSearch[7].ToLower()) : false) : true)
                            && ((columnSearch[8] != "") ? (x.UpdatedDate != null ? x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[8]) : false) : true)
                            select new { x.TableName, x.Description, x.IsHaveSiteID, x.GroupBy, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate }).AsQueryable().SortBy(param.SortOrder);
-                MemoryStream stream = new MemoryStream();
                 byte[] packageBytes = null;
                 using (ExcelPackage package = new ExcelPackage())
                 {
@@ -159,7 +157,6 @@ namespace WebsiteProject.Controllers
                                && ((columnSearch[7] != "") ? (x.UpdatedBy != null ? x.UpdatedBy.ToLower().Contains(columnSearch[7].ToLower()) : false) : true)
                                && ((columnSearch[8] != "") ? (x.UpdatedDate != null ? x.UpdatedDate.Value.ToString("dd/MM/yyyy").Contains(columnSearch[8]) : false) : true)
                                select new { x.TableName, x.Description, x.IsHaveSiteID, x.GroupBy, x.CreatedBy, x.CreatedDate, x.UpdatedBy, x.UpdatedDate }).AsQueryable().SortBy(param.SortOrder);
-                MemoryStream stream = new MemoryStream();
                 byte[] packageBytes = null;
                 using (ExcelPackage package = new ExcelPackage())
                 {
