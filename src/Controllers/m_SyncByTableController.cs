@@ -286,18 +286,18 @@ namespace WebsiteProject.Controllers
             // The route id picks the record, and any ID in the posted model is ignored. Only the
             // fields assigned below change; CreatedBy, CreatedDate and IsDelete keep their stored
             // values.
-            var check_transfer = db.m_SyncByTable.Find(id);
+            var edit_data = db.m_SyncByTable.Find(id);
             if (ModelState.IsValid)
             {
-                check_transfer.TableName = m_SyncByTable.TableName;
-                check_transfer.TableFK = m_SyncByTable.TableFK;
-                check_transfer.TableSelect = m_SyncByTable.TableSelect;
-                check_transfer.Description = m_SyncByTable.Description;
-                check_transfer.IsHaveSiteID = m_SyncByTable.IsHaveSiteID;
-                check_transfer.GroupBy = m_SyncByTable.GroupBy;
-                check_transfer.Seq = m_SyncByTable.Seq;
-                check_transfer.UpdatedDate = DateTime.Now;
-                check_transfer.UpdatedBy = System.Web.HttpContext.Current.User.Identity.Name;
+                edit_data.TableName = m_SyncByTable.TableName;
+                edit_data.TableFK = m_SyncByTable.TableFK;
+                edit_data.TableSelect = m_SyncByTable.TableSelect;
+                edit_data.Description = m_SyncByTable.Description;
+                edit_data.IsHaveSiteID = m_SyncByTable.IsHaveSiteID;
+                edit_data.GroupBy = m_SyncByTable.GroupBy;
+                edit_data.Seq = m_SyncByTable.Seq;
+                edit_data.UpdatedDate = DateTime.Now;
+                edit_data.UpdatedBy = System.Web.HttpContext.Current.User.Identity.Name;
                 db.SaveChanges();
                 // This hard-deletes every related row of the definition, soft-deleted ones
                 // included, and the loop below re-inserts the posted rows with new IDs, so row IDs
