@@ -45,7 +45,6 @@ namespace WebsiteProject.Controllers
         {
             try
             {
-                var response = new JsonResult();
                 var filter = new List<string>();
                 foreach (var item in param.Columns)
                 {
@@ -181,7 +180,6 @@ SELECT ActivityGroup, ActivityDate, SiteCode, SiteID, MAX(TableName) TableList
         {
             try
             {
-                var response = new JsonResult();
                 List<ezSyncActivityLog> dt = new List<ezSyncActivityLog>();
 
                 // A non-empty SyncID that is not a GUID makes Guid.Parse throw. The catch then
@@ -230,8 +228,6 @@ SELECT ActivityGroup, ActivityDate, SiteCode, SiteID, MAX(TableName) TableList
         {
             List<Guid> aSyncListBySeq = new List<Guid>();
             Guid NewID = Guid.Parse(NewGuid);
-            List<ezSyncSiteInfo> o = new List<ezSyncSiteInfo>();
-            var aConstr = db.Database.Connection as System.Data.SqlClient.SqlConnection;
 
             // Nothing is logged or queued unless at least one table and one site are chosen.
             if (TableSync is null || TableSync.Count() == 0 || SiteList is null || SiteList.Count() == 0)
@@ -324,7 +320,6 @@ SELECT ActivityGroup, ActivityDate, SiteCode, SiteID, MAX(TableName) TableList
                 return Json("Bảng dữ liệu không tồn tại", JsonRequestBehavior.AllowGet);
             }
 
-            var aConstr = db.Database.Connection as System.Data.SqlClient.SqlConnection;
             var aActivityDate = DateTime.Now;
             var aActivityLogID = Guid.NewGuid();
 
