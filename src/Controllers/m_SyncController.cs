@@ -246,11 +246,11 @@ SELECT ActivityGroup, ActivityDate, SiteCode, SiteID, MAX(TableName) TableList
             {
                 foreach (var aTable in aTableSyncList)
                 {
-                    var ll = Guid.NewGuid();
+                    var aActivityLogID = Guid.NewGuid();
 
                     db.m_SyncActivityLastLog.Add(new m_SyncActivityLastLog()
                     {
-                        ID = ll,
+                        ID = aActivityLogID,
                         SiteID = Guid.Parse(item),
                         TableName = aTable.TableName,
                         ActivityDate = ActivityDate,
@@ -274,7 +274,7 @@ SELECT ActivityGroup, ActivityDate, SiteCode, SiteID, MAX(TableName) TableList
                                 TableID = aTableRef.ID,
                                 SiteID = Guid.Parse(item),
                                 TableName = aTableRef.TableName,
-                                SyncActivityLastLogID = ll,
+                                SyncActivityLastLogID = aActivityLogID,
                                 SyncType = "F",
                                 Status = "PENDING",
                                 CreatedDate = DateTime.Now,
@@ -292,14 +292,14 @@ SELECT ActivityGroup, ActivityDate, SiteCode, SiteID, MAX(TableName) TableList
             // saved, so each ID passed to a job already exists.
             if (aSyncListBySeq.Count > 0)
             {
-                string jobIDList = BackgroundJob.Enqueue(() => CommonAction.SyncFullItem(
+                string jobID = BackgroundJob.Enqueue(() => CommonAction.SyncFullItem(
                     aSyncListBySeq[0]));
                 // The list is shortened here, so the JSON returned below holds every queued ID
                 // except the first.
                 aSyncListBySeq.RemoveAt(0);
                 foreach (var item in aSyncListBySeq)
                 {
-                    jobIDList = BackgroundJob.ContinueWith(jobIDList, () => CommonAction.SyncFullItem(
+                    jobID = BackgroundJob.ContinueWith(jobID, () => CommonAction.SyncFullItem(
                    item));
                 }
             }
@@ -356,12 +356,12 @@ SELECT ActivityGroup, ActivityDate, SiteCode, SiteID, MAX(TableName) TableList
 
             if (aSyncListBySeq.Count > 0)
             {
-                string jobIDList = BackgroundJob.Enqueue(() => CommonAction.SyncDetailItem(
+                string jobID = BackgroundJob.Enqueue(() => CommonAction.SyncDetailItem(
                     aSyncListBySeq[0]));
                 aSyncListBySeq.RemoveAt(0);
                 foreach (var item in aSyncListBySeq)
                 {
-                    jobIDList = BackgroundJob.ContinueWith(jobIDList, () => CommonAction.SyncDetailItem(
+                    jobID = BackgroundJob.ContinueWith(jobID, () => CommonAction.SyncDetailItem(
                    item));
                 }
             }
