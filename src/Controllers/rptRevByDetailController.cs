@@ -41,11 +41,11 @@ namespace WebsiteProject.Controllers
                 }
                 if (ModelState.IsValid)
                 {
-                    var _stru = ((System.Web.Security.FormsIdentity)(HttpContext.User.Identity)).Ticket.GetStructuredUserData();
+                    var _userData = ((System.Web.Security.FormsIdentity)(HttpContext.User.Identity)).Ticket.GetStructuredUserData();
                     // The site comes from the Site GUID in the forms ticket rather than the form,
                     // so staff see only their own site. This lookup sits before the try, so its
                     // exceptions bypass the generic message.
-                    var _siteCode = db.m_Site.Find(Guid.Parse(_stru["Site"])).SiteCode;
+                    var _siteCode = db.m_Site.Find(Guid.Parse(_userData["Site"])).SiteCode;
                     try
                     {
                         // Dates must match dd/MM/yyyy exactly, with zero-padded day and month; any
@@ -65,8 +65,8 @@ namespace WebsiteProject.Controllers
                 byte[] bin = null;
                 using (ExcelPackage excel = new ExcelPackage())
                 {
-                    var _stru = ((System.Web.Security.FormsIdentity)(HttpContext.User.Identity)).Ticket.GetStructuredUserData();
-                    var _siteCode = db.m_Site.Find(Guid.Parse(_stru["Site"])).SiteCode;
+                    var _userData = ((System.Web.Security.FormsIdentity)(HttpContext.User.Identity)).Ticket.GetStructuredUserData();
+                    var _siteCode = db.m_Site.Find(Guid.Parse(_userData["Site"])).SiteCode;
                     try
                     {
                         // Blank dates are not checked on this path; ParseExact throws on them and

@@ -40,9 +40,9 @@ namespace WebsiteProject.Controllers
                 }
                 if (ModelState.IsValid)
                 {
-                    var _stru = ((System.Web.Security.FormsIdentity)(HttpContext.User.Identity)).Ticket.GetStructuredUserData();
+                    var _userData = ((System.Web.Security.FormsIdentity)(HttpContext.User.Identity)).Ticket.GetStructuredUserData();
                     // The site is fixed by the signed-in user's ticket data, not by the request.
-                    var _siteCode = db.m_Site.Find(Guid.Parse(_stru["Site"])).SiteCode;
+                    var _siteCode = db.m_Site.Find(Guid.Parse(_userData["Site"])).SiteCode;
                     try
                     {
                         // Parsing stays inside the try, so a badly formatted date becomes a model
@@ -62,8 +62,8 @@ namespace WebsiteProject.Controllers
                 byte[] bin = null;
                 using (ExcelPackage excel = new ExcelPackage())
                 {
-                    var _stru = ((System.Web.Security.FormsIdentity)(HttpContext.User.Identity)).Ticket.GetStructuredUserData();
-                    var _siteCode = db.m_Site.Find(Guid.Parse(_stru["Site"])).SiteCode;
+                    var _userData = ((System.Web.Security.FormsIdentity)(HttpContext.User.Identity)).Ticket.GetStructuredUserData();
+                    var _siteCode = db.m_Site.Find(Guid.Parse(_userData["Site"])).SiteCode;
                     try
                     {
                         DateTime _fromdate = DateTime.ParseExact(fromdate, "dd/MM/yyyy", CultureInfo.InvariantCulture);
