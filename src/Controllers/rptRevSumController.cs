@@ -62,7 +62,6 @@ namespace WebsiteProject.Controllers
             }
             else
             {
-                MemoryStream ms = new MemoryStream();
                 byte[] buffer = null;
                 using (ExcelPackage xlPkg = new ExcelPackage())
                 {

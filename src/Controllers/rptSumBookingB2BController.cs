@@ -61,7 +61,6 @@ namespace WebsiteProject.Controllers
             }
             else
             {
-                MemoryStream memoryStream = new MemoryStream();
                 byte[] bytes = null;
                 using (ExcelPackage pck = new OfficeOpenXml.ExcelPackage())
                 {
