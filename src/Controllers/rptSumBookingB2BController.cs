@@ -47,10 +47,10 @@ namespace WebsiteProject.Controllers
                 {
                     try
                     {
-                        DateTime fromdate1 = DateTime.ParseExact(fromdate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
-                        DateTime todate1 = DateTime.ParseExact(todate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                        DateTime _fromdate = DateTime.ParseExact(fromdate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                        DateTime _todate = DateTime.ParseExact(todate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
-                        ViewBag.Result = db.Rpt_Booking_Summary_Revenue_B2B(profileCode, profileName,taxNo, bookingStatus, fromdate1, todate1, siteId).ToList();
+                        ViewBag.Result = db.Rpt_Booking_Summary_Revenue_B2B(profileCode, profileName,taxNo, bookingStatus, _fromdate, _todate, siteId).ToList();
 
                     }
                     catch (Exception ex)
@@ -66,9 +66,9 @@ namespace WebsiteProject.Controllers
                 {
                     try
                     {
-                        DateTime fromdate1 = DateTime.ParseExact(fromdate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
-                        DateTime todate1 = DateTime.ParseExact(todate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
-                        var result = db.Rpt_Booking_Summary_Revenue_B2B(profileCode, profileName, taxNo, bookingStatus, fromdate1, todate1, siteId).ToList();
+                        DateTime _fromdate = DateTime.ParseExact(fromdate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                        DateTime _todate = DateTime.ParseExact(todate, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                        var result = db.Rpt_Booking_Summary_Revenue_B2B(profileCode, profileName, taxNo, bookingStatus, _fromdate, _todate, siteId).ToList();
 
                         ExcelWorksheet ws = pck.Workbook.Worksheets.Add("Sheet1");
 
