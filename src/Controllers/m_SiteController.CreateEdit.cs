@@ -111,7 +111,6 @@ namespace WebsiteProject.Controllers
                 return HttpNotFound();
             }
 
-            // Location is copied into the view model here, but Create never stores it.
             ezSite ezSite = m_Site.ForceType<ezSite>();
             ezSite.SiteLang = m_Site.m_Site_i18n.Select(x => new ezSite_i18n()
             {
