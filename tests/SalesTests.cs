@@ -13,6 +13,7 @@ public class SalesTests
     const string Profile1 = "5A1E5000-0000-4000-8000-000000000011", Profile2 = "5A1E5000-0000-4000-8000-000000000012";
     const string Level1 = "5A1E5000-0000-4000-8000-000000000021", Level2 = "5A1E5000-0000-4000-8000-000000000022";
     const string Promotion1 = "5A1E5000-0000-4000-8000-000000000031";
+    const string SeededRate = "5E0B0000-0000-4000-8000-000000000021";   // not a rate another test deletes
     // Services of HCM01 seeded for issue 8: one of the REVENUES group, one of the PAYMENT group.
     const string Revenue = "5E8C0000-0000-4000-8000-000000000041", Payment = "5E8C0000-0000-4000-8000-000000000045";
     const string Blocked = "Không thể xóa dữ liệu do đã có các dữ liệu liên quan.";
@@ -75,8 +76,7 @@ public class SalesTests
     {
         var key = NewKey(c);
         var form = Form(c, key);
-        if (c == "m_PromotionLink")   // the first rate of the current site the form offers
-            form.Fields["ServiceRateID"] = Regex.Match(site.Get("/m_PromotionLink/Create"), "name=\"ServiceRateID\"><option value=\"([^\"]+)\"").Groups[1].Value;
+        if (c == "m_PromotionLink") form.Fields["ServiceRateID"] = SeededRate;
         if (c == "m_Voucher") form.Fields["Quantity"] = quantity.ToString();
         var before = Ids(c);
         Assert.Equal("/" + c, Path(Post($"/{c}/Create", form)));
@@ -174,7 +174,7 @@ public class SalesTests
     {
         var form = Form("m_PromotionLink", "");
         form.Fields["ProfileLevelID"] = "";
-        form.Fields["ServiceRateID"] = Regex.Match(site.Get("/m_PromotionLink/Create"), "name=\"ServiceRateID\"><option value=\"([^\"]+)\"").Groups[1].Value;
+        form.Fields["ServiceRateID"] = SeededRate;
         Assert.Equal("/m_PromotionLink", Path(Post("/m_PromotionLink/Create", form)));
         var row = site.PostJson("/m_PromotionLink/DataHandler", Site.Grid(9, 4, "ve-cong", extra: new() { ["length"] = 100000, ["Para0"] = "quick" }))
             .GetProperty("data").EnumerateArray().Where(x => x.GetProperty("ProfileLevel").GetString() == "");
