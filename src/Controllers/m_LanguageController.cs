@@ -6,7 +6,6 @@ using System.Web;
 using System.Web.Mvc;
 using System.Web.UI.WebControls;
 using WebsiteProject.Models;
-using ez = WebsiteProject.Helper;
 
 namespace WebsiteProject.Controllers
 {
