@@ -29,7 +29,8 @@ public class Site
     {
         var r = Http.GetAsync(url).Result;
         var body = r.Content.ReadAsStringAsync().Result;
-        if (r.StatusCode != expect) throw new Exception($"GET {url}: {(int)r.StatusCode}\n{body[..Math.Min(body.Length, 3000)]}");
+        var shown = body[Math.Max(0, body.IndexOf("<body"))..];   // an error page's message, not its style sheet
+        if (r.StatusCode != expect) throw new Exception($"GET {url}: {(int)r.StatusCode}\n{shown[..Math.Min(shown.Length, 3000)]}");
         return body;
     }
 
