@@ -6,7 +6,9 @@ using Xunit;
 namespace WebsiteProject.Tests;
 
 /// <summary>E-mail templates, exchange rates, free-of-charge, payment gateways, profile payment methods,
-/// promotion links and vouchers (issue 9).</summary>
+/// promotion links and vouchers (issue 9). One collection with ServiceTests, which makes promotion links too:
+/// Create expects exactly one new row in the grid.</summary>
+[Collection("Promotion links")]
 public class SalesTests
 {
     const string Vnd = "5A1E5000-0000-4000-8000-000000000001", Usd = "5A1E5000-0000-4000-8000-000000000002";

@@ -8,7 +8,9 @@ using Xunit;
 namespace WebsiteProject.Tests;
 
 /// <summary>Service rates and their daily rates, service delete, allocations and generated charges (issue 8).
-/// Services, zones and the zones of VE-CONG are seeded rows (section "services, rates, ..." of the script).</summary>
+/// Services, zones and the zones of VE-CONG are seeded rows (section "services, rates, ..." of the script).
+/// Not run beside SalesTests: both make promotion links.</summary>
+[Collection("Promotion links")]
 public class ServiceTests
 {
     const string VeCong = "5E8C0000-0000-4000-8000-000000000041", TroChoi = "5E8C0000-0000-4000-8000-000000000042";
